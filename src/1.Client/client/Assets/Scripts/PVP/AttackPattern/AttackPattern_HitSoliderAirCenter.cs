@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// 물리공격 패턴
+/// </summary>
+public class AttackPattern_HitSoliderAirCenter : AttackPattern {
+
+    private PVPHouseCreateManger pvpHouseCreateManger;
+
+    // Use this for initialization
+    void Awake () {
+        pvpHouseCreateManger = GameObject.Find("PVPManagers").GetComponent<PVPHouseCreateManger>();
+	}
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public override void onPatternAttack()
+    {
+        Transform target = pvpHouseCreateManger.sceneAttackPoint.FindChild("SoldierPoint_AirCenter");
+
+        if (target == null)
+        {
+            Debug.Log("Not Have SoldierPoint_AirCenter");
+        }
+
+        this.sendAttackMessage(target.gameObject);
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class DamageS_DefenceGravelPercent : DamageSender
+{
+    public override DamageType damageType
+    {
+        get { return DamageType.Gravel; }
+        set { }
+    }
+
+    public override int defenceAttackType
+    {
+        get { return 2; }
+        set { }
+    }
+
+    public override bool negativeDamage
+    {
+        get { return false; }
+        set { }
+    }
+
+    public override void damageSetting(float damageIndex)
+    {
+        hitPercentDamage = damageIndex;
+    }
+
+    public override float checkDefenceAttackPercent()
+    {
+        return hitPercentDamage;
+    }
+
+}

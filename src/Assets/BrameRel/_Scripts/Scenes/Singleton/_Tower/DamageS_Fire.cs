@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class DamageS_Fire : DamageSender
+{
+    public override DamageType damageType
+    {
+        get { return DamageType.Fire; }
+        set { }
+    }
+
+    public override bool negativeDamage
+    {
+        get { return true; }
+        set { }
+    }
+
+    public override void damageSetting(float damageIndex)
+    {
+        startDamage = true;
+        hitDamage = (int)damageIndex;
+    }
+    public override int getFireDamageValue()
+    {
+        if (startDamage)
+        {
+            startDamage = false;
+            return hitDamage;
+        }
+        else
+        {
+            return 0;
+        }
+    }
+}

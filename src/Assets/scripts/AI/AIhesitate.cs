@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+[AddComponentMenu("Scripts/AI/AIhesitate")]
+public class AIhesitate : AIidle
+{
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SFXPlayer : MonoBehaviour
+{
+	public void playSFX(int eventId = 0)
+	{
+		if (SFXspeaker.isStop)
+		{
+			return;
+		}
+		if (this.randomPlaySFX)
+		{
+			if (this.clipList.Count == 0)
+			{
+				return;
+			}
+			int index = UnityEngine.Random.Range(0, this.clipList.Count);
+			if (index > this.clipList.Count - 1)
+			{
+				index = this.clipList.Count - 1;
+			}
+			if (index < 0)
+			{
+				index = 0;
+			}
+			this.playAudio(this.clipList[index]);
+		}
+		else
+		{
+			if (eventId >= this.clipList.Count)
+			{
+				eventId = this.clipList.Count - 1;
+			}
+			if (this.checkList(eventId))
+			{
+				this.playAudio(this.clipList[eventId]);
+			}
+		}
+	}
+
+	public void stopSFX(int eventId = 0)
+	{
+		if (this.checkList(eventId))
+		{
+			AudioSource source = this.getSource(this.clipList[eventId]);
+			source.Stop();
+		}
+	}
+
+	public void stopAll()
+	{
+		foreach (object obj in this.sourcePoolTable)
+		{
+			AudioSource audioSource = (AudioSource)((DictionaryEntry)obj).Value;
+			if (audioSource.isPlaying)
+			{
+				audioSource.Stop();
+			}
+		}
+	}
+
+	private AudioSource getSource(AudioClip clip)
+	{
+		AudioSource audioSource;
+		if (this.sourcePoolTable.ContainsKey(clip.name))
+		{
+			audioSource = (this.sourcePoolTable[clip.name] as AudioSource);
+		}
+		else
+		{
+			audioSource = base.gameObject.AddComponent<AudioSource>();
+			audioSource.clip = clip;
+			audioSource.spatialBlend = 0.9f;
+			audioSource.loop = false;
+			audioSource.playOnAwake = false;
+			audioSource.maxDistance = 1f;
+			audioSource.volume = this.volumn;
+			this.sourcePoolTable.Add(clip.name, audioSource);
+		}
+		return audioSource;
+	}
+
+	private bool checkList(int eventId)
+	{
+		if (this.clipList.Count == 0)
+		{
+			Debug.LogErrorFormat(this, "{0} AudioClip list not set.", new object[]
+			{
+				base.gameObject.name
+			});
+			return false;
+		}
+		if (eventId < 0 || eventId >= this.clipList.Count || this.clipList[eventId] == null)
+		{
+			Debug.LogErrorFormat(this, "{0} playSFX event id: {1} error", new object[]
+			{
+				base.gameObject.name,
+				eventId
+			});
+			return false;
+		}
+		return true;
+	}
+
+	private void playAudio(AudioClip clip)
+	{
+		SFXspeaker.play(this.getSoundPlayGameObject(this.playerType), clip, this.volumn, this.audiosNumberMax);
+	}
+
+	private GameObject getSoundPlayGameObject(SFXPlayer.SFXPlayerType type)
+	{
+		GameObject gameObject = GameObject.Find("CameraPivot/AudoListener");
+		GameObject result = null;
+		if (gameObject != null)
+		{
+			Transform transform = gameObject.transform.FindChild(type.ToString());
+			if (transform == null)
+			{
+				result = new GameObject(type.ToString());
+				result.transform.parent = gameObject.transform;
+				result.transform.localPosition = Vector3.zero;
+			}
+			else
+			{
+				result = transform.gameObject;
+			}
+		}
+		else
+		{
+			result = base.gameObject;
+		}
+		return result;
+	}
+
+	public List<AudioClip> clipList;
+
+	public bool randomPlaySFX;
+
+	public float volumn = 0.2f;
+
+	private Hashtable sourcePoolTable = new Hashtable();
+
+	public SFXPlayer.SFXPlayerType playerType;
+
+	public int audiosNumberMax = -1;
+
+	public enum SFXPlayerType
+	{
+		DEFAULT,
+		SOLDIER_RETREAT,
+		ROCK_EXPLODE,
+		MAN_HIT,
+		GFIRE_COLLECT
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CameraBlocker : MonoBehaviour {
+	void Start() {
+	}
+
+	void Update() {
+		
+	}
+}

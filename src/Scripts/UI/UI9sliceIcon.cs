@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class UI9sliceIcon : UIIcon {
+	public Texture2D sprite;
+}

@@ -1,0 +1,7 @@
+public class AIwaitSocial : AIidle
+{
+	public override string getGossipGroupName()
+	{
+		return "AIsocial";
+	}
+}
