@@ -1,5 +1,4 @@
 using UnityEngine;
-using kingdom;
 
 
 public class TribalManager : MonoBehaviour

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace LitJson {
 public static class JsonToValue {
-	public static bool Bool(JsonData json, string key, bool defaultValue = false) {
+	public static bool Bool(this JsonData json, string key, bool defaultValue = false) {
 		bool value;
 		if(((IDictionary)json).Contains(key)) {
 			try {
@@ -22,7 +22,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static int Int(JsonData json, string key, int defaultValue = -1) {
+	public static int Int(this JsonData json, string key, int defaultValue = -1) {
 		int value;
 		if(((IDictionary)json).Contains(key)) {
 			value = Convert.ToInt32(json[key].ToString());
@@ -33,7 +33,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static long Long(JsonData json, string key, long defaultValue = -1) {
+	public static long Long(this JsonData json, string key, long defaultValue = -1) {
 		long value;
 		if(((IDictionary)json).Contains(key)) {
 			value = Convert.ToInt64(json[key].ToString());
@@ -44,7 +44,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static float Float(JsonData json, string key, float defaultValue = -1) {
+	public static float Float(this JsonData json, string key, float defaultValue = -1) {
 		float value;
 		if(((IDictionary)json).Contains(key)) {
 			value = Convert.ToSingle(json[key].ToString());
@@ -55,7 +55,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static string String(JsonData json, string key, string defaultValue = "") {
+	public static string String(this JsonData json, string key, string defaultValue = "") {
 		string value;
 		if(((IDictionary)json).Contains(key)) {
 			value = json[key].ToString();
@@ -66,7 +66,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static int[] IntArray(JsonData json, string key) {
+	public static int[] IntArray(this JsonData json, string key) {
 		int[] value;
 		if(((IDictionary)json).Contains(key)) {
 			value = new int[json[key].Count];
@@ -80,7 +80,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static float[] FloatArray(JsonData json, string key) {
+	public static float[] FloatArray(this JsonData json, string key) {
 		float[] value;
 		if(((IDictionary)json).Contains(key)) {
 			value = new float[json[key].Count];
@@ -94,7 +94,7 @@ public static class JsonToValue {
 		return value;
 	}
 
-	public static string[] StringArray(JsonData json, string key) {
+	public static string[] StringArray(this JsonData json, string key) {
 		string[] value;
 		if(((IDictionary)json).Contains(key)) {
 			value = new string[json[key].Count];

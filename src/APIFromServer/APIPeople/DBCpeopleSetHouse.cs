@@ -52,7 +52,7 @@ public class DBCpeopleSetHouse : DBCommandBase
 		
 		if( result.isSuccess )
 		{
-			targetPeople.id = (Int64) JsonToValue.Int( result.data[ "people" ], "id", -1 ) ;
+			targetPeople.id = JsonToValue.Int( result.data[ "people" ], "id", -1 ) ;
 		}
 		
 		executing = Status.completed ;

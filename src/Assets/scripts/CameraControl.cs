@@ -279,7 +279,7 @@ public class CameraControl : MonoBehaviour
 		return speed;
 	}
 
-	public float moveTo(Vector2 _newPosition, bool immediately)
+	public float moveTo(Vector2 _newPosition, bool immediately = false)
 	{
 		this.newPosition = this.checkBoundary(_newPosition);
 		this.newPosition.z = base.transform.position.z;

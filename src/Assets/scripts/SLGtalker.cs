@@ -66,7 +66,7 @@ public class SLGtalker: MonoBehaviour {
 	 * Parameter contentName could be "say:xxx", "emote:xxx" or others plane text.
 	 * So this method can be used also to draw icon or display specific status.
 	 */
-    public void say(string contentName, float duration) {
+    public void say(string contentName, float duration = -1f) {
         // ignore saying the same thing
         if (currentTalkingContent == contentName) { return; }
         if (isGossiping() && contentName.StartsWith("emote:")) { return; }

@@ -146,14 +146,14 @@ public class Wolf : MonoBehaviour
 		case 1:
 			sAnim.state.SetAnimation(0, "action_01", false);
 			SFXspeaker.play(gameObject, "random_wolf", 1f);
-			sAnim.state.AddAnimation(0, "action_01", true);
-			sAnim.state.AddAnimation(0, "idle", true);
+			sAnim.state.AddAnimation(0, "action_01", true, 0);
+			sAnim.state.AddAnimation(0, "idle", true, 0);
 			movementTimer = Random.Range(5.2f, 6f);
 			break;
 		case 2:
 			sAnim.state.SetAnimation(0, "action_02", false);
 			SFXspeaker.play(gameObject, "random_wolf", 1f);
-			sAnim.state.AddAnimation(0, "idle", true);
+			sAnim.state.AddAnimation(0, "idle", true, 0);
 			movementTimer = Random.Range(5.2f, 6f);
 			break;
 		}
@@ -227,7 +227,7 @@ public class Wolf : MonoBehaviour
 		
 		sAnim.state.SetAnimation(0, "cage_fall", false);
 		SFXspeaker.play(gameObject, "random_wolf", 1f);
-		sAnim.state.AddAnimation(0, "cage_inside", true);
+		sAnim.state.AddAnimation(0, "cage_inside", true, 0);
 		
 		yield return new WaitForSeconds(1f);
 		float alpha = 1f;

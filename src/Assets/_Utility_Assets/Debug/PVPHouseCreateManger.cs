@@ -240,13 +240,13 @@ public class PVPHouseCreateManger : MonoBehaviour
 		Transform houseFlow = totem.parent.Find("HouseFlow");
 		Transform avatar;
 
-		BlessingStaticInfoObject blessingStaticInfo = dbManager.blessingSettings[(int)target.id];
+		BlessingStaticInfoObject blessingStaticInfo = dbManager.blessingSettings[target.id];
 		Transform blessing = Resources.Load<Transform>("Totem/Blessings/" + blessingStaticInfo.component);
 		
 		avatar = Instantiate(blessing, totem.position + new Vector3(0, 0, -0.01f), Quaternion.identity) as Transform;
 		avatar.parent = totem;
 		
-		if(target.id >= 101)
+		if((int)target.id >= 101)
 		{
 			foreach(Transform child in avatar)
 			{

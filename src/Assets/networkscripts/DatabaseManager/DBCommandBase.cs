@@ -196,7 +196,7 @@ public class DBCommandBase
    	 	MemoryStream ms = new MemoryStream(bytes);
     	CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
     	byte[] plaintext = new byte[bytes.Length];
-    	cs.Read(plaintext, 0, plaintext.Length);
+    	int n, total = 0; while((n = cs.Read(plaintext, total, plaintext.Length - total)) > 0) total += n;
     	string str = Encoding.UTF8.GetString(plaintext);
 		str = str.TrimEnd('\0');
 	    return str;

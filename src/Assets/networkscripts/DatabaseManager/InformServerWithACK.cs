@@ -22,3 +22,12 @@ namespace APItype
 	    public InformServerWithoutACK () {}
 	}
 }
+
+// the same marks as one attribute, on the DBC extension methods: [APItype(RequestingData=true)], [APItype(InformServerWithoutACK=true)], ...
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true)]
+public class APItypeAttribute : Attribute
+{
+	public bool RequestingData { get; set; }
+	public bool InformServerWithACK { get; set; }
+	public bool InformServerWithoutACK { get; set; }
+}

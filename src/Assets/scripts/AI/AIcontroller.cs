@@ -140,7 +140,7 @@ public class AIcontroller : MonoBehaviour
 		parameters.Add(param);
 	}
 
-	public void setAI(string aiName, float duration, params object[] param)
+	public void setAI(string aiName, float duration = -1f, params object[] param)
 	{
 		aiList.Clear();
 		durations.Clear();

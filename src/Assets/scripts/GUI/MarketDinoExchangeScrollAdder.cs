@@ -1,4 +1,3 @@
-using yrGameData;
 
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using yrGameData;
-using yrCoroutine;
 
 using UnityEngine;
 using System.Collections;

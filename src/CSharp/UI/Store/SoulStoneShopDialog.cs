@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Tapjoy;
 
 public class SoulStoneShopDialog : UIDialog {
 	DatabaseManager dbManager;

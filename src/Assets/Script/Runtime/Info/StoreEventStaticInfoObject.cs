@@ -116,11 +116,11 @@ public class StoreEventStaticInfoObject
         this.imgURL = imgURL;
     }
 
-	public IEnumerator fetchBannerImageToSprite(Action<Sprite> sprite)
+	public IEnumerator fetchBannerImageToSprite(Action<Sprite> sprite = null)
 	{
 		Debug.Log(imgURL);
 		if (bannerShowOut == null) {
-			sprite.Invoke(Resources.Load<Sprite>("UI/StoreDialog/Textures/Locale/"+DatabaseManager.getRuntime().locale+"/EventBG_01"));
+			sprite?.Invoke(Resources.Load<Sprite>("UI/StoreDialog/Textures/Locale/"+DatabaseManager.getRuntime().locale+"/EventBG_01"));
 			if (getBannering) {
 				while (!getBannerOver) {
 					yield return null;
@@ -131,7 +131,7 @@ public class StoreEventStaticInfoObject
 				yield break;
 			} 
 		} else {
-			sprite.Invoke(bannerShowOut);
+			sprite?.Invoke(bannerShowOut);
 			yield break;
 		}
 		WWW www = new WWW(imgURL);

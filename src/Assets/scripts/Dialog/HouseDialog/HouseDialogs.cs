@@ -1027,7 +1027,7 @@ public class HouseDialogs : MonoBehaviour, IDialogEntries
         {
             if (buy.isOn())
             {
-                int cost = dbManager.getSoulgemCost(dbManager.houseRequirement[chooseBuildingDlg.result].resource);
+                int cost = dbManager.getSoulgemCost(dbManager.houseRequirement[(int)chooseBuildingDlg.result].resource);
                 int soulgemCost = dbManager.getSoulgemCost(cost);
 
                 if (chooseBuildingDlg.availableType == 0)

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DragonDefence.DragonDefenceClient.DragonDefencePvPClient;
 
 public class CombatRecordDialog : UIDialog
 {

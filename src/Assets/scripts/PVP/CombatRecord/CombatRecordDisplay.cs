@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using DragonDefence.DragonDefenceClient.DragonDefencePvPClient;
 
 public class CombatRecordDisplay : UIIcon
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using DragonDefence.DragonDefenceClient.DragonDefencePvPClient;
 
 public class CombatRecordScrollAdder : UIScrollFieldAdder
 {

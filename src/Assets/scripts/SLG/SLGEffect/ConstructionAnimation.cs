@@ -10,7 +10,7 @@ public class ConstructionAnimation : MonoBehaviour {
 	public float minimumAnimationTime = 2.4f;
 	private long[] timeSteps;
 
-	public long begin(long startTime, long finishTime) {
+	public long begin(long startTime, long finishTime = -1) {
 		reset();
 		timeSteps = new long[sprites.Length + 1];
 		timeSteps[0] = startTime;

@@ -84,7 +84,7 @@ public class ReadMailDialog : UIDialog
 			title.setText( mail.title );
 			message.setText( mail.message );
 			float mailSize = message.renderer.bounds.size.y;
-			readMailScrollAdder.getGiftList( gift.item, mailSize );
+			readMailScrollAdder.getGiftList( this.gift.item, mailSize );
 			cancelLabel.setText( dbManager.localeString("dialogs", "cancel") );
 			confirmLabel.setText( dbManager.localeString("dialogs", "readMail", "accept") );
 			break;

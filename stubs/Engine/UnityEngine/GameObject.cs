@@ -1,0 +1,325 @@
+// Stands in for UnityEngine.GameObject: a named, activatable holder of components in the Transform hierarchy.
+// A placeholder (a blank scene root made by EngineLoop.CreatePlaceholder, a Resources prefab and its copies)
+// stands in for missing scene and prefab data: GetComponent of an absent concrete component adds it, and a
+// component that it receives gets its serialized fields filled the way Unity's serialization would.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		const int maxFillDepth = 3;
+
+		internal readonly List<Component> components = new List<Component>();
+		readonly Transform m_transform;
+		internal bool m_active = true;
+		internal string m_tag = "Untagged";
+		internal bool asset;        // a root that is not in the scene: a prefab template
+		internal bool keep;         // DontDestroyOnLoad
+		internal bool placeholder;
+		internal int fillDepth;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name) : this(name, false)
+		{
+			EngineLoop.addRoot(this);
+		}
+
+		internal GameObject(string name, bool asset)
+		{
+			this.name = name;
+			this.asset = asset;
+			m_transform = (Transform)attach(typeof(Transform));
+		}
+
+		public Transform transform
+		{
+			get { return m_transform; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public bool activeSelf
+		{
+			get { return m_active; }
+		}
+
+		internal bool activeInHierarchy
+		{
+			get
+			{
+				for (Transform t = m_transform; ; t = t.m_parent)
+				{
+					GameObject g = t.gameObject;
+					if (!g.m_active || g.destroyed)
+						return false;
+					if (t.m_parent == null)
+						return !g.asset;
+				}
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_active == value)
+				return;
+			m_active = value;
+			EngineLoop.refreshTree(this);
+		}
+
+		public static GameObject Find(string name)
+		{
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0)
+				return null;
+			foreach (GameObject root in EngineLoop.roots.ToArray())
+			{
+				GameObject found = findPath(root, parts, rooted);
+				if ((object)found != null)
+					return found;
+			}
+			return null;
+		}
+
+		static GameObject findPath(GameObject g, string[] parts, bool rooted)
+		{
+			if (!g.m_active || g.destroyed)
+				return null;
+			if (g.name == parts[parts.Length - 1])
+			{
+				Transform t = g.transform;
+				int i = parts.Length - 2;
+				for (; i >= 0; i--)
+				{
+					t = t.m_parent;
+					if (t == null || t.gameObject.name != parts[i])
+						break;
+				}
+				if (i < 0 && (!rooted || t.m_parent == null))
+					return g;
+			}
+			foreach (Transform child in g.transform.children)
+			{
+				GameObject found = findPath(child.gameObject, parts, rooted);
+				if ((object)found != null)
+					return found;
+			}
+			return null;
+		}
+
+		// Components ---------------------------------------------------------------------------------------
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+			{
+				Debug.LogError("AddComponent asking for invalid type " + componentType);
+				return null;
+			}
+			EngineLoop.beginLoading();
+			try
+			{
+				foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				{
+					Type need = concrete(r.m_Type0);
+					if (need != null && (object)find(r.m_Type0) == null)
+						AddComponent(need);
+				}
+				Component c = attach(componentType);
+				if (placeholder)
+					fill(c);
+				EngineLoop.refresh(c);
+				return c;
+			}
+			finally
+			{
+				EngineLoop.endLoading();
+			}
+		}
+
+		// a new component without its lifecycle (the copy of Instantiate, the Transform)
+		internal Component attach(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.m_gameObject = this;
+			components.Add(c);
+			EngineLoop.register(c);
+			return c;
+		}
+
+		internal Component find(Type type)
+		{
+			foreach (Component c in components)
+				if (type.IsInstanceOfType(c) && !c.destroyed)
+					return c;
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)getComponent(typeof(T));
+		}
+
+		internal Component getComponent(Type type)
+		{
+			Component c = find(type);
+			if ((object)c == null && placeholder)
+			{
+				Type t = concrete(type);
+				if (t != null)
+					c = AddComponent(t);
+			}
+			return c;
+		}
+
+		internal Component getComponent(string type)
+		{
+			foreach (Component c in components)
+				if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
+					return c;
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in components)
+				if (c is T && !c.destroyed)
+					list.Add((T)(object)c);
+			return list.ToArray();
+		}
+
+		// what a placeholder adds for a component type: the type itself, or the usual kind of an abstract one
+		Type concrete(Type t)
+		{
+			if (t == typeof(Renderer))
+				return (object)find(typeof(TextMesh)) != null ? typeof(MeshRenderer) : typeof(SpriteRenderer);
+			if (t == typeof(Collider2D))
+				return typeof(BoxCollider2D);
+			if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters)
+				return null;
+			return t;
+		}
+
+		// Placeholder data ---------------------------------------------------------------------------------
+
+		// fills the null serialized fields of a component given to a placeholder, before its Awake
+		void fill(Component c)
+		{
+			if (fillDepth >= maxFillDepth)
+				return;
+			for (Type t = c.GetType(); !isEngineBase(t); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!serialized(f) || f.GetValue(c) != null)
+						continue;
+					object v = blank(f);
+					if (v != null)
+						f.SetValue(c, v);
+				}
+			}
+		}
+
+		object blank(FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			if (ft == typeof(string))
+				return "";
+			if (ft.IsArray)
+				return ft.GetArrayRank() == 1 ? Array.CreateInstance(ft.GetElementType(), 0) : null;
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				return Activator.CreateInstance(ft);
+			if (ft != typeof(GameObject) && concrete(ft) == null)
+				return null;
+			// a prefab reference is a template outside the scene, anything else a child
+			GameObject g;
+			if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
+				g = new GameObject(f.Name, true);
+			else
+			{
+				g = new GameObject(f.Name, false);
+				g.transform.m_parent = transform;
+				transform.children.Add(g.transform);
+			}
+			g.placeholder = true;
+			g.fillDepth = fillDepth + 1;
+			if (ft == typeof(GameObject))
+				return g;
+			return g.getComponent(ft);
+		}
+
+		// a blank child that Transform.Find of a placeholder gives for an absent name
+		internal GameObject placeholderChild(string name)
+		{
+			GameObject g = new GameObject(name, false);
+			g.placeholder = true;
+			g.fillDepth = fillDepth;
+			g.transform.m_parent = transform;
+			transform.children.Add(g.transform);
+			return g;
+		}
+
+		// Messages -----------------------------------------------------------------------------------------
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			EngineLoop.sendMessage(this, methodName, true, value, options);
+		}
+
+		public void BroadcastMessage(string methodName)
+		{
+			broadcast(methodName, false, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			broadcast(methodName, false, null, options);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			broadcast(methodName, true, parameter, options);
+		}
+
+		internal void broadcast(string methodName, bool hasArg, object arg, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (GameObject g in activeTree())
+				received |= EngineLoop.sendMessage(g, methodName, hasArg, arg, SendMessageOptions.DontRequireReceiver);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		// this object and its descendants that are active
+		internal List<GameObject> activeTree()
+		{
+			List<GameObject> list = new List<GameObject>();
+			if (activeInHierarchy)
+				collect(this, list);
+			return list;
+		}
+
+		static void collect(GameObject g, List<GameObject> list)
+		{
+			list.Add(g);
+			foreach (Transform child in g.transform.children)
+				if (child.gameObject.m_active && !child.destroyed)
+					collect(child.gameObject, list);
+		}
+	}
+}
