@@ -135,8 +135,9 @@ string r = string.Empty;
 for(int i = 0; i < result.Length; i ++){r += Convert.ToString(result[i], 16).PadLeft(2, '0');}return r.TrimStart('0');}public void inspectResetTime(){if(now > dailyResetTime){tribeInfo.pvpTimes = 0;missionCenter.resetDailyMission();dailyBonusList.Clear();dailyBonusList.AddRange(nextDailyBonusList);
 adPlayCount = 0;nextAnnouncementTime = 0;updateFBFriend = true;dailyResetTime += millisecondsPerDay;}}
 #endregion
-public enum EventType{random = 1,createHouse = 2,createSpace = 3,upgradeHouse = 4,createZoo = 5,upgradeDino = 6,evoluteDino = 7,upgradeRune = 8,}public enum HouseType{house = 1,arrowTower = 2,eggTower = 3,wall = 4,evoWorkshop = 5,space = 6,
-watchtower = 9,
+public enum languages{Chinese_Traditional = 0,Chinese_Simplified = 1,}public enum EventType{random = 1,createHouse = 2,createSpace = 3,upgradeHouse = 4,createZoo = 5,upgradeDino = 6,evoluteDino = 7,upgradeRune = 8,}public enum HouseType{house = 1,arrowTower = 2,eggTower = 3,wall = 4,evoWorkshop = 5,space = 6,
+totem = 8,watchtower = 9,
+blessing = 10,
 }public enum ProfitType{coin = 1,evoItem1 = 2,evoItem2 = 3,evoItem3 = 4,evoItem4 = 5,constructing = 6,nothing = 7,
 }public enum BlessingID{grizzleOfApatosaurus1 = 1,grizzleOfApatosaurus2 = 2,grizzleOfApatosaurus3 = 3,rageOfTyrannosaurus1 = 4,rageOfTyrannosaurus2 = 5,rageOfTyrannosaurus3 = 6,roarOfStegosaurus1 = 7,roarOfStegosaurus2 = 8,roarOfStegosaurus3 = 9,mercyOfAnkylosaurus1 = 10,mercyOfAnkylosaurus2 = 11,mercyOfAnkylosaurus3 = 12,serverTop1 = 101,serverTop2 = 102,serverTop3 = 103,nationTop1 = 201,nationTop2 = 202,nationTop3 = 203,}public enum BlessingEffect{houseProfit = 1,dinoAtk = 2,houseAtk = 3,protection = 4,serverFlags = 9,nationFlags = 10,}
 }

@@ -12,6 +12,7 @@ public class Stage{
 	public string raw{get;private set;}
 	public int ch{get;private set;}
 	public int st{get;private set;}
+	public int chapterID{get{return ch;}}
 	public int cutsceneFlag{
 		get{
 			return _cutsceneFlag;

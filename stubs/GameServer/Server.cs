@@ -197,7 +197,7 @@ namespace GameServer
 						return Reply.fail(ErrorType.differentLoginHash, "loginHash differs for member " + id);
 					}
 				}
-				return entry.run(call);
+				return Progress.apply(call, path, entry.run);
 			}
 		}
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class DamageSender : MonoBehaviour
 {
+	public static class DefenceAttackType { public const int None = 0, Defence = 1, Percent = 2; }
+	public static class WhatAttackTypeCanResetDamage { public const int None = 0; }
 	public CreatHitFloatTextController.FloatTextType floatTextType;
 	public int hitDamage;
 	public float hitPercentDamage;

@@ -152,7 +152,7 @@ public class MailDisplay : UIIcon
 				cancelBtn.hide ();
 				giftIcon.hide ();
 
-				ItemInfoObject itemInfoClover = new ItemInfoObject (ItemInfoObject.Type.clover, 1);
+				ItemInfoObject itemInfoClover = new ItemInfoObject ((int)DatabaseManager.ItemType.clover, 1);
 				itemDisplay.setItem (itemInfoClover);
 				itemDisplay.show ();
 				confirmBtn.transform.localPosition = new Vector3 (2.15f, -0.12f, -0.1f);
@@ -164,7 +164,7 @@ public class MailDisplay : UIIcon
 				cancelBtn.hide ();
 				giftIcon.hide ();
 
-				ItemInfoObject itemInfoCoin = new ItemInfoObject (ItemInfoObject.Type.coin, 50);
+				ItemInfoObject itemInfoCoin = new ItemInfoObject ((int)DatabaseManager.ItemType.coin, 50);
 				itemDisplay.setItem (itemInfoCoin);
 				itemDisplay.show ();
 				confirmBtn.transform.localPosition = new Vector3 (2.15f, -0.12f, -0.1f);

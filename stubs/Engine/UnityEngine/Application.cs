@@ -217,6 +217,12 @@ namespace UnityEngine
 			LogError(string.Format(format, args));
 		}
 
+		// context: the object the message is about (the editor highlights it)
+		public static void LogErrorFormat(Object context, string format, params object[] args)
+		{
+			LogError(string.Format(format, args));
+		}
+
 		// lines are drawn in the editor's scene view only
 		public static void DrawLine(Vector3 start, Vector3 end, Color color)
 		{

@@ -3,6 +3,7 @@
 // stands in for missing scene and prefab data: GetComponent of an absent concrete component adds it, and a
 // component that it receives gets its serialized fields filled the way Unity's serialization would.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -10,7 +11,7 @@ namespace UnityEngine
 {
 	public sealed class GameObject : Object
 	{
-		const int maxFillDepth = 3;
+		const int maxFillDepth = 6;
 
 		internal readonly List<Component> components = new List<Component>();
 		readonly Transform m_transform;
@@ -142,6 +143,9 @@ namespace UnityEngine
 				Component c = attach(componentType);
 				if (placeholder)
 					fill(c);
+				// the scene's sprite is missing art: a blank one
+				if (placeholder && c is SpriteRenderer)
+					((SpriteRenderer)c).sprite = Sprite.Create(Texture2D.blank(), new Rect(0f, 0f, 0f, 0f), Vector2.zero, 100f);
 				EngineLoop.refresh(c);
 				return c;
 			}
@@ -180,7 +184,8 @@ namespace UnityEngine
 			if ((object)c == null && placeholder)
 			{
 				Type t = concrete(type);
-				if (t != null)
+				// one renderer per object, as in Unity: a text's object has no sprite
+				if (t != null && !(typeof(Renderer).IsAssignableFrom(t) && (object)find(typeof(Renderer)) != null))
 					c = AddComponent(t);
 			}
 			return c;
@@ -217,7 +222,8 @@ namespace UnityEngine
 
 		// Placeholder data ---------------------------------------------------------------------------------
 
-		// fills the null serialized fields of a component given to a placeholder, before its Awake
+		// fills the null serialized fields of a component given to a placeholder, before its Awake; a null array or list
+		// of objects, or an empty one of sprites/sounds/materials (prefab data, not a runtime list), gets one blank element
 		void fill(Component c)
 		{
 			if (fillDepth >= maxFillDepth)
@@ -226,33 +232,50 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (!serialized(f) || f.GetValue(c) != null)
+					if (!serialized(f))
 						continue;
-					object v = blank(f);
+					object v = f.GetValue(c);
+					IList list = v as IList;
+					if (v != null && (list == null || list.Count > 0 || !holdsAssets(f.FieldType)))
+						continue;
+					v = blank(f.FieldType, f.Name);
 					if (v != null)
 						f.SetValue(c, v);
 				}
 			}
 		}
 
-		object blank(FieldInfo f)
+		static bool holdsAssets(Type ft)
 		{
-			Type ft = f.FieldType;
+			Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
+			return et != null && typeof(Object).IsAssignableFrom(et) && !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject);
+		}
+
+		object blank(Type ft, string name)
+		{
 			if (ft == typeof(string))
 				return "";
-			if (ft.IsArray)
-				return ft.GetArrayRank() == 1 ? Array.CreateInstance(ft.GetElementType(), 0) : null;
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-				return Activator.CreateInstance(ft);
+			bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+			if (ft.IsArray || isList)
+			{
+				Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+				object element = typeof(Object).IsAssignableFrom(et) ? blank(et, name) : null;
+				IList list = ft.IsArray ? Array.CreateInstance(et, element != null ? 1 : 0) : (IList)Activator.CreateInstance(ft);
+				if (element != null && ft.IsArray)
+					list[0] = element;
+				else if (element != null)
+					list.Add(element);
+				return ft.IsArray && ft.GetArrayRank() != 1 ? null : list;
+			}
 			if (ft != typeof(GameObject) && concrete(ft) == null)
-				return null;
+				return Resources.blank(ft);
 			// a prefab reference is a template outside the scene, anything else a child
 			GameObject g;
-			if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
-				g = new GameObject(f.Name, true);
+			if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
+				g = new GameObject(name, true);
 			else
 			{
-				g = new GameObject(f.Name, false);
+				g = new GameObject(name, false);
 				g.transform.m_parent = transform;
 				transform.children.Add(g.transform);
 			}

@@ -93,7 +93,7 @@ namespace UnityEngine
 			return (GameObject)o;
 		}
 
-		static Object blank(Type t)
+		internal static Object blank(Type t)
 		{
 			if (t == typeof(Sprite))
 				return new Sprite(Texture2D.blank(), new Bounds(Vector3.zero, Vector3.zero));

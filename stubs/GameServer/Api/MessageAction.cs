@@ -85,7 +85,7 @@ namespace GameServer
 			long taskId = c.getLong("taskId");
 			JsonNode task = c.member.tasks.FirstOrDefault(t => Call.toLong(t["taskId"]) == taskId);
 			JsonObject mission = c.tables.rows("missions.dat", "id", taskId).FirstOrDefault();
-			if (task == null || mission == null) return Reply.fail(ErrorType.checkDataFailed, "no task " + taskId);
+			if (task == null || mission == null || !Progress.finished(c, task, mission)) return Reply.fail(ErrorType.checkDataFailed, "no finished task " + taskId);
 			State.addItems(c.member.tribe, mission["gifts"] as JsonArray ?? new JsonArray());
 			c.member.tasks.Remove(task);
 			JsonObject next = c.tables.rows("missions.dat", "groupId", Call.toLong(mission["groupId"]))

@@ -3,6 +3,11 @@ using System.Collections.Generic;
 
 public class House : MonoBehaviour
 {
+	// the kinds drawn with the BuildingAvatar (HouseManager.appendAvatar): their picture is avatar "building/pivot"
+	public const int HQHouse = (int)DatabaseManager.HouseType.house;
+	public const int CoconutHouse = (int)DatabaseManager.HouseType.arrowTower;
+	public const int DomeHouse = (int)DatabaseManager.HouseType.wall;
+	public const int NightHouse = (int)DatabaseManager.HouseType.space;
 
 	// DataBase
 	public DatabaseManager dbManager;
@@ -149,7 +154,7 @@ public class House : MonoBehaviour
         staticData = dbManager.houseSettings[type][level];
 
         Transform flag = transform.Find("Flag");
-        if (flag != null) {
+        if (flag != null && houseManager.allFlags != null) {	// the watchtower is made before the house manager
             flag.Find("HouseLV").GetComponent<SpriteRenderer>().sprite = houseManager.allFlags.get("HouseLV_" + level.ToString("00"));
         }
 

@@ -536,7 +536,7 @@ public class PVPHouseCreateManger : MonoBehaviour
 	string getAimingSpotName(int type, int photoID)
 	{
 
-		if(type == (int)DatabaseManager.HouseType.evo)
+		if(type == (int)DatabaseManager.HouseType.evoWorkshop)
 		{
 			return "Houses/PVPHouseItem/HouseAimingSpot/AimingSpot_EvoWorkshop";
 		}
@@ -560,7 +560,7 @@ public class PVPHouseCreateManger : MonoBehaviour
 	string getAttackerName(int type, int photoID)
 	{
 
-		if(type == (int)DatabaseManager.HouseType.evo)
+		if(type == (int)DatabaseManager.HouseType.evoWorkshop)
 		{
 			return "Houses/PVPHouseItem/PVPHouseAttack/Attack_EvoWorkshop";
 		}
@@ -599,7 +599,7 @@ public class PVPHouseCreateManger : MonoBehaviour
 	
 	string getProjectileName(int type)
 	{
-		if(type == (int)DatabaseManager.HouseType.egg)
+		if(type == (int)DatabaseManager.HouseType.eggTower)
 		{
 			return "Projectile/EggTowerProjectile";
 		}

@@ -16,6 +16,8 @@ public class SLGBigGhostFire : MonoBehaviour
 
     private bool dying = false; //var to control harvest action happen just 1 times    
     public int type; // 1: mission    2: tribalBoss
+    // initialize's typeID for a defence report's fire: the defence held (log result 1) or the attacker won
+    public static class GhostFireType { public const int friend = 1, enemy = 2; }
 
     private Vector3 ghostfireStartPos;
     private Vector3 attackerNameBGStartPos;

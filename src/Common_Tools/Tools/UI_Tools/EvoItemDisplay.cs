@@ -100,8 +100,8 @@ public class EvoItemDisplay : UIIcon {
                 hintLabel.hide();
                 confirmBtn.enabled = true;
                 costLabel.text = evoItemData.cost.ToString();
-                costLabel.color = evoItemData.resourceType == (int)DatabaseManager.ItemType.money ? new Color(1f, 0.78f, 0f, 1f) : new Color(0.7f, 0.39f, 1f, 1f);
-                (resourceType.renderer as SpriteRenderer).sprite = evoItemData.resourceType == (int)DatabaseManager.ItemType.money ? coinSprite : soulgemSprite;
+                costLabel.color = evoItemData.resourceType == (int)DatabaseManager.ItemType.coin ? new Color(1f, 0.78f, 0f, 1f) : new Color(0.7f, 0.39f, 1f, 1f);
+                (resourceType.renderer as SpriteRenderer).sprite = evoItemData.resourceType == (int)DatabaseManager.ItemType.coin ? coinSprite : soulgemSprite;
                 (resourceType.renderer as SpriteRenderer).color = new Color(1f, 1f, 1f, 1f);
                 UILabel.centerWithIcon(resourceType, costLabel, confirmBtn.transform.position + Vector3.back * .1f, .08f);
                 timeInfo.show();
@@ -151,10 +151,10 @@ public class EvoItemDisplay : UIIcon {
                 hintLabel.GetComponent<TextMeshEx>().setText(string.Format(dbManager.localeString("dialogs", "evoWorkshop", "unlockDesc"), id - 10));
                 hintLabel.show();
                 costLabel.text = evoItemData.cost.ToString();
-                (resourceType.renderer as SpriteRenderer).sprite = evoItemData.resourceType == (int)DatabaseManager.ItemType.money ? coinSprite : soulgemSprite;
+                (resourceType.renderer as SpriteRenderer).sprite = evoItemData.resourceType == (int)DatabaseManager.ItemType.coin ? coinSprite : soulgemSprite;
                 UILabel.centerWithIcon(resourceType, costLabel, confirmBtn.transform.position + Vector3.back * .1f, .08f);
                 confirmBtn.enabled = false;
-                costLabel.color = evoItemData.resourceType == (int)DatabaseManager.ItemType.money ? new Color(1f, 0.78f, 0f, .75f) : new Color(0.7f, 0.39f, 1f, .75f);
+                costLabel.color = evoItemData.resourceType == (int)DatabaseManager.ItemType.coin ? new Color(1f, 0.78f, 0f, .75f) : new Color(0.7f, 0.39f, 1f, .75f);
                 (resourceType.renderer as SpriteRenderer).color = new Color(1f, 1f, 1f, .75f);
                 timeInfo.show();
                 timeInfoComplete.hide();

@@ -40,7 +40,7 @@ public class HouseManager : MonoBehaviour {
 					instantiateHouse(hdi);
 				}
 			}else{
-				if(hdi.type < 5 && hdi.profitType != 6){
+				if(hdi.type < 5 && hdi.profitType != 6 || option == TribeCreator.InstantiateOption.SLG && hdi.type != (int)DatabaseManager.HouseType.watchtower){
 					instantiateHouse(hdi);
 				}
 			}

@@ -109,7 +109,7 @@ public class MenuDialogs : MonoBehaviour, IDialogEntries {
 				case MenuDialogEntry.main:          StartCoroutine(menuDialogFlowControl());          break;
 				case MenuDialogEntry.option:        StartCoroutine(optionDialogFlowControl());        break;
 				case MenuDialogEntry.friend:
-					FriendDialog.FriendPages defaultPage = FriendDialog.FriendPages.friendList;
+					FriendDialog.FriendPages defaultPage = FriendDialog.FriendPages.list;
 					if (param.Length >= 2) { defaultPage = (FriendDialog.FriendPages)param[1]; }
 					StartCoroutine(friendDialogFlowControl(defaultPage));                    
 					break;

@@ -139,7 +139,7 @@ public class SLGHouse : MonoBehaviour
 
 	public float getCurrentProfit ()
 	{
-		if (house.type != (int)DatabaseManager.HouseType.bank)
+		if (house.type != (int)DatabaseManager.HouseType.house)
 		{
 			return 0.0f;
 		}
@@ -183,7 +183,7 @@ public class SLGHouse : MonoBehaviour
 
 	public void showHarvestUI ()
 	{
-		if (house.type == (int)DatabaseManager.HouseType.bank && house.profitType != 6)
+		if (house.type == (int)DatabaseManager.HouseType.house && house.profitType != 6)
 		{
 			harvestCoinBubble.show();
 		}

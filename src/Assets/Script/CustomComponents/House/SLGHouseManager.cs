@@ -235,7 +235,7 @@ public class SLGHouseManager : MonoBehaviour
 		tribalManager.gainExp(DatabaseManager.EventType.createHouse);
 		target.house.newConstructed = true;
 		
-		if (target.house.type == (int)DatabaseManager.HouseType.bank)
+		if (target.house.type == (int)DatabaseManager.HouseType.house)
 		{
 			target.house.profitType = 1;
 			target.house.profitStartTime = DatabaseManager.now;
@@ -273,7 +273,7 @@ public class SLGHouseManager : MonoBehaviour
 		tribalManager.gainExp(DatabaseManager.EventType.createHouse);
 		target.house.newConstructed = true;
 		
-		if (target.house.type == (int)DatabaseManager.HouseType.bank)
+		if (target.house.type == (int)DatabaseManager.HouseType.house)
 		{
 			target.house.profitType = 1;
 			target.house.profitStartTime = DatabaseManager.now;
@@ -295,7 +295,7 @@ public class SLGHouseManager : MonoBehaviour
 	{
 		foreach (SLGHouse slgHouse in slgHouses)
 		{
-			if (slgHouse.house.type == (int)DatabaseManager.HouseType.bank && slgHouse.house.profitType == 1)
+			if (slgHouse.house.type == (int)DatabaseManager.HouseType.house && slgHouse.house.profitType == 1)
 			{
 				slgHouse.changeProfitSpeed();
 			}

@@ -28,7 +28,7 @@ public class ConstructionSign : MonoBehaviour
     /// <remarks>如果是-1，表示建造已完成</remarks>
     public long updateTimeLeft()
     {
-        if(slgHouse.house.profitType != (long)Cons.AssetProfitType.Construction)
+        if(slgHouse.house.profitType != (long)DatabaseManager.ProfitType.constructing)
         {
             isHiding=false;
             hide();

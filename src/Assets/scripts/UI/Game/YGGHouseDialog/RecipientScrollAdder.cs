@@ -73,7 +73,7 @@ public class RecipientScrollAdder : UIScrollFieldAdder {
 
 		data.Clear();
 		
-		if(outboxPage.currentMode == OutboxPage.Mode.sendClover)
+		if(outboxPage.currentMode == OutboxPage.OutboxMode.giftClover)
 		{
 			foreach(FriendInfoObject fd in dbManager.socialHub.myFriendList)
 			{
@@ -100,7 +100,7 @@ public class RecipientScrollAdder : UIScrollFieldAdder {
 		}
 		else
 		{
-			if(outboxPage.currentMode == OutboxPage.Mode.sendClover)
+			if(outboxPage.currentMode == OutboxPage.OutboxMode.giftClover)
 				outboxPage.hint.setText(dbManager.localeString(new string[]{"dialogs", "mail", "allCloverSend"}));
 			else
 				outboxPage.hint.setText(dbManager.localeString(new string[]{"dialogs", "mail", "allCloverRequestSend"}));

@@ -124,7 +124,7 @@ public class BattleResultDialog : MonoBehaviour
 			for(int i = 0; i < resultInfoObject.passGifts.Count; ++i)
 			{
 				ItemInfoObject unit = resultInfoObject.passGifts[i];
-				if(unit.type == (int)DatabaseManager.ItemType.SummonGem)
+				if(unit.type == (int)DatabaseManager.ItemType.summonGem)
 				{
 					int gameResultInt = resultInfoObject.gameResult ? 10 : 1;
 					unit.amount -= (resultInfoObject.summonGem*gameResultInt);
@@ -189,11 +189,11 @@ public class BattleResultDialog : MonoBehaviour
 		GameResultInfo resultInfoObject = pvpManager.gameResultInfo;
 		foreach(ItemInfoObject info in resultInfoObject.passGifts)
 		{
-			if(info.type == (int)DatabaseManager.ItemType.SummonGem)
+			if(info.type == (int)DatabaseManager.ItemType.summonGem)
 			{
 				getSummon = info.amount;
 			}
-			else if(info.type == (int)DatabaseManager.ItemType.Coin)
+			else if(info.type == (int)DatabaseManager.ItemType.coin)
 			{
 				getCoin = info.amount;
 			}

@@ -50,7 +50,7 @@ public class AttackPattern_HitRandomTarget : AttackPattern {
 
         for (int i = 0; i < randomTimes; i++)
         {
-            if (__dino.state == PVPDino.AttackerState.attack || __dino.state == PVPDino.AttackerState.idle)
+            if (__dino.state == PVPDino.AttackerState.action || __dino.state == PVPDino.AttackerState.idle)
             {
                 if (__soldiers.Count == 0)
                 {

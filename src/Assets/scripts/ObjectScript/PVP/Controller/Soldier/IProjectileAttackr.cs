@@ -1,0 +1,4 @@
+// Marks an attack that flies to its target (Projectile).
+public interface IProjectileAttackr
+{
+}

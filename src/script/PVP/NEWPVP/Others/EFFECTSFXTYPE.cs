@@ -1,0 +1,5 @@
+// The clip index of an effect's SFXPlayer (playSFX).
+public enum EFFECTSFXTYPE
+{
+	hitSFX,
+}
