@@ -11,7 +11,7 @@ public class Zoo : MonoBehaviour
     private WindowManager windowManager = null;
     // end of common
 
-    [NonSerialized] public Dino dino = null;	// the dino in the pen, made at run time
+    public Dino dino = null;
 
     public SpriteRenderer[] feeds;
     public ZooConstructionSign constructionSign = null;

@@ -33,7 +33,7 @@ namespace GameServer
 		public Dictionary<int, int> shareInfo = new Dictionary<int, int>();	// share action type -> amount (1 = link_fb)
 		public Dictionary<int, int> deposits = new Dictionary<int, int>();	// store event id -> amount deposited
 
-		public int showId { get { return 100000 + (int)id; } }
+		public int showId { get { return 10000 + (int)id; } }	// 5 digits: the friend search box takes 5 characters
 		public JsonArray dinos { get { return (JsonArray)tribe["dinos"]; } }
 		public int country { get { return (int)Call.toLong(tribe["country"]); } }
 

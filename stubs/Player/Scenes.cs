@@ -62,7 +62,7 @@ namespace Player
 			root("AnimationLayer", "AnimationManager");
 			root("HouseLayer");
 			root("PeopleLayer");
-			windowManager();
+			windowManager("houseDialogs", "dinoDialogs", "pvpDialogs", "menuDialogs", "storeDialogs", "statusBar", "naviBars");
 		}
 
 		static void pve()
@@ -71,30 +71,70 @@ namespace Player
 			root("PvEcaveScene", "PvEcaveScene");
 			root("HouseLayer");
 			root("PeopleLayer");
-			windowManager();
+			windowManager("pveDialogs", "storeDialogs", "statusBar");
 		}
 
 		static void pvpTest()
 		{
-			root("PVPManagers", "PVPGameManager", "PVPDinoCreateManager", "PVPHouseCreateManger", "PVPSoldierCreateManager",
-				"PVPProjectileCreateManager", "PVPEffectCreateManager", "PVPParticleManager");
+			// the managers' object as the scene has it: its scripts in the order their Start must run (PVPGameManager.Start
+			// uses what the create managers' Start set up), and the references between them that the scene sets
+			GameObject managers = new GameObject("PVPManagers");
+			foreach (string s in new[] { "PVPDinoCreateManager", "PVPHouseCreateManger", "PVPSoldierCreateManager",
+				"PVPProjectileCreateManager", "PVPEffectCreateManager", "PVPParticleManager", "SFXPlayer", "PVPGameManager" })
+				script(managers, s);
+			PVPDinoCreateManager dinos = managers.GetComponent<PVPDinoCreateManager>();
+			dinos.pvpHouseCreatManager = managers.GetComponent<PVPHouseCreateManger>();
+			dinos.pvpSldierCreatManager = managers.GetComponent<PVPSoldierCreateManager>();
+			// the points the houses' attack patterns aim at (they follow the first house)
+			managers.GetComponent<PVPHouseCreateManger>().sceneAttackPoint = root("SceneAttackPoint").transform;
+			// the victory and defeat sounds (missing art: blank)
+			managers.GetComponent<SFXPlayer>().clipList = new System.Collections.Generic.List<AudioClip> {
+				Resources.Load<AudioClip>("PVP/Sounds/Victory"), Resources.Load<AudioClip>("PVP/Sounds/Defeat") };
 			GameObject pivot = cameraPivot();
 			child(pivot, "AudoListener", "SFXPlayer");
 			child(pivot, "MainCamera/MainLight").AddComponent<Light>();
 			child(pivot, "UIAnchors/Top/TimeBar", "HPController", "HealthBar");
 			child(pivot, "UIAnchors/Center/CharmPointTouch", "CharmPointTouchPointer");
+			managers.GetComponent<PVPSoldierCreateManager>().soldierHPIconCreater =
+				child(pivot, "UIAnchors/BottomRight/SoliderHpCreat", "SoldierHPIconCreater").GetComponent<SoldierHPIconCreater>();
 			child(pivot, "UIAnchors/BottomRight/SoliderHpCreat/BG").AddComponent<SpriteRenderer>();
+			// the mini map of the houses (its Start comes after the managers' set it up)
+			managers.GetComponent<PVPHouseCreateManger>().houseMiniMapIconCreater =
+				child(pivot, "UIAnchors/Top/HouseMiniMap", "HouseMiniMapIconCreater").GetComponent<HouseMiniMapIconCreater>();
 			child(pivot, "UIAnchors/TopRight/DefensePlayerIcon");
 			child(pivot, "UIAnchors/TopLeft/OffensivePlayerIcon");
-			foreach (string name in new[] { "AngryPointTarget", "CharmPointTarget", "Skill", "Soldier_01", "Soldier_02", "Soldier_Retreat" })
+			// the battle buttons (PVPSkillUI): soldiers, retreat and the dino's skill, under SoldierUIContent by the names that
+			// PVPGameManager.skillItemUse tells them by
+			PVPSkillUI skills = child(pivot, "UIAnchors/BottomLeft", "PVPSkillUI", "PVPGameStepListener").GetComponent<PVPSkillUI>();
+			skills.soldierUIContent.name = "SoldierUIContent";
+			place(skills.soldier_01_btn, skills.soldierUIContent, "Soldier_01");
+			place(skills.soldier_02_btn, skills.soldierUIContent, "Soldier_02");
+			place(skills.soldier_retreat_btn, skills.soldierUIContent, "Soldier_Retreat");
+			place(skills.skill_btn, skills.soldierUIContent, "Skill");
+			foreach (string name in new[] { "AngryPointTarget", "CharmPointTarget" })
 				child(pivot, "UIAnchors/BottomLeft/SoldierUIContent/" + name);
+			// a replay's own buttons: back to the village, watch again
+			child(pivot, "UIAnchors/TopRight/QuitButton", "PVPQuiteButton");
+			child(pivot, "UIAnchors/TopRight/ReplayButton", "PVPReplayPVPButton");
 			foreach (string layer in new[] { "BounceGround", "HightLightLayer", "HPBarLayer", "AbilityLayer", "MeleeSoldierLayer",
 				"LauncherSoldierLayer", "MeleeSoldierHitShow", "LauncherSoldierHitShow", "ProjectileLayer", "DinoLayer_Front",
 				"DinoLayer_Back", "HouseLayer", "PeopleLayer" })
 				root(layer);
 			root("Frontgate", "Frontgate");
 			root("LastFight").AddComponent<SpriteRenderer>();
-			root("BattleResultDialog", "BattleResultDialog");
+			// the result: its OK and retry buttons go back (PVPGameManager.backToSLG tells the retry by its name)
+			BattleResultDialog result = root("BattleResultDialog", "BattleResultDialog", "PVPGameStepListener").GetComponent<BattleResultDialog>();
+			result.okButton.name = "OkButton";
+			script(result.okButton.gameObject, "PVPBackButton");
+			result.retryButton.name = "RetryButton";
+			script(result.retryButton.gameObject, "PVPBackButton");
+		}
+
+		// a button that the scene keeps elsewhere than where its script's field was filled: moved and named as the scene has it
+		static void place(Component button, Transform parent, string name)
+		{
+			button.transform.parent = parent;
+			button.name = name;
 		}
 
 		static void pvpTestDummy()
@@ -121,10 +161,22 @@ namespace Player
 			return pivot;
 		}
 
-		// the dialogs, bars and status bar of a scene; the status bar and the store dialog are also found by name
-		static void windowManager()
+		// the dialogs, bars and status bar that a scene holds (WindowManager's fields), the others left out; the status bar
+		// and the store dialog are also found by name
+		static void windowManager(params string[] held)
 		{
 			GameObject windows = root("WindowManager", "WindowManager");
+			WindowManager manager = windows.GetComponent<WindowManager>();
+			foreach (FieldInfo f in typeof(WindowManager).GetFields())
+			{
+				Component part = f.GetValue(manager) as Component;
+				if (part != null && Array.IndexOf(held, f.Name) < 0)
+				{
+					part.gameObject.SetActive(false);
+					UnityEngine.Object.Destroy(part.gameObject);
+					f.SetValue(manager, null);
+				}
+			}
 			child(windows, "statusBar").name = "StatusBar";
 			child(windows, "storeDialogs/storeDialog").name = "StoreDialog";
 		}

@@ -1,5 +1,6 @@
 // Stands in for spine-csharp 2.x SkeletonData, Skeleton, SlotData, Slot, Animation and Event.
-// The skeleton art is missing, so every SkeletonData is blank: one empty slot, an empty default skin, and
+// The skeleton art is missing, so every SkeletonData is blank: one empty slot, a default skin whose attachments are
+// blank regions, and
 // the animations asked for by name, made on demand, each a fixed short time long and without events.
 using System.Collections.Generic;
 
@@ -15,7 +16,7 @@ namespace Spine {
 
 		public SkeletonData() {
 			slots.Add(new SlotData("root"));
-			defaultSkin = new Skin("default");
+			defaultSkin = new Skin("default") { blankDefault = true };
 			skins.Add(defaultSkin);
 		}
 

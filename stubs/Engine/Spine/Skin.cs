@@ -18,8 +18,12 @@ namespace Spine {
 
 		public Attachment GetAttachment(int slotIndex, string name) {
 			Attachment attachment;
-			return attachments.TryGetValue((slotIndex, name), out attachment) ? attachment : null;
+			if (attachments.TryGetValue((slotIndex, name), out attachment)) return attachment;
+			// the default skin of the missing art: every attachment asked for is a blank region (as every animation exists)
+			return blankDefault ? new RegionAttachment(name) : null;
 		}
+
+		internal bool blankDefault;
 
 		public void FindNamesForSlot(int slotIndex, List<string> names) {
 			foreach (var key in attachments.Keys)

@@ -215,15 +215,18 @@ namespace UnityEngine
 				return (object)find(typeof(TextMesh)) != null ? typeof(MeshRenderer) : typeof(SpriteRenderer);
 			if (t == typeof(Collider2D))
 				return typeof(BoxCollider2D);
-			if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters)
+			if (!typeof(Component).IsAssignableFrom(t) || t.ContainsGenericParameters)
 				return null;
+			if (t.IsAbstract)
+				return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Namespace != "UnityEngine" ? PlaceholderData.concreteScript(t) : null;
 			return t;
 		}
 
 		// Placeholder data ---------------------------------------------------------------------------------
 
-		// fills the null serialized fields of a component given to a placeholder, before its Awake; a null array or list
-		// of objects, or an empty one of sprites/sounds/materials (prefab data, not a runtime list), gets one blank element
+		// fills the serialized fields of a component given to a placeholder, before its Awake, as the scene's data would:
+		// a null one gets a blank (but for the game's scripts that its code hands in), an array or list of objects gets
+		// blank elements, and the null slots of an array that the class sizes itself are filled (PlaceholderData)
 		void fill(Component c)
 		{
 			if (fillDepth >= maxFillDepth)
@@ -232,43 +235,59 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (!serialized(f))
+					if (!serialized(f) || PlaceholderData.runtimeScript(f))
 						continue;
 					object v = f.GetValue(c);
-					IList list = v as IList;
-					if (v != null && (list == null || list.Count > 0 || !holdsAssets(f.FieldType)))
+					Type ft = f.FieldType;
+					bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+					if (ft.IsArray || isList)
+					{
+						Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+						IList list = (IList)v;
+						bool ofObjects = typeof(Object).IsAssignableFrom(et) && !PlaceholderData.runtimeList(f);
+						if (list != null && list.Count > 0)
+						{
+							for (int i = 0; ft.IsArray && ofObjects && i < list.Count; i++)
+								if (list[i] == null)
+									list[i] = blank(et, f.Name);
+						}
+						else if (ft.IsArray && ft.GetArrayRank() == 1 || isList)
+						{
+							int n = ofObjects ? PlaceholderData.elements(f) : 0;
+							if (list == null || n > 0)
+								list = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
+							for (int i = 0; i < n; i++)
+							{
+								if (ft.IsArray)
+									list[i] = blank(et, f.Name);
+								else
+									list.Add(blank(et, f.Name));
+							}
+							f.SetValue(c, list);
+						}
 						continue;
-					v = blank(f.FieldType, f.Name);
-					if (v != null)
+					}
+					if (v == null && (v = blank(ft, f.Name)) != null)
 						f.SetValue(c, v);
 				}
 			}
-		}
-
-		static bool holdsAssets(Type ft)
-		{
-			Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
-			return et != null && typeof(Object).IsAssignableFrom(et) && !typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject);
 		}
 
 		object blank(Type ft, string name)
 		{
 			if (ft == typeof(string))
 				return "";
-			bool isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
-			if (ft.IsArray || isList)
-			{
-				Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-				object element = typeof(Object).IsAssignableFrom(et) ? blank(et, name) : null;
-				IList list = ft.IsArray ? Array.CreateInstance(et, element != null ? 1 : 0) : (IList)Activator.CreateInstance(ft);
-				if (element != null && ft.IsArray)
-					list[0] = element;
-				else if (element != null)
-					list.Add(element);
-				return ft.IsArray && ft.GetArrayRank() != 1 ? null : list;
-			}
 			if (ft != typeof(GameObject) && concrete(ft) == null)
 				return Resources.blank(ft);
+			// a script of the scene's own managers (on a root, like PVPManagers or Database) is that one, as the scene
+			// data refers to it; a blank copy would run as a second manager
+			if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Namespace != "UnityEngine")
+				foreach (GameObject root in EngineLoop.roots)
+				{
+					Component manager = root.asset || root == this ? null : root.find(ft);
+					if ((object)manager != null && manager.GetType() == ft)
+						return manager;
+				}
 			// a prefab reference is a template outside the scene, anything else a child
 			GameObject g;
 			if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)

@@ -72,7 +72,7 @@ public class SLGgameManager : MonoBehaviour
 	{
 		if (!dbManager.missionCenter.isTutorialFinished())
 		{
-			tutorialTutor = (Instantiate(Resources.Load("PvE/Tutorial/TutorialTutor"), Vector3.zero, Quaternion.identity) as Transform).GetComponent<TutorialTutor>();
+			tutorialTutor = (Instantiate(Resources.Load<Transform>("PvE/Tutorial/TutorialTutor"), Vector3.zero, Quaternion.identity) as Transform).GetComponent<TutorialTutor>();
 			tutorialTutor.transform.parent = transform;
 			tutorialTutor.initialize();
 			StartCoroutine(cameraCtrl.fadeIn());

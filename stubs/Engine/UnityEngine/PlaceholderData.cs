@@ -1,0 +1,252 @@
+// Part of the UnityEngine stand-in: what a placeholder (missing scene or prefab data) holds in a script's fields.
+// Unity fills a serialized field from the scene or prefab. A field of one of the game's own scripts (or an array of
+// them) that the game's code assigns is taken to be handed in at run time (null in the prefab: a blank script there
+// would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
+// blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one; a list that
+// the code adds to is the game's own, left as it is.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace UnityEngine
+{
+	static class PlaceholderData
+	{
+		class Usage
+		{
+			public bool assigned, added;
+			public int elements = 1;
+		}
+
+		struct Op
+		{
+			public OpCode code;
+			public int operand;	// a token, a local's index or a constant
+		}
+
+		static readonly Dictionary<Assembly, Dictionary<FieldInfo, Usage>> usages = new Dictionary<Assembly, Dictionary<FieldInfo, Usage>>();
+		static readonly Dictionary<Type, Type> concretes = new Dictionary<Type, Type>();
+		static readonly Dictionary<short, OpCode> opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+		public static bool runtimeScript(FieldInfo field)
+		{
+			Type t = elementType(field.FieldType) ?? field.FieldType;
+			return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(MonoBehaviour).Assembly && usage(field).assigned;
+		}
+
+		// a list that the game's code fills itself
+		public static bool runtimeList(FieldInfo field)
+		{
+			return usage(field).added;
+		}
+
+		public static int elements(FieldInfo field)
+		{
+			return usage(field).elements;
+		}
+
+		static Type elementType(Type t)
+		{
+			return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+		}
+
+		static Usage usage(FieldInfo field)
+		{
+			Assembly a = field.DeclaringType.Assembly;
+			Dictionary<FieldInfo, Usage> all;
+			lock (usages)
+			{
+				if (!usages.TryGetValue(a, out all))
+					usages[a] = all = scan(a);
+			}
+			Usage u;
+			return all.TryGetValue(field, out u) ? u : new Usage();
+		}
+
+		// reads every method of the assembly once; a field initializer (in a constructor) doesn't count as assigning,
+		// as the scene's data replaces it
+		static Dictionary<FieldInfo, Usage> scan(Assembly a)
+		{
+			Dictionary<FieldInfo, Usage> all = new Dictionary<FieldInfo, Usage>();
+			const BindingFlags any = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (Type t in a.GetTypes())
+				foreach (MethodInfo m in t.GetMethods(any))
+				{
+					List<Op> ops = decode(m);
+					for (int i = 0; i < ops.Count; i++)
+					{
+						if (ops[i].code != OpCodes.Stfld && ops[i].code != OpCodes.Ldfld)
+							continue;
+						FieldInfo f = resolveField(m, ops[i].operand);
+						if (f == null)
+							continue;
+						Usage u;
+						if (!all.TryGetValue(f, out u))
+							all[f] = u = new Usage();
+						if (ops[i].code == OpCodes.Stfld)
+							u.assigned = true;
+						else if (elementType(f.FieldType) != null)
+							read(m, ops, i, u);
+					}
+				}
+			return all;
+		}
+
+		// what the code does with an array or list that it has just loaded (ops[at] = ldfld)
+		static void read(MethodInfo m, List<Op> ops, int at, Usage u)
+		{
+			Op next = at + 1 < ops.Count ? ops[at + 1] : default(Op);
+			Op after = at + 2 < ops.Count ? ops[at + 2] : default(Op);
+			int k;
+			if (constant(next, out k) && (isElement(m, after)))
+				u.elements = Math.Max(u.elements, k + 1);				// list[3]
+			else if ((next.code == OpCodes.Ldlen || isCall(m, next, "get_Count")) && constant(ops[Math.Min(at + (after.code == OpCodes.Conv_I4 ? 3 : 2), ops.Count - 1)], out k))
+				u.elements = Math.Max(u.elements, k);					// list.Count != 6
+			else if (local(next, out k) && isElement(m, after))
+			{
+				for (int j = 0; j + 2 < ops.Count; j++)					// for (i = 0; i < 4; i++) list[i]
+				{
+					int l, bound;
+					if (local(ops[j], out l) && l == k && constant(ops[j + 1], out bound) && isLess(ops[j + 2].code))
+						u.elements = Math.Max(u.elements, bound);
+				}
+			}
+			for (int j = at + 1; j < ops.Count && j < at + 8; j++)		// list.Add(...)
+			{
+				if (ops[j].code == OpCodes.Ldfld || ops[j].code == OpCodes.Ldsfld)
+					break;
+				if (isCall(m, ops[j], "Add") || isCall(m, ops[j], "Insert") || isCall(m, ops[j], "AddRange"))
+				{
+					u.added = true;
+					break;
+				}
+			}
+		}
+
+		static bool isLess(OpCode c)
+		{
+			return c == OpCodes.Blt || c == OpCodes.Blt_S || c == OpCodes.Clt || c == OpCodes.Bge || c == OpCodes.Bge_S;
+		}
+
+		static bool isElement(MethodInfo m, Op op)
+		{
+			return op.code.Name.StartsWith("ldelem") || isCall(m, op, "get_Item");
+		}
+
+		static bool isCall(MethodInfo m, Op op, string name)
+		{
+			if (op.code != OpCodes.Callvirt && op.code != OpCodes.Call)
+				return false;
+			try
+			{
+				MethodBase target = m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
+				return target.Name == name && target.DeclaringType.IsGenericType && target.DeclaringType.GetGenericTypeDefinition() == typeof(List<>);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		static bool constant(Op op, out int k)
+		{
+			short v = op.code.Value;
+			k = -1;
+			if (v >= OpCodes.Ldc_I4_0.Value && v <= OpCodes.Ldc_I4_8.Value)
+				k = v - OpCodes.Ldc_I4_0.Value;
+			else if (op.code == OpCodes.Ldc_I4_S || op.code == OpCodes.Ldc_I4)
+				k = op.operand;
+			return k >= 0;
+		}
+
+		static bool local(Op op, out int index)
+		{
+			short v = op.code.Value;
+			index = -1;
+			if (v >= OpCodes.Ldloc_0.Value && v <= OpCodes.Ldloc_3.Value)
+				index = v - OpCodes.Ldloc_0.Value;
+			else if (op.code == OpCodes.Ldloc_S || op.code == OpCodes.Ldloc)
+				index = op.operand;
+			return index >= 0;
+		}
+
+		static Type[] generics(Type t)
+		{
+			return t.IsGenericType ? t.GetGenericArguments() : null;
+		}
+
+		static FieldInfo resolveField(MethodInfo m, int token)
+		{
+			try
+			{
+				return m.Module.ResolveField(token, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
+			}
+			catch (ArgumentException)
+			{
+				return null;
+			}
+		}
+
+		static List<Op> decode(MethodInfo m)
+		{
+			List<Op> ops = new List<Op>();
+			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+			if (il == null)
+				return ops;
+			for (int i = 0; i < il.Length;)
+			{
+				short value = il[i] == 0xFE && i + 1 < il.Length ? (short)(0xFE00 | il[i + 1]) : il[i];
+				OpCode code;
+				if (!opcodes.TryGetValue(value, out code))
+					break;
+				i += code.Size;
+				int size = operandSize(code, il, i);
+				int operand = size == 1 ? (code.OperandType == OperandType.ShortInlineI ? (sbyte)il[i] : il[i])
+					: size == 2 ? BitConverter.ToUInt16(il, i) : size >= 4 ? BitConverter.ToInt32(il, i) : 0;
+				ops.Add(new Op { code = code, operand = operand });
+				i += size;
+			}
+			return ops;
+		}
+
+		static int operandSize(OpCode op, byte[] il, int at)
+		{
+			switch (op.OperandType)
+			{
+				case OperandType.InlineNone: return 0;
+				case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: return 1;
+				case OperandType.InlineVar: return 2;
+				case OperandType.InlineI8: case OperandType.InlineR: return 8;
+				case OperandType.InlineSwitch: return 4 + 4 * BitConverter.ToInt32(il, at);
+				default: return 4;
+			}
+		}
+
+		static int depth(Type t)
+		{
+			int d = 0;
+			for (; t != null; t = t.BaseType)
+				d++;
+			return d;
+		}
+
+		// the script a placeholder holds for a field of an abstract script type: the plainest concrete one of the game
+		// (nearest the abstract one, then with the fewest fields)
+		public static Type concreteScript(Type t)
+		{
+			Type c;
+			lock (concretes)
+			{
+				if (!concretes.TryGetValue(t, out c))
+					concretes[t] = c = t.Assembly.GetTypes().Where(x => t.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters)
+						.OrderBy(x => depth(x)).ThenBy(x => x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length).ThenBy(x => x.Name)
+						.FirstOrDefault();
+			}
+			return c;
+		}
+	}
+}
