@@ -161,10 +161,14 @@ namespace GameServer
 			return row != null && ((JsonArray)h["peopleInHouse"]).Count < Call.toLong(row["maxCapacity"], 0);
 		}
 
-		// the tutorial is over when its last task (1013) is finished (MissionCenter)
+		// the tutorial is over when its task is gone or the last one (1013) is finished (MissionCenter.getTutorialStage)
 		public bool tutorialDone
 		{
-			get { return tasks.OfType<JsonObject>().Any(x => Call.toLong(x["taskId"]) == 1013 && x["finished"] != null && (bool)x["finished"]); }
+			get
+			{
+				JsonObject t = tasks.OfType<JsonObject>().FirstOrDefault(x => Call.toLong(x["groupId"]) == 1000);
+				return t == null || Call.toLong(t["taskId"]) == 1013 && t["finished"] != null && (bool)t["finished"];
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@
 // scene set-ups, loads "Title" and runs 30 frames a second. Typed commands on standard input, in order:
 //   tap X Y      a press and a release at screen pixel (X, Y) (0,0 = bottom left of 1280x720)
 //   key NAME     a press and a release of a KeyCode (e.g. Escape)
+//   type TEXT    what the user types into the next keyboard that opens (TEXT may be empty)
 //   frames N     wait until N more frames have run
 //   screen       what the screen shows: active objects with their visible texts and the point to tap
 //   quit         (also the end of the input, and Application.Quit)
@@ -90,6 +91,9 @@ namespace Player
 						Input.feedKey(key, true);
 						Input.feedKey(key, false);
 						break;
+					case "type":
+						TouchScreenKeyboard.feedText(string.Join(" ", c, 1, c.Length - 1));
+						break;
 					case "frames":
 						waitUntil = frames + int.Parse(c[1]);
 						break;
@@ -102,7 +106,7 @@ namespace Player
 					case "quit":
 						return false;
 					default:
-						Console.WriteLine("commands: tap X Y | key NAME | frames N | screen | quit");
+						Console.WriteLine("commands: tap X Y | key NAME | type TEXT | frames N | screen | quit");
 						break;
 				}
 			}

@@ -27,6 +27,7 @@ namespace Player
 			EngineLoop.RegisterScene("PVE", pve);
 			EngineLoop.RegisterScene("PVPTest", pvpTest);
 			EngineLoop.RegisterScene("PVPTestDummy", pvpTestDummy);
+			Prefabs.register();
 		}
 
 		static void title()
@@ -68,7 +69,24 @@ namespace Player
 		static void pve()
 		{
 			cameraPivot();
-			root("PvEcaveScene", "PvEcaveScene");
+			PvEcaveScene cave = root("PvEcaveScene", "PvEcaveScene").GetComponent<PvEcaveScene>();
+			// the stage map: a map for each chapter (5 stages), a button for each stage of pve.dat (6), in place of the blank ones
+			foreach (PvEmap blank in cave.maps)
+				UnityEngine.Object.Destroy(blank.gameObject);
+			cave.maps = new PvEmap[2];
+			for (int chapter = 1; chapter <= cave.maps.Length; chapter++)
+			{
+				PvEmap map = child(cave.gameObject, "Map_" + chapter, "PvEmap").GetComponent<PvEmap>();
+				map.chapter = chapter;
+				map.transform.localPosition = new Vector3(20f * (chapter - 1), 0f, 0f);
+				map.buttons = new PvEstageButtons[Math.Min(5, 6 - (chapter - 1) * 5)];
+				for (int i = 0; i < map.buttons.Length; i++)
+				{
+					map.buttons[i] = child(map.gameObject, "Stage_" + chapter + "-" + (i + 1), "PvEstageButtons").GetComponent<PvEstageButtons>();
+					map.buttons[i].stageID = (chapter - 1) * 5 + i + 1;
+				}
+				cave.maps[chapter - 1] = map;
+			}
 			root("HouseLayer");
 			root("PeopleLayer");
 			windowManager("pveDialogs", "storeDialogs", "statusBar");
@@ -92,7 +110,6 @@ namespace Player
 				Resources.Load<AudioClip>("PVP/Sounds/Victory"), Resources.Load<AudioClip>("PVP/Sounds/Defeat") };
 			GameObject pivot = cameraPivot();
 			child(pivot, "AudoListener", "SFXPlayer");
-			child(pivot, "MainCamera/MainLight").AddComponent<Light>();
 			child(pivot, "UIAnchors/Top/TimeBar", "HPController", "HealthBar");
 			child(pivot, "UIAnchors/Center/CharmPointTouch", "CharmPointTouchPointer");
 			managers.GetComponent<PVPSoldierCreateManager>().soldierHPIconCreater =
@@ -128,6 +145,15 @@ namespace Player
 			script(result.okButton.gameObject, "PVPBackButton");
 			result.retryButton.name = "RetryButton";
 			script(result.retryButton.gameObject, "PVPBackButton");
+			// an ability info button over each gift slot of the result's gift panels
+			foreach (ResultGiftPanel panel in new[] { result.resultInfoPanel.PassGiftPanel, result.resultInfoPanel.FirstPassGiftPanel })
+			{
+				AbilityInfoButton[] buttons = new AbilityInfoButton[panel.gifts.Length];
+				for (int i = 0; i < buttons.Length; i++)
+					buttons[i] = i < panel.abilityInfoBtns.Length ? panel.abilityInfoBtns[i]
+						: child(panel.gifts[i].gameObject, "AbilityInfoButton", "AbilityInfoButton").GetComponent<AbilityInfoButton>();
+				panel.abilityInfoBtns = buttons;
+			}
 		}
 
 		// a button that the scene keeps elsewhere than where its script's field was filled: moved and named as the scene has it
@@ -151,6 +177,7 @@ namespace Player
 			GameObject camera = child(pivot, "MainCamera");
 			camera.AddComponent<Camera>().tag = "MainCamera";
 			camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+			child(camera, "MainLight").AddComponent<Light>();
 			script(camera, "Raycaster");
 			for (int i = 0; i < anchors.GetLength(0); i++)
 			{
@@ -166,6 +193,9 @@ namespace Player
 		static void windowManager(params string[] held)
 		{
 			GameObject windows = root("WindowManager", "WindowManager");
+			// the dialogs go with the camera, in front of the filter that dims the village behind them (z -5)
+			windows.transform.parent = GameObject.Find("CameraPivot").transform;
+			windows.transform.localPosition = new Vector3(0f, 0f, -7f);
 			WindowManager manager = windows.GetComponent<WindowManager>();
 			foreach (FieldInfo f in typeof(WindowManager).GetFields())
 			{

@@ -61,7 +61,11 @@ namespace UnityEngine
 				if ((object)c != null)
 					return (T)(object)c;
 			}
-			return m_gameObject.placeholder ? GetComponent<T>() : default(T);
+			// missing prefab data: the first placeholder of the tree (itself, or a prefab's copy under it) holds it
+			foreach (GameObject g in m_gameObject.activeTree())
+				if (g.placeholder)
+					return g.GetComponent<T>();
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -179,8 +183,8 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine(this, routine, methodName);
 			routines.Add(c);
-			EngineLoop.coroutines.Add(c);
 			c.step();
+			EngineLoop.coroutines.Add(c);
 			return c;
 		}
 

@@ -50,9 +50,14 @@ namespace UnityEngine
 			mouseMessages();
 			startPass();
 			each("Update");
+			// as in Unity, a coroutine resumes after those that yielded before it
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.ready())
+				{
 					c.step();
+					coroutines.Remove(c);
+					coroutines.Add(c);
+				}
 			coroutines.RemoveAll(c => c.done);
 			each("LateUpdate");
 			each("OnGUI");

@@ -142,8 +142,13 @@ namespace UnityEngine
 				}
 				Component c = attach(componentType);
 				if (placeholder)
+				{
 					fill(c);
+					PlaceholderData.link(c);
+				}
 				// the scene's sprite is missing art: a blank one
+				if (placeholder && c is BoxCollider2D)
+					((BoxCollider2D)c).size = new Vector2(PlaceholderData.boxSize, PlaceholderData.boxSize);
 				if (placeholder && c is SpriteRenderer)
 					((SpriteRenderer)c).sprite = Sprite.Create(Texture2D.blank(), new Rect(0f, 0f, 0f, 0f), Vector2.zero, 100f);
 				EngineLoop.refresh(c);
@@ -218,7 +223,7 @@ namespace UnityEngine
 			if (!typeof(Component).IsAssignableFrom(t) || t.ContainsGenericParameters)
 				return null;
 			if (t.IsAbstract)
-				return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Namespace != "UnityEngine" ? PlaceholderData.concreteScript(t) : null;
+				return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Namespace != "UnityEngine" ? PlaceholderData.concreteScript(t, name) : null;
 			return t;
 		}
 
@@ -267,7 +272,7 @@ namespace UnityEngine
 						}
 						continue;
 					}
-					if (v == null && (v = blank(ft, f.Name)) != null)
+					if (v == null && (v = PlaceholderData.ownComponent(f) ? getComponent(ft) : blank(ft, f.Name)) != null)
 						f.SetValue(c, v);
 				}
 			}
@@ -293,11 +298,7 @@ namespace UnityEngine
 			if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
 				g = new GameObject(name, true);
 			else
-			{
-				g = new GameObject(name, false);
-				g.transform.m_parent = transform;
-				transform.children.Add(g.transform);
-			}
+				g = placeholderChild(name);
 			g.placeholder = true;
 			g.fillDepth = fillDepth + 1;
 			if (ft == typeof(GameObject))
@@ -305,13 +306,14 @@ namespace UnityEngine
 			return g.getComponent(ft);
 		}
 
-		// a blank child that Transform.Find of a placeholder gives for an absent name
+		// a blank child that Transform.Find of a placeholder gives for an absent name, laid out beside its siblings
 		internal GameObject placeholderChild(string name)
 		{
 			GameObject g = new GameObject(name, false);
 			g.placeholder = true;
 			g.fillDepth = fillDepth;
 			g.transform.m_parent = transform;
+			g.transform.m_localPosition = PlaceholderData.slot(transform.children.Count);
 			transform.children.Add(g.transform);
 			return g;
 		}

@@ -3,13 +3,16 @@
 // them) that the game's code assigns is taken to be handed in at run time (null in the prefab: a blank script there
 // would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
 // blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one; a list that
-// the code adds to is the game's own, left as it is.
+// the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
+// UIComponent.children): the prefab lists its parts there, so a part added under it is linked in. Blank children are
+// laid out side by side, a little in front of their parent, so that each can be told apart and tapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -17,7 +20,7 @@ namespace UnityEngine
 	{
 		class Usage
 		{
-			public bool assigned, added;
+			public bool assigned, added, own;
 			public int elements = 1;
 		}
 
@@ -44,9 +47,46 @@ namespace UnityEngine
 			return usage(field).added;
 		}
 
+		// a field that the code sets to the script's own component of its type (the prefab refers to that one too)
+		public static bool ownComponent(FieldInfo field)
+		{
+			return usage(field).own;
+		}
+
 		public static int elements(FieldInfo field)
 		{
 			return usage(field).elements;
+		}
+
+		// where the k-th blank child of a placeholder stands: rows of eight, half a unit apart, in front of the parent;
+		// a blank box to tap is a little smaller than that
+		public const float spacing = 0.5f, boxSize = 0.45f;
+
+		public static Vector3 slot(int k)
+		{
+			return new Vector3((k % 8 - 3.5f) * spacing, -(k / 8) * spacing, -0.01f);
+		}
+
+		// puts a script given to a placeholder in the own-kind list of the nearest placeholder script above it
+		public static void link(Component part)
+		{
+			for (Transform t = part.transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
+				foreach (Component whole in t.gameObject.components)
+					foreach (FieldInfo f in ownKindLists(whole.GetType()))
+						if (f.FieldType.GetGenericArguments()[0].IsInstanceOfType(part))
+						{
+							IList list = (IList)f.GetValue(whole);
+							if (list != null && !list.Contains(part))
+								list.Add(part);
+							return;
+						}
+		}
+
+		static IEnumerable<FieldInfo> ownKindLists(Type t)
+		{
+			return t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType.IsGenericType
+				&& f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.FieldType.GetGenericArguments()[0].IsAssignableFrom(t)
+				&& typeof(Component).IsAssignableFrom(t));
 		}
 
 		static Type elementType(Type t)
@@ -88,7 +128,11 @@ namespace UnityEngine
 						if (!all.TryGetValue(f, out u))
 							all[f] = u = new Usage();
 						if (ops[i].code == OpCodes.Stfld)
+						{
 							u.assigned = true;
+							// field = GetComponent<T>(): the script's own component
+							u.own |= i >= 2 && ops[i - 2].code == OpCodes.Ldarg_0 && isNamedCall(m, ops[i - 1], "GetComponent");
+						}
 						else if (elementType(f.FieldType) != null)
 							read(m, ops, i, u);
 					}
@@ -145,6 +189,21 @@ namespace UnityEngine
 			{
 				MethodBase target = m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
 				return target.Name == name && target.DeclaringType.IsGenericType && target.DeclaringType.GetGenericTypeDefinition() == typeof(List<>);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		static bool isNamedCall(MethodInfo m, Op op, string name)
+		{
+			if (op.code != OpCodes.Callvirt && op.code != OpCodes.Call)
+				return false;
+			try
+			{
+				MethodBase target = m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
+				return target.Name == name && target.GetParameters().Length == 0;
 			}
 			catch (Exception)
 			{
@@ -234,10 +293,15 @@ namespace UnityEngine
 			return d;
 		}
 
-		// the script a placeholder holds for a field of an abstract script type: the plainest concrete one of the game
-		// (nearest the abstract one, then with the fewest fields)
-		public static Type concreteScript(Type t)
+		// the script a placeholder holds for an abstract script type: the one that shares the object's (prefab's) name, as
+		// the game's prefabs are named after their script ("EvoWorkshop_001(Clone)" -> EvoWorkshop), else the plainest
+		// concrete one of the game (nearest the abstract one, then with the fewest fields)
+		public static Type concreteScript(Type t, string objectName)
 		{
+			string name = Regex.Replace(objectName, @"(_\d+)?(\(Clone\))*$", "");
+			Type named = t.Assembly.GetType(name);
+			if (named != null && t.IsAssignableFrom(named) && !named.IsAbstract)
+				return named;
 			Type c;
 			lock (concretes)
 			{

@@ -1,6 +1,7 @@
 // Stand-in only: the renderer's stand-in for the start and the tests, what the screen would show. Each active object
 // within the main camera's view that shows a text (a TextMesh whose renderer is on) or takes taps (an enabled
-// BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre).
+// BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre); what a hidden
+// UI element holds is not shown.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
@@ -29,6 +30,11 @@ namespace UnityEngine
 
 		static void walk(GameObject g, string path, Camera camera, List<string> list)
 		{
+			// a hidden UI element (its picture and its box both off) hides what it holds, as the scene's data wires it
+			Renderer own = (Renderer)g.find(typeof(Renderer));
+			Collider2D box = (Collider2D)g.find(typeof(Collider2D));
+			if (own != null && !own.enabled && box != null && !box.enabled)
+				return;
 			string line = path;
 			TextMesh text = (TextMesh)g.find(typeof(TextMesh));
 			Renderer renderer = (Renderer)g.find(typeof(MeshRenderer));

@@ -1,0 +1,541 @@
+// The menus (issue 9), one test a job as a user gets to it from the title screen into the village, against the game
+// server's stand-in: the store, the black market, the main menu, the options, the daily bonus, the missions, the
+// announcements, the tutorial and the local notifications. Then the rules they rest on: the daily bonus's day and
+// reset hour, mission progress and gift claiming, the censored-word filter and the unpaid purchase.
+// A tap here is what the tapped object's listener does (UIEventListener.OnTap): the scene's placeholders put the
+// buttons of a dialog on one spot.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MenuTests
+	{
+		const string menus = "WindowManager/menuDialogs/";
+
+		static DatabaseManager dbm { get { return DatabaseManager.getRuntime(); } }
+		static WindowManager windows { get { return WindowManager.getRuntime(); } }
+
+		// the SDK's test user as a member of the server, set up by `prepare`, from the title into the village; today's
+		// bonus taken and the day's resets done, the tutorial over, unless `prepare` says otherwise
+		static GameServer.Member villager(GameHarness h, Action<GameServer.Member> prepare = null, bool tutorialDone = true)
+		{
+			GameServer.Member m;
+			lock (h.server.state)
+			{
+				m = h.server.state.newMember("Tester", 1, EvreVioSdk.defaultUserId.ToString(), GameServer.Server.now);
+				if (tutorialDone)
+					m.tasks.Remove(tutorialTask(m));
+				m.tribe["dailyLogin"]["receiveTime"] = GameServer.Server.now;
+				m.lastRollover = GameServer.Server.now;
+				if (prepare != null)
+					prepare(m);
+			}
+			h.startTitle();
+			h.tap("TitlePage/startClick");
+			Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + GameHarness.scene);
+			h.run(60);
+			return m;
+		}
+
+		// the user closes what the village opens on entering (the day's announcements)
+		static void closeDialogs(GameHarness h)
+		{
+			while (h.runUntil(() => windows.isShowing(), 60))
+			{
+				windows.menuDialogs.exit.turnOn();
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60), "a dialog stays");
+			}
+		}
+
+		static void press(GameHarness h, Component c)
+		{
+			c.GetComponent<UIEventListener>().OnTap();
+			h.run(3);
+		}
+
+		static void press(GameHarness h, string path)
+		{
+			Assert.True(h.runUntil(() => GameObject.Find(path) != null, 300), "no " + path);
+			press(h, GameObject.Find(path).transform);
+		}
+
+		// the main menu from the navigation bar, then one of its buttons
+		static void mainMenu(GameHarness h, string button)
+		{
+			press(h, windows.naviBars.menuNaviBar.menuBtn);
+			Assert.True(h.runUntil(() => !windows.menuDialogs.mainMenuDialog.isHiding(), 60), "no main menu");
+			press(h, menus + "mainMenuDialog/" + button);
+		}
+
+		static bool showing(string path)
+		{
+			GameObject g = GameObject.Find(path);
+			return g != null && !g.GetComponent<UIComponent>().isHiding();
+		}
+
+		// the system dialog's text once it shows, then its OK
+		static string confirm(GameHarness h)
+		{
+			Assert.True(h.runUntil(() => showing("ConfirmDialog(Clone)"), 600), "no confirm dialog");
+			string text = GameObject.Find("ConfirmDialog(Clone)/Label").GetComponent<TextMeshEx>().text;
+			press(h, "ConfirmDialog(Clone)/OkButton");
+			return text;
+		}
+
+		// a name typed into the account dialog's box, then its OK
+		static void rename(GameHarness h, string name)
+		{
+			TouchScreenKeyboard.feedText(name);
+			press(h, menus + "accountResetDialog/InputBox");
+			press(h, menus + "accountResetDialog/YesButton");
+		}
+
+		static JsonNode tutorialTask(GameServer.Member m)
+		{
+			return m.tasks.FirstOrDefault(t => num(t["groupId"]) == GameServer.Progress.tutorialGroup);
+		}
+
+		static long num(JsonNode n)
+		{
+			return GameServer.Call.toLong(n);
+		}
+
+		static long serverValue(GameHarness h, GameServer.Member m, string key)
+		{
+			lock (h.server.state) return num(m.tribe[key]);
+		}
+
+		// J21: 50 soul gems for 5000 coins and the pack's 500 more
+		[Fact]
+		public void storeExchangesSoulGemsForCoins()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				StoreDialogs store = windows.storeDialogs;
+				mainMenu(h, "Shop");
+				Assert.True(h.runUntil(() => !store.storeDialog.isHiding(), 300), "no shop");
+				press(h, store.storeDialog.soulStoneBtn);
+				Assert.True(h.runUntil(() => !store.soulStoneExchangeDialog.isHiding(), 300), "no exchange");
+				SoulStoneExchangeDisplay display = store.soulStoneExchangeDialog.GetComponentsInChildren<SoulStoneExchangeDisplay>().First(d => d.infoObject.amount == 50);
+				Assert.Equal(5500, display.infoObject.gifts[0].offer);
+
+				press(h, display.buyButton);
+				Assert.Equal(dbm.localeString("dialogs", "shop", "buyCoinSucceeded"), confirm(h));
+				h.run(10);
+				Assert.Equal(50, dbm.tribeInfo.soulGem);
+				Assert.Equal(3000 + 5500, dbm.tribeInfo.coin);
+				Assert.Equal(50, serverValue(h, m, "soulGem"));
+				// the 50 soul gems spent reach the spending event's first goal: 1000 coins more on the server
+				Assert.Equal(3000 + 5500 + 1000, serverValue(h, m, "coin"));
+			}
+		}
+
+		// J22: a good bought, the goods drawn again for a soul gem, 20 dino pieces made a dino
+		[Fact]
+		public void blackMarketSellsRefreshesAndExchangesPieces()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x => GameServer.State.addItem(x.tribe, 1004, 25));
+				closeDialogs(h);
+				MenuDialogs menu = windows.menuDialogs;
+				mainMenu(h, "Market");
+				Assert.True(h.runUntil(() => dbm.marketGoods.Count == 6, 300), "no goods");
+				int good = dbm.marketGoods.FindIndex(g => g.resourceType == 1 || g.resourceType == 2);
+				MarketItemInfoObject item = dbm.marketGoods[good];
+				int gems = dbm.tribeInfo.soulGem, coin = dbm.tribeInfo.coin;
+				menu.marketDialog.marketPage.buy(good);
+				h.run(30);
+				Assert.True(item.bought);
+				int paidGems = item.resourceType == 2 ? item.resourceAmount : 0;
+				lock (h.server.state)
+				{
+					Assert.Equal(gems - paidGems, num(m.tribe["soulGem"]));
+					Assert.Equal(coin - (item.resourceType == 1 ? item.resourceAmount : 0), num(m.tribe["coin"]));
+				}
+
+				press(h, menus + "marketDialog/MarketPage/RefreshBtn");
+				Assert.True(h.runUntil(() => !dbm.marketGoods.Contains(item), 300), "not refreshed");
+				h.run(5);
+				Assert.Equal(gems - 1 - paidGems, dbm.tribeInfo.soulGem);
+				Assert.Equal(dbm.tribeInfo.soulGem, serverValue(h, m, "soulGem"));
+				Assert.All(dbm.marketGoods, g => Assert.False(g.bought));
+
+				press(h, menus + "marketDialog/DinoExchangePageBtn");
+				ItemInfoObject pieces = dbm.tribeInfo.backpack.First(i => i.type == 1004);
+				menu.marketDialog.dinoExchangePage.exchangeDino(pieces);
+				Assert.True(h.runUntil(() => dbm.tribeInfo.dinos.Count == 3, 600), "no new dino");
+				Assert.Equal(4, dbm.tribeInfo.dinos[2].staticDataID);
+				Assert.Equal(5, pieces.amount);
+				lock (h.server.state)
+				{
+					Assert.Equal(4, num(m.dinos[2]["staticDataID"]));
+					Assert.Equal(5, num(((JsonArray)m.tribe["backpack"]).First(i => num(i["itemId"]) == 1004)["amount"]));
+					Assert.Contains(4, m.dinoBook);
+				}
+			}
+		}
+
+		// J23
+		[Fact]
+		public void mainMenuOpensBackpackAndDinoBook()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				villager(h);
+				closeDialogs(h);
+				MenuDialogs menu = windows.menuDialogs;
+				mainMenu(h, "Backpack");
+				Assert.True(h.runUntil(() => !menu.backpackDialog.isHiding(), 60), "no backpack");
+				Assert.True(menu.mainMenuDialog.isHiding());
+				press(h, menus + "backpackDialog/ButtonBack");
+				Assert.True(h.runUntil(() => !menu.mainMenuDialog.isHiding(), 60), "not back at the menu");
+				press(h, menus + "mainMenuDialog/DinoBookList");
+				Assert.True(h.runUntil(() => !menu.dinoBookListDialog.isHiding(), 60), "no dino book");
+				Assert.True(dbm.dinoBookList[1] && dbm.dinoBookList[7] && !dbm.dinoBookList[4]);
+				press(h, menus + "dinoBookListDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60));
+			}
+		}
+
+		// J24: the sounds off (kept in member.dat), an empty name refused with the game's message and "Rex" taken, then
+		// logged out to the title and back in
+		[Fact]
+		public void optionsRenameSoundsAndLogout()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				MenuDialogs menu = windows.menuDialogs;
+				mainMenu(h, "Options");
+				Assert.True(h.runUntil(() => !menu.optionDialog.isHiding(), 60), "no options");
+				GameObject.Find(menus + "optionDialog/SFXswitch").GetComponent<UISwitch>().OnMouseUp();
+				press(h, menus + "optionDialog/SFXswitch");
+				Assert.False(dbm.gameSettings.sfx);
+
+				press(h, menus + "optionDialog/Personal");
+				Assert.True(h.runUntil(() => !menu.accountResetDialog.isHiding(), 60), "no rename dialog");
+				rename(h, "");
+				Assert.Equal(dbm.localeString("dialogs", "setting", "newNameNullOrEmpty"), confirm(h));
+				lock (h.server.state) Assert.Equal("Tester", m.name);
+				rename(h, "Rex");
+				Assert.True(h.runUntil(() => menu.accountResetDialog.isHiding(), 300), "rename dialog stays");
+				Assert.Equal("Rex", dbm.username);
+				lock (h.server.state) Assert.Equal("Rex", m.name);
+
+				press(h, menus + "optionDialog/ButtonCancel");
+				h.run(5);
+				Assert.Contains("\"sfx\":false", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "member.dat")).Replace(" ", ""));
+
+				mainMenu(h, "Options");
+				press(h, menus + "optionDialog/LogOut");
+				Assert.True(h.runUntil(() => showing("YesNoDialog(Clone)"), 600), "no logout question");
+				press(h, "YesNoDialog(Clone)/YesButton");
+				Assert.True(h.runUntil(() => GameHarness.scene == "Title", 600), "not at the title");
+				lock (h.server.state) Assert.False(m.online);
+				Assert.Contains("DoLogout()", EvreVioSdk.calls);
+
+				h.tap("TitlePage/startClick");
+				Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not back in the village");
+				lock (h.server.state) Assert.True(m.online);
+				Assert.Equal("Rex", dbm.username);
+				Assert.False(dbm.gameSettings.sfx);
+			}
+		}
+
+		// J25: last taken a minute before the day's reset hour: today's comes on entering, with its gift
+		[Fact]
+		public void dailyBonusIsReceivedOnEntering()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x => x.tribe["dailyLogin"]["receiveTime"] = lastReset().AddMinutes(-1).ToUnixTimeMilliseconds());
+				Assert.True(h.runUntil(() => dbm.tribeInfo.dailyBonusTimes == 1, 600), "no bonus");
+				h.run(10);
+				// day 1 of every month (dailyBonus.dat): 500 coins
+				Assert.Equal(3500, dbm.tribeInfo.coin);
+				lock (h.server.state)
+				{
+					Assert.Equal(1, num(m.tribe["dailyLogin"]["num"]));
+					Assert.Equal(3500, num(m.tribe["coin"]));
+				}
+				press(h, menus + "dailyBonusDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => windows.menuDialogs.dailyBonusDialog.isHiding(), 60), "bonus dialog stays");
+			}
+		}
+
+		// the last 23:00 UTC (DatabaseManager.dailyResetHour): the start of the bonus day
+		static DateTimeOffset lastReset()
+		{
+			DateTime now = DateTime.UtcNow;
+			return new DateTimeOffset(now.Date.AddHours(now.Hour >= 23 ? 23 : -1), TimeSpan.Zero);
+		}
+
+		// the rule: a bonus day starts at the reset hour, and the days are counted within a month
+		[Theory]
+		[InlineData(1, 0, 0)]				// taken a minute after the last reset: nothing today
+		[InlineData(-40 * 24 * 60, 20, 1)]	// 40 days ago with 20 days counted: a new month, its day 1
+		public void dailyBonusDayStartsAtResetHour(int minutesAfterReset, int counted, int expected)
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x =>
+				{
+					x.tribe["dailyLogin"]["receiveTime"] = lastReset().AddMinutes(minutesAfterReset).ToUnixTimeMilliseconds();
+					x.tribe["dailyLogin"]["num"] = counted;
+				});
+				h.run(60);
+				int days = expected == 0 ? counted : expected;
+				lock (h.server.state) Assert.Equal(days, num(m.tribe["dailyLogin"]["num"]));
+				Assert.Equal(days, dbm.tribeInfo.dailyBonusTimes);
+				Assert.Equal(expected == 1, !windows.menuDialogs.dailyBonusDialog.isHiding());
+				// the game's next reset (in server time) is the next 23:00 UTC
+				Assert.InRange(dbm.dailyResetTime - DatabaseManager.timeDiff - lastReset().AddDays(1).ToUnixTimeMilliseconds(), -1000, 1000);
+			}
+		}
+
+		// J26: the daily black market mission done: its 300 coins claimed from the mission list, and the day's
+		// "all missions" one counts it
+		[Fact]
+		public void finishedMissionGiftIsClaimed()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x => x.tasks.First(t => num(t["taskId"]) == 461)["number"] = 1);
+				closeDialogs(h);
+				press(h, windows.naviBars.menuNaviBar.missionBtn);
+				Assert.True(h.runUntil(() => !windows.menuDialogs.missionDialog.isHiding(), 60), "no missions");
+				MissionDynamicInfoObject mission = dbm.missionCenter.missions.First(x => x.taskID == 461);
+				Assert.True(mission.finished);
+				windows.menuDialogs.missionDialog.getReward(mission);
+				Assert.True(h.runUntil(() => !dbm.missionCenter.missions.Any(x => x.taskID == 461), 300), "not claimed");
+				Assert.Equal(3300, dbm.tribeInfo.coin);
+				Assert.Equal(1, dbm.missionCenter.missions.First(x => x.taskID == 471).count);
+				lock (h.server.state)
+				{
+					Assert.Equal(3300, num(m.tribe["coin"]));
+					Assert.DoesNotContain(m.tasks, t => num(t["taskId"]) == 461);
+					Assert.Equal(1, num(m.tasks.First(t => num(t["taskId"]) == 471)["number"]));
+				}
+			}
+		}
+
+		// the rule: a mission's gift is given once it is finished, and it finishes as its count reaches its goal
+		[Fact]
+		public void missionGiftOnlyWhenFinished()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				MissionCenter center = dbm.missionCenter;
+				MissionDynamicInfoObject mission = center.missions.First(x => x.taskID == 461);
+				Assert.False(mission.finished);
+				center.StartCoroutine(center.completeMission(mission));
+				h.run(30);
+				Assert.Equal(3000, dbm.tribeInfo.coin);
+				lock (h.server.state)
+				{
+					Assert.Equal(3000, num(m.tribe["coin"]));
+					Assert.Contains(m.tasks, t => num(t["taskId"]) == 461);
+				}
+
+				center.updateMissionProgress(MissionCenter.MissionGroup.dailyBuyItemAtBlackMarket, 1);
+				Assert.True(mission.finished);
+				Assert.True(center.isAnythingFinished());
+			}
+		}
+
+		// J28: an announcement running now shows once on entering and takes the user to its dialog; the menu's news
+		// button shows the platform's announcements
+		[Fact]
+		public void announcementShowsOnceAndLeadsToItsDialog()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				lock (h.server.state)
+					h.server.state.activities.Add(new JsonObject { ["id"] = 1, ["action"] = (int)MenuDialogs.MenuDialogEntry.market,
+						["url"] = h.server.url + "activity/1.png", ["startTime"] = 0, ["endTime"] = GameServer.Server.now + 3600000 });
+				villager(h);
+				MenuDialogs menu = windows.menuDialogs;
+				Assert.True(h.runUntil(() => !menu.advertisementDialog.isHiding(), 300), "no announcement");
+				Assert.Single(dbm.advertisementDataList);
+				Assert.NotEqual(0, dbm.nextAnnouncementTime);
+				menu.advertisementDialog.showDesignatedDialog(dbm.advertisementDataList[0].advertisementPortal);
+				Assert.True(h.runUntil(() => !menu.marketDialog.isHiding(), 300), "not at the market");
+				press(h, menus + "marketDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60));
+
+				mainMenu(h, "Announcement");
+				Assert.Contains("GoShowAnnouncement()", EvreVioSdk.calls);
+			}
+		}
+
+		// J29: a new member is led from naming the chief on, with the taps that the tutorial points at (it brings each
+		// target in front of its filter): the name, the first house on the free lot, its building sped up for a soul gem,
+		// a newcomer dragged into it. GameAnalytics records each step; the server moves the tutorial task as each ends.
+		[Fact]
+		public void tutorialLeadsANewMember()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameAnalyticsSDK.GameAnalytics.calls.Clear();
+				GameServer.Member m = villager(h, null, false);
+				Assert.True(readCutscene(h, () => !windows.menuDialogs.accountResetDialog.isHiding()), "no naming");
+				rename(h, "Chief");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1002), "naming not ended");
+
+				HouseManager houses = GameObject.Find("Managers").GetComponent<TribalManager>().houseManager;
+				Assert.True(tapWhenPointed(h, houses.getHouseByPositionID(2), () => !windows.houseDialogs.chooseBuildingDlg.isHiding()), "no building choice");
+				Assert.True(tapWhenPointed(h, windows.houseDialogs.chooseBuildingDlg.transform.Find("ChooseHouse/Button"),
+					() => dbm.missionCenter.getTutorialStage() == 1003), "not built");
+
+				House house = houses.getHouseByPositionID(2);
+				Assert.True(tapWhenPointed(h, house, () => showing("ConfirmSpendSoulgemDialog(Clone)")), "no speed-up");
+				press(h, "ConfirmSpendSoulgemDialog(Clone)/YesButton");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1004), "not sped up");
+				Assert.Equal(99, dbm.tribeInfo.soulGem);
+
+				SLGpeopleManager people = GameObject.Find("Managers").GetComponent<SLGpeopleManager>();
+				Assert.True(readCutscene(h, () => people.newPeople != null && people.newPeople.slgPeople.slgTalker.currentDialogBubble != null), "no newcomer");
+				for (int i = 0; i < 5 && house.peopleInHouse.Count == 0; i++)
+				{
+					drag(h, people.newPeople.transform.position, house.transform.position);
+					h.runUntil(() => house.peopleInHouse.Count > 0, 60);
+				}
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1005), "newcomer not moved in");
+
+				for (int step = 1001; step <= 1004; step++)
+				{
+					Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
+					Assert.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
+				}
+				Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, 1005)", GameAnalyticsSDK.GameAnalytics.calls);
+				lock (h.server.state)
+				{
+					Assert.Equal("Chief", m.name);
+					Assert.Equal(1005, num(tutorialTask(m)["taskId"]));
+					JsonObject built = (JsonObject)((JsonArray)m.tribe["houses"]).First(x => num(x["positionID"]) == 2);
+					Assert.Equal(1, num(built["type"]));
+					Assert.Single((JsonArray)built["peopleInHouse"]);
+					Assert.Equal(99, num(m.tribe["soulGem"]));
+				}
+			}
+		}
+
+		// the user reads the cutscene's lines (its bubble's next button) until `until`
+		static bool readCutscene(GameHarness h, Func<bool> until, int frames = 3000)
+		{
+			return h.runUntil(() =>
+			{
+				GameObject next = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/CutscenePlayer(Clone)/TalkBubble/NextLine");
+				if (next != null && next.GetComponent<BoxCollider2D>().enabled)
+					next.GetComponent<UIEventListener>().OnTap();
+				return until();
+			}, frames);
+		}
+
+		// the user reads on until the tutorial points at the target (brought in front of its filter), then taps it
+		static bool tapWhenPointed(GameHarness h, Component target, Func<bool> until)
+		{
+			Transform tappable = target.GetComponentsInChildren<Transform>().First(t => t.GetComponent<UIEventListener>() != null);
+			int frame = 0;
+			return readCutscene(h, () =>
+			{
+				Vector3? point = ScreenView.tapPoint(tappable.gameObject);
+				if (tappable.position.z < -5f && point != null && ++frame % 10 == 0)
+					h.tap(point.Value);
+				return until();
+			}, 3000);
+		}
+
+		// a press at one world point, moved to another over a few frames, released there
+		static void drag(GameHarness h, Vector3 from, Vector3 to)
+		{
+			Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
+			for (int i = 0; i <= 20; i++)
+			{
+				Input.feedMouse(a + (b - a) * (i / 20f), true);
+				h.run(1);
+			}
+			Input.feedMouse(b, false);
+			h.run(3);
+		}
+
+		// J30: a house being built is worth a notification while the game is away; back in, they are cleared and the
+		// member logs in again
+		[Fact]
+		public void notificationsWhileAwayClearedOnReturn()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x =>
+				{
+					JsonObject lot = (JsonObject)((JsonArray)x.tribe["houses"]).First(o => num(o["type"]) == 6);
+					lot["type"] = 1;
+					lot["profitType"] = 6;
+					lot["profitStartTime"] = GameServer.Server.now;
+				});
+				closeDialogs(h);
+				long login;
+				lock (h.server.state) login = m.lastLoginTime;
+				EngineLoop.SendApplicationFocus(false);
+				h.run(2);
+				int construction = (int)Notifier.NotificationType.constructionComplete;
+				Assert.True(UnityNotificationManager.pending.ContainsKey(construction));
+				Assert.Equal(dbm.localeString("notifications", "constructionComplete"), UnityNotificationManager.pending[construction].message);
+				System.Threading.Thread.Sleep(5);
+				EngineLoop.SendApplicationFocus(true);
+				h.run(10);
+				Assert.Empty(UnityNotificationManager.pending);
+				lock (h.server.state) Assert.True(m.lastLoginTime > login);
+			}
+		}
+
+		// the rule: a name or chat line with a censored word, in any case, anywhere, is refused; chat shows it masked
+		[Fact]
+		public void censoredWordsAreRefusedAndMasked()
+		{
+			Assert.False(WordFilter.isValid("Shitface"));
+			Assert.False(WordFilter.isValid("the BITCH king"));
+			Assert.True(WordFilter.isValid("Rex"));
+			Assert.Equal("my *** dino ＜b＞", WordFilter.apply("my Fuck dino <b>"));
+		}
+
+		// the rule: billing answers unpaid (nothing in this process pays): the pack is charged through the platform SDK,
+		// and nothing is credited, announced or reported as a payment
+		[Fact]
+		public void unpaidPurchaseCreditsNothing()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				Partytrack.calls.Clear();
+				StoreDialogs store = windows.storeDialogs;
+				press(h, windows.naviBars.menuNaviBar.dailiBonusBtn);
+				Assert.True(h.runUntil(() => !store.storeDialog.isHiding(), 300), "no shop");
+				press(h, store.storeDialog.cashBtn);
+				Assert.True(h.runUntil(() => !store.soulStoneShopDialog.isHiding(), 300), "no soul gem shop");
+				Assert.Equal(new[] { 60, 330, 1100, 2280, 3880, 7980 }, dbm.shop.storeItemList.Select(i => i.gifts[0].offer));
+
+				SoulStoneShopDisplay display = store.soulStoneShopDialog.GetComponentsInChildren<SoulStoneShopDisplay>().First();
+				press(h, display.buyButton);
+				h.run(30);
+				Assert.Contains(EvreVioSdk.calls, c => c.StartsWith("GoCharge(soulgem60, "));
+				Assert.False(EvreVioSdk.paying);
+				Assert.False(showing("ConfirmDialog(Clone)"));
+				Assert.Equal(100, dbm.tribeInfo.soulGem);
+				Assert.Equal(100, serverValue(h, m, "soulGem"));
+				Assert.DoesNotContain(Partytrack.calls, c => c.StartsWith("sendPayment"));
+			}
+		}
+	}
+}
