@@ -2,7 +2,8 @@
 // a prefab that the code asks for a base class carries its own script (HouseDialogs.createDialog asks each dialog
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
-// displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id.
+// displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
+// and how many random rewards of an exploration show in a row.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -49,6 +50,8 @@ namespace Player
 			WatchtowerDialog tower = Resources.Load<GameObject>("UI/HouseDialog/WatchtowerDialog").GetComponent<WatchtowerDialog>();
 			tower.exploreDisplays = displays<ExploreDisplay>(tower.transform, "Explore", 0, 1, 2, 3);
 			dropBlank(tower, "exploreDisplays");
+			Resources.Load<GameObject>("UI/HouseDialog/SelectExploreModeDialog").transform.Find("RandomRewardScrollAdder")
+				.gameObject.AddComponent<SelectExploreModeRandomRewardScrollAdder>().itemInRow = 5;	// rewards in sight at once
 		}
 
 		// a child display for each id, named prefix + id (a UI part of the composite above it)

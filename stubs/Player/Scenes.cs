@@ -108,6 +108,11 @@ namespace Player
 			// the victory and defeat sounds (missing art: blank)
 			managers.GetComponent<SFXPlayer>().clipList = new System.Collections.Generic.List<AudioClip> {
 				Resources.Load<AudioClip>("PVP/Sounds/Victory"), Resources.Load<AudioClip>("PVP/Sounds/Defeat") };
+			// the dinos' prefabs: their body's centre lies behind their head, where the camera settles at the battle's end
+			DatabaseManager db = DatabaseManager.getRuntime();
+			if (db != null)
+				foreach (int id in db.dinoSettings.Keys)
+					Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000")).transform.Find("CenterPoint").localPosition = new Vector3(-1.5f, 1.5f, 0f);
 			GameObject pivot = cameraPivot();
 			child(pivot, "AudoListener", "SFXPlayer");
 			child(pivot, "UIAnchors/Top/TimeBar", "HPController", "HealthBar");

@@ -170,12 +170,12 @@ namespace Game.Tests
 				press(h, menus + "marketDialog/DinoExchangePageBtn");
 				ItemInfoObject pieces = dbm.tribeInfo.backpack.First(i => i.type == 1004);
 				menu.marketDialog.dinoExchangePage.exchangeDino(pieces);
-				Assert.True(h.runUntil(() => dbm.tribeInfo.dinos.Count == 3, 600), "no new dino");
-				Assert.Equal(4, dbm.tribeInfo.dinos[2].staticDataID);
+				Assert.True(h.runUntil(() => dbm.tribeInfo.dinos.Count == 4, 600), "no new dino");
+				Assert.Equal(4, dbm.tribeInfo.dinos[3].staticDataID);
 				Assert.Equal(5, pieces.amount);
 				lock (h.server.state)
 				{
-					Assert.Equal(4, num(m.dinos[2]["staticDataID"]));
+					Assert.Equal(4, num(m.dinos[3]["staticDataID"]));
 					Assert.Equal(5, num(((JsonArray)m.tribe["backpack"]).First(i => num(i["itemId"]) == 1004)["amount"]));
 					Assert.Contains(4, m.dinoBook);
 				}
@@ -198,7 +198,7 @@ namespace Game.Tests
 				Assert.True(h.runUntil(() => !menu.mainMenuDialog.isHiding(), 60), "not back at the menu");
 				press(h, menus + "mainMenuDialog/DinoBookList");
 				Assert.True(h.runUntil(() => !menu.dinoBookListDialog.isHiding(), 60), "no dino book");
-				Assert.True(dbm.dinoBookList[1] && dbm.dinoBookList[7] && !dbm.dinoBookList[4]);
+				Assert.True(dbm.dinoBookList[1] && dbm.dinoBookList[7] && !dbm.dinoBookList[2]);
 				press(h, menus + "dinoBookListDialog/ButtonCancel");
 				Assert.True(h.runUntil(() => !windows.isShowing(), 60));
 			}

@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		internal GameObject m_gameObject;
 		internal bool awoken;
+		internal bool standIn;         // what a placeholder made up when asked for an abstract base (UIEventListener its UIComponent)
 		internal bool enabledState;     // OnEnable called and OnDisable not yet
 
 		public GameObject gameObject

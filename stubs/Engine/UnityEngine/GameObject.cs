@@ -190,8 +190,11 @@ namespace UnityEngine
 			{
 				Type t = concrete(type);
 				// one renderer per object, as in Unity: a text's object has no sprite
-				if (t != null && !(typeof(Renderer).IsAssignableFrom(t) && (object)find(typeof(Renderer)) != null))
+				if (t != null && !(typeof(Renderer).IsAssignableFrom(t) && (object)find(typeof(Renderer)) != null) && !PlaceholderData.addedAtRunTime(t))
+				{
 					c = AddComponent(t);
+					c.standIn = t != type;
+				}
 			}
 			return c;
 		}
@@ -285,11 +288,13 @@ namespace UnityEngine
 			if (ft != typeof(GameObject) && concrete(ft) == null)
 				return Resources.blank(ft);
 			// a script of the scene's own managers (on a root, like PVPManagers or Database) is that one, as the scene
-			// data refers to it; a blank copy would run as a second manager
+			// data refers to it; a blank copy would run as a second manager (not a stand-in that a placeholder made up)
 			if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Namespace != "UnityEngine")
 				foreach (GameObject root in EngineLoop.roots)
 				{
 					Component manager = root.asset || root == this ? null : root.find(ft);
+					if ((object)manager != null && manager.standIn)
+						continue;
 					if ((object)manager != null && manager.GetType() == ft)
 						return manager;
 				}

@@ -4,7 +4,8 @@
 // would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
 // blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one; a list that
 // the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
-// UIComponent.children): the prefab lists its parts there, so a part added under it is linked in. Blank children are
+// UIComponent.children): the prefab lists its parts there, so a part added under it is linked in (not one that the
+// whole's code shows and hides itself, as DinoSelectDialog its feed panel). Blank children are
 // laid out side by side, a little in front of their parent, so that each can be told apart and tapped.
 using System;
 using System.Collections;
@@ -20,7 +21,7 @@ namespace UnityEngine
 	{
 		class Usage
 		{
-			public bool assigned, added, own;
+			public bool assigned, added, own, toggled;
 			public int elements = 1;
 		}
 
@@ -31,6 +32,8 @@ namespace UnityEngine
 		}
 
 		static readonly Dictionary<Assembly, Dictionary<FieldInfo, Usage>> usages = new Dictionary<Assembly, Dictionary<FieldInfo, Usage>>();
+		// component types that the game's code adds itself, and those whose GetComponent it uses for more than a presence check
+		static readonly HashSet<Type> addedByCode = new HashSet<Type>(), fetched = new HashSet<Type>();
 		static readonly Dictionary<Type, Type> concretes = new Dictionary<Type, Type>();
 		static readonly Dictionary<short, OpCode> opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
 			.Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
@@ -45,6 +48,20 @@ namespace UnityEngine
 		public static bool runtimeList(FieldInfo field)
 		{
 			return usage(field).added;
+		}
+
+		// a script that the game's code adds at run time and only ever looks for (GetComponent<T>() != null): no prefab holds
+		// it, so a placeholder doesn't make one up when asked
+		public static bool addedAtRunTime(Type t)
+		{
+			if (t.Assembly == typeof(MonoBehaviour).Assembly)
+				return false;
+			lock (usages)
+			{
+				if (!usages.ContainsKey(t.Assembly))
+					usages[t.Assembly] = scan(t.Assembly);
+				return addedByCode.Contains(t) && !fetched.Contains(t);
+			}
 		}
 
 		// a field that the code sets to the script's own component of its type (the prefab refers to that one too)
@@ -72,6 +89,9 @@ namespace UnityEngine
 		{
 			for (Transform t = part.transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
 				foreach (Component whole in t.gameObject.components)
+				{
+					if (showsItself(whole.GetType(), part.GetType()))
+						return;
 					foreach (FieldInfo f in ownKindLists(whole.GetType()))
 						if (f.FieldType.GetGenericArguments()[0].IsInstanceOfType(part))
 						{
@@ -80,6 +100,17 @@ namespace UnityEngine
 								list.Add(part);
 							return;
 						}
+				}
+		}
+
+		// a part that the whole's code shows and hides itself (a field of the part's kind): not one of its listed parts
+		static bool showsItself(Type whole, Type part)
+		{
+			for (Type t = whole; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.FieldType == part && usage(f).toggled)
+						return true;
+			return false;
 		}
 
 		static IEnumerable<FieldInfo> ownKindLists(Type t)
@@ -119,6 +150,7 @@ namespace UnityEngine
 					List<Op> ops = decode(m);
 					for (int i = 0; i < ops.Count; i++)
 					{
+						component(m, ops, i);
 						if (ops[i].code != OpCodes.Stfld && ops[i].code != OpCodes.Ldfld)
 							continue;
 						FieldInfo f = resolveField(m, ops[i].operand);
@@ -135,9 +167,47 @@ namespace UnityEngine
 						}
 						else if (elementType(f.FieldType) != null)
 							read(m, ops, i, u);
+						else if (i + 1 < ops.Count && (isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide")))
+							u.toggled = true;						// field.show(): shown apart from its whole
 					}
 				}
 			return all;
+		}
+
+		// AddComponent<T>() and GetComponent<T>() of the game's scripts; `GetComponent<T>() != null` is a presence check
+		static void component(MethodInfo m, List<Op> ops, int at)
+		{
+			if (ops[at].code != OpCodes.Call && ops[at].code != OpCodes.Callvirt)
+				return;
+			MethodInfo target;
+			try
+			{
+				target = m.Module.ResolveMethod(ops[at].operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null) as MethodInfo;
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			if (target == null || !target.IsGenericMethod || target.GetParameters().Length != 0)
+				return;
+			Type t = target.GetGenericArguments()[0];
+			if (target.Name == "AddComponent")
+				addedByCode.Add(t);
+			else if (target.Name == "GetComponent" && !(at + 2 < ops.Count && ops[at + 1].code == OpCodes.Ldnull
+				&& (isOperator(m, ops[at + 2], "op_Inequality") || isOperator(m, ops[at + 2], "op_Equality"))))
+				fetched.Add(t);
+		}
+
+		static bool isOperator(MethodInfo m, Op op, string name)
+		{
+			try
+			{
+				return op.code == OpCodes.Call && m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null).Name == name;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
 		}
 
 		// what the code does with an array or list that it has just loaded (ops[at] = ldfld)

@@ -16,7 +16,7 @@ public class SelectExploreModeFixRewardPanel : UIIcon
 	{
 		for(int i = 0; i < rewards.Length; ++i)
 		{
-			ItemInfoObject item = new ItemInfoObject(500 + 10 * i + id, 1);
+			ItemInfoObject item = new ItemInfoObject(501 + 10 * id + i, 1);	// the region's growing items by tier: explore 5(id)(mode) brings item 5(id)(mode)
 			rewards[i].setItem(item);
 		}
 	}
