@@ -2,6 +2,7 @@
 // answers there (--no-server: never) and ngircd on GAME_CHAT_PORT (default 6667) when it is installed, registers the
 // scene set-ups, loads "Title" and runs 30 frames a second. Typed commands on standard input, in order:
 //   tap X Y      a press and a release at screen pixel (X, Y) (0,0 = bottom left of 1280x720)
+//   drag X Y X2 Y2  a press at (X, Y), moved to (X2, Y2) over ten frames, released there
 //   key NAME     a press and a release of a KeyCode (e.g. Escape)
 //   type TEXT    what the user types into the next keyboard that opens (TEXT may be empty)
 //   frames N     wait until N more frames have run
@@ -86,6 +87,12 @@ namespace Player
 						Input.feedMouse(p, true);
 						Input.feedMouse(p, false);
 						break;
+					case "drag":
+						Vector3 from = new Vector3(float.Parse(c[1]), float.Parse(c[2]), 0f), to = new Vector3(float.Parse(c[3]), float.Parse(c[4]), 0f);
+						for (int i = 0; i <= 10; i++)
+							Input.feedMouse(from + (to - from) * (i / 10f), true);
+						Input.feedMouse(to, false);
+						break;
 					case "key":
 						KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), c[1], true);
 						Input.feedKey(key, true);
@@ -106,7 +113,7 @@ namespace Player
 					case "quit":
 						return false;
 					default:
-						Console.WriteLine("commands: tap X Y | key NAME | type TEXT | frames N | screen | quit");
+						Console.WriteLine("commands: tap X Y | drag X Y X2 Y2 | key NAME | type TEXT | frames N | screen | quit");
 						break;
 				}
 			}

@@ -113,6 +113,14 @@ namespace Player
 			if (db != null)
 				foreach (int id in db.dinoSettings.Keys)
 					Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000")).transform.Find("CenterPoint").localPosition = new Vector3(-1.5f, 1.5f, 0f);
+			// the soldiers' prefabs carry their animation controller (DamageController asks for it): melee or launcher
+			if (db != null)
+				foreach (System.Collections.Generic.KeyValuePair<int, SoldierInfoObject> s in db.soldierSettings)
+				{
+					GameObject soldier = Resources.Load<GameObject>("Soldier/Soldier_" + s.Key.ToString("000"));
+					if (soldier.GetComponents<AnimationC_Soldier>().Length == 0)
+						soldier.AddComponent(s.Value.attackType == 1 ? typeof(AnimationC_Soldier) : typeof(AnimationC_Launcher));
+				}
 			GameObject pivot = cameraPivot();
 			child(pivot, "AudoListener", "SFXPlayer");
 			child(pivot, "UIAnchors/Top/TimeBar", "HPController", "HealthBar");
@@ -126,13 +134,17 @@ namespace Player
 			child(pivot, "UIAnchors/TopRight/DefensePlayerIcon");
 			child(pivot, "UIAnchors/TopLeft/OffensivePlayerIcon");
 			// the battle buttons (PVPSkillUI): soldiers, retreat and the dino's skill, under SoldierUIContent by the names that
-			// PVPGameManager.skillItemUse tells them by
+			// PVPGameManager.skillItemUse tells them by, in a row along the bottom of the screen
 			PVPSkillUI skills = child(pivot, "UIAnchors/BottomLeft", "PVPSkillUI", "PVPGameStepListener").GetComponent<PVPSkillUI>();
 			skills.soldierUIContent.name = "SoldierUIContent";
-			place(skills.soldier_01_btn, skills.soldierUIContent, "Soldier_01");
-			place(skills.soldier_02_btn, skills.soldierUIContent, "Soldier_02");
-			place(skills.soldier_retreat_btn, skills.soldierUIContent, "Soldier_Retreat");
-			place(skills.skill_btn, skills.soldierUIContent, "Skill");
+			skills.soldierUIContent.localPosition = new Vector3(0f, 0f, -0.1f);
+			Component[] skillButtons = { skills.soldier_01_btn, skills.soldier_02_btn, skills.soldier_retreat_btn, skills.skill_btn };
+			string[] names = { "Soldier_01", "Soldier_02", "Soldier_Retreat", "Skill" };
+			for (int i = 0; i < skillButtons.Length; i++)
+			{
+				place(skillButtons[i], skills.soldierUIContent, names[i]);
+				skillButtons[i].transform.localPosition = new Vector3(0.5f + i * 0.6f, 0.4f, -0.01f);
+			}
 			foreach (string name in new[] { "AngryPointTarget", "CharmPointTarget" })
 				child(pivot, "UIAnchors/BottomLeft/SoldierUIContent/" + name);
 			// a replay's own buttons: back to the village, watch again
@@ -145,7 +157,10 @@ namespace Player
 			root("Frontgate", "Frontgate");
 			root("LastFight").AddComponent<SpriteRenderer>();
 			// the result: its OK and retry buttons go back (PVPGameManager.backToSLG tells the retry by its name)
+			// (with the camera, in front of the battle field: the battle's end leaves the camera where the fight was)
 			BattleResultDialog result = root("BattleResultDialog", "BattleResultDialog", "PVPGameStepListener").GetComponent<BattleResultDialog>();
+			result.transform.parent = pivot.transform;
+			result.transform.localPosition = new Vector3(0f, 0f, -2f);
 			result.okButton.name = "OkButton";
 			script(result.okButton.gameObject, "PVPBackButton");
 			result.retryButton.name = "RetryButton";

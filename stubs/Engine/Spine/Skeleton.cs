@@ -22,7 +22,13 @@ namespace Spine {
 
 		public Skin DefaultSkin { get { return defaultSkin; } }
 
-		public ExposedList<Animation> Animations { get { return animations; } }
+		// those made so far; art has at least one, so a skeleton that none was asked of yet lists Spine's default one
+		public ExposedList<Animation> Animations {
+			get {
+				if (animations.Count == 0) FindAnimation("animation");
+				return animations;
+			}
+		}
 
 		public int FindSlotIndex(string slotName) {
 			for (int i = 0; i < slots.Count; i++)
