@@ -64,6 +64,10 @@ namespace Player
 			root("HouseLayer");
 			root("PeopleLayer");
 			windowManager("houseDialogs", "dinoDialogs", "pvpDialogs", "menuDialogs", "storeDialogs", "statusBar", "naviBars");
+			// the dino dialogs stand just in front of the filter (z -5), behind the tutorial's blocker at z -5.55 that leaves
+			// the dino list's parts it brings to z -5.6 to tap (TutorialTutor.moveInDinoSequence)
+			Transform dinos = GameObject.Find("CameraPivot/WindowManager/dinoDialogs").transform;
+			dinos.position = new Vector3(dinos.position.x, dinos.position.y, -5.3f);
 		}
 
 		static void pve()

@@ -380,7 +380,10 @@ namespace Game.Tests
 
 		// J29: a new member is led from naming the chief on, with the taps that the tutorial points at (it brings each
 		// target in front of its filter): the name, the first house on the free lot, its building sped up for a soul gem,
-		// a newcomer dragged into it. GameAnalytics records each step; the server moves the tutorial task as each ends.
+		// a newcomer dragged into it, a villager's ability dragged into the house, the house upgraded, a dino put in the pen
+		// and levelled up with two others, a rune crafted in the workshop and equipped, then off to the first PvE stage
+		// and its battle. GameAnalytics records each step; the server moves the tutorial task as each ends.
+		// (A scroll field's items take their listener's tap or drag: the placeholders' scroll fields have no size.)
 		[Fact]
 		public void tutorialLeadsANewMember()
 		{
@@ -412,22 +415,130 @@ namespace Game.Tests
 				}
 				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1005), "newcomer not moved in");
 
-				for (int step = 1001; step <= 1004; step++)
+				HouseDialogs houseDialogs = windows.houseDialogs;
+				HouseEditPage page = houseDialogs.houseEditDlg.houseEditPage;
+				Assert.True(tapWhenPointed(h, house, () => !page.isHiding()), "no house edit");
+				h.run(30);
+				Transform ability = page.transform.Find("ScrollField/scrollContent").Cast<Transform>().First().Find("Ability");
+				drag(h, ability.position, page.abilitySlots[0].transform.position, ability);
+				h.tap(tutorPoint("blocker"));
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1006, 600), "ability not set");
+				Assert.True(tapWhenPointed(h, houseDialogs.houseEditDlg.transform.Find("UpgradeHouse"), () => !houseDialogs.upgradeComfirmDlg.isHiding()), "no upgrade");
+				Assert.True(tapWhenPointed(h, houseDialogs.upgradeComfirmDlg.transform.Find("Confirm"), () => house.level == 2), "not upgraded");
+				Assert.True(tapWhenPointed(h, houseDialogs.houseEditDlg.transform.Find("ButtonCancel"), () => !windows.isShowing()), "house edit stays");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1007, 1200), "upgrade not ended");
+
+				Zoo zoo = GameObject.Find("Managers").GetComponent<TribalManager>().zooManager.zoos[0];
+				DinoListDialog dinoList = windows.dinoDialogs.dinoListDialog;
+				Assert.True(tapWhenPointed(h, zoo, () => !dinoList.isHiding()), "no dino list");
+				h.run(30);
+				press(h, dinoList.transform.Find("ScrollField/scrollContent").Cast<Transform>().First());
+				Assert.True(tapWhenPointed(h, dinoList.transform.Find("OKButton"), () => zoo.dino != null), "no dino in the pen");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1008, 600), "dino not moved in");
+
+				ZooEditDialog zooDlg = houseDialogs.zooEditDlg;
+				Transform pointer = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/clickPointer").transform;
+				DinoLevelingDialog leveling = windows.dinoDialogs.dinoLevelingDialog;
+				Assert.True(h.runUntil(() => !zooDlg.isHiding(), 300), "no pen dialog");
+				h.run(30);
+				h.tap(tutorPoint("blocker"));
+				Assert.True(tapWhenPointed(h, zooDlg.transform.Find("Leveling"), () => !leveling.isHiding()), "no leveling");
+				Assert.True(h.runUntil(() => pointer.position.z < 0f, 300), "tributes not pointed at");
+				h.tap(GameHarness.tapPoint(path(leveling.transform.Find("TributeDinoArea"))).Value);
+				Assert.True(h.runUntil(() => !dinoList.isHiding(), 60), "no tributes' list");
+				h.run(30);
+				foreach (Transform tribute in dinoList.transform.Find("ScrollField/scrollContent").Cast<Transform>()
+					.Where(t => !t.GetComponent<DinoListDisplay>().isHiding()).Take(2).ToList())
+					press(h, tribute);
+				press(h, dinoList.transform.Find("OKButton"));
+				Assert.True(h.runUntil(() => !leveling.isHiding() && leveling.tributeDinoIDs.Count == 2, 300), "no tributes");
+				h.tap(GameHarness.tapPoint(path(leveling.transform.Find("ConfirmButton"))).Value);
+				Assert.True(h.runUntil(() => leveling.isHiding(), 60), "not levelled");
+				// the level-up shown (10 s) until a tap
+				h.run(300);
+				int frame = 0;
+				Assert.True(h.runUntil(() => { if (++frame % 60 == 0) h.tap(new Vector3(640f, 360f)); return !leveling.isHiding(); }, 1200), "level-up stays");
+				Transform exit = leveling.transform.Find("ButtonCancel");
+				Assert.True(h.runUntil(() => pointer.position.z < 0f, 300), "exit not pointed at");
+				Assert.True(tapWhenPointed(h, exit, () => !windows.isShowing()), "leveling stays");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1009, 600), "leveling not ended");
+
+				EvoWorkshopDialog workshop = houseDialogs.evoWorkshopDlg;
+				CraftRunePage craft = workshop.craftRunePage;
+				Assert.True(tapWhenPointed(h, houses.getHouseByPositionID(-2), () => windows.isShowing()), "no workshop");
+				h.run(30);
+				h.tap(tutorPoint("blocker"));
+				h.run(10);
+				h.tap(tutorPoint("blocker"));
+				Assert.True(tapWhenPointed(h, workshop.transform.Find("CraftRunes"), () => !craft.isHiding()), "no crafting");
+				h.run(30);
+				Transform recipe = craft.transform.GetComponentsInChildren<RuneRecipeDisplay>().First(r => !r.isHiding()).transform;
+				drag(h, recipe.position, craft.transform.Find("RuneMergeArea").position, recipe);
+				Assert.True(tapWhenPointed(h, craft.transform.Find("RuneMergeArea/Confirm"), () => craft.isAnimating), "not crafting");
+				Assert.True(h.runUntil(() => !craft.isAnimating, 600), "still crafting");
+				Assert.True(tapWhenPointed(h, workshop.transform.Find("ButtonCancel"), () => !windows.isShowing()), "workshop stays");
+				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1010, 600), "crafting not ended");
+
+				RuneEditDialog runes = windows.dinoDialogs.runeEditDialog;
+				Assert.True(tapWhenPointed(h, zoo, () => !zooDlg.isHiding()), "no pen dialog again");
+				Assert.True(tapWhenPointed(h, zooDlg.transform.Find("DinoInfoArea/RuneEdit"), () => !runes.isHiding()), "no runes");
+				h.run(30);
+				Transform rune = runes.GetComponentsInChildren<RuneDrager>().First(r => r.GetComponent<BoxCollider2D>().enabled).transform;
+				drag(h, rune.position, runes.runeSlotDisplays[0].transform.position, rune);
+				h.run(30);
+				h.tap(tutorPoint("blocker"));
+				Assert.True(tapWhenPointed(h, runes.transform.Find("ButtonCancel"), () => !windows.isShowing()), "runes stay");
+				Assert.True(readCutscene(h, () => GameHarness.scene == "PVE" && GameObject.Find("PvEcaveScene") != null, 1200), "not off to PvE");
+
+				PvEDialogs pve = windows.pveDialogs;
+				Assert.True(readCutscene(h, () => !pve.pveStageSummaryDialog.isHiding(), 1200), "no stage");
+				Assert.True(tapWhenPointed(h, pve.pveStageSummaryDialog.transform.Find("Attack"), () => !pve.dinoSelectDialog.isHiding()), "no dino choice");
+				Transform go = pve.dinoSelectDialog.transform.Find("OKButton");
+				Assert.True(readCutscene(h, () => go.position.z < -7.95f, 1200), "not pointed at the start");
+				Assert.True(tapWhenPointed(h, go, () => GameHarness.scene == "PVPTest"), "no battle");
+
+				// the rune's step leaves for the battle scene before it ends
+				for (int step = 1001; step <= 1011; step++)
 				{
 					Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
-					Assert.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
+					Assert.Equal(step < 1010, GameAnalyticsSDK.GameAnalytics.calls.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")"));
 				}
-				Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, 1005)", GameAnalyticsSDK.GameAnalytics.calls);
 				lock (h.server.state)
 				{
 					Assert.Equal("Chief", m.name);
-					Assert.Equal(1005, num(tutorialTask(m)["taskId"]));
+					Assert.Equal(1011, num(tutorialTask(m)["taskId"]));
 					JsonObject built = (JsonObject)((JsonArray)m.tribe["houses"]).First(x => num(x["positionID"]) == 2);
-					Assert.Equal(1, num(built["type"]));
+					Assert.Equal(2, num(built["level"]));
 					Assert.Single((JsonArray)built["peopleInHouse"]);
-					Assert.Equal(99, num(m.tribe["soulGem"]));
+					Assert.NotEqual(-1, num(((JsonArray)built["attackSkills"])[0]));
+					Assert.Equal(zoo.dino.staticDataID, num(m.tribe["totem"]));
+					Assert.Contains(m.dinos, d => num(d["id"]) == zoo.dino.dynamicData.id && num(d["level"]) > 1 && ((JsonArray)d["runeID"]).Any(r => num(r) > 0));
 				}
 			}
+		}
+
+		static bool highlighted(Transform t)
+		{
+			GameObject tutor = GameObject.Find("SLGgameManager/TutorialTutor(Clone)") ?? GameObject.Find("PvEcaveScene/TutorialTutor(Clone)");
+			if (tutor == null)
+				return false;
+			System.Collections.IDictionary notes = (System.Collections.IDictionary)typeof(TutorialTutor).GetField("highlightNotes",
+				System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tutor.GetComponent<TutorialTutor>());
+			for (; t != null; t = t.parent)
+				if (notes.Contains(t))
+					return true;
+			return false;
+		}
+
+		static string path(Transform t)
+		{
+			return t.parent == null ? t.name : path(t.parent) + "/" + t.name;
+		}
+
+		// the point to tap the tutorial's own object at (its blocker takes any tap that the tutorial waits for)
+		static Vector3 tutorPoint(string name)
+		{
+			return GameHarness.tapPoint("SLGgameManager/TutorialTutor(Clone)/" + name).Value;
 		}
 
 		// the user reads the cutscene's lines (its bubble's next button) until `until`
@@ -435,14 +546,15 @@ namespace Game.Tests
 		{
 			return h.runUntil(() =>
 			{
-				GameObject next = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/CutscenePlayer(Clone)/TalkBubble/NextLine");
+				GameObject next = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/CutscenePlayer(Clone)/TalkBubble/NextLine")
+					?? GameObject.Find("PvEcaveScene/CutscenePlayer(Clone)/TalkBubble/NextLine");
 				if (next != null && next.GetComponent<BoxCollider2D>().enabled)
 					next.GetComponent<UIEventListener>().OnTap();
 				return until();
 			}, frames);
 		}
 
-		// the user reads on until the tutorial points at the target (brought in front of its filter), then taps it
+		// the user reads on until the tutorial points at the target (brings it or what holds it forward), then taps it
 		static bool tapWhenPointed(GameHarness h, Component target, Func<bool> until)
 		{
 			Transform tappable = target.GetComponentsInChildren<Transform>().First(t => t.GetComponent<UIEventListener>() != null);
@@ -450,20 +562,23 @@ namespace Game.Tests
 			return readCutscene(h, () =>
 			{
 				Vector3? point = ScreenView.tapPoint(tappable.gameObject);
-				if (tappable.position.z < -5f && point != null && ++frame % 10 == 0)
+				if (highlighted(tappable) && point != null && ++frame % 10 == 0)
 					h.tap(point.Value);
 				return until();
 			}, 3000);
 		}
 
-		// a press at one world point, moved to another over a few frames, released there
-		static void drag(GameHarness h, Vector3 from, Vector3 to)
+		// a press at one world point, moved to another over a few frames, released there; a scroll field's item to drag is
+		// handed the drag's start by its listener
+		static void drag(GameHarness h, Vector3 from, Vector3 to, Transform item = null)
 		{
 			Vector3 a = Camera.main.WorldToScreenPoint(from), b = Camera.main.WorldToScreenPoint(to);
 			for (int i = 0; i <= 20; i++)
 			{
 				Input.feedMouse(a + (b - a) * (i / 20f), true);
 				h.run(1);
+				if (i == 0 && item != null)
+					item.GetComponent<UIEventListener>().OnDragStart(from);
 			}
 			Input.feedMouse(b, false);
 			h.run(3);

@@ -62,6 +62,16 @@ namespace UnityEngine
 							list.Add((T)(Object)a);
 						}
 				}
+			// the sprites sliced from a texture, by the names its import data gives them (missing with the art; where the game
+			// looks sprites up by name, "<path>.sprites" lists them, one a line): each blank
+			string names = typeof(T) == typeof(Sprite) ? findFile(path + ".sprites") : null;
+			if (names != null)
+				foreach (string name in File.ReadAllLines(names).Select(n => n.Trim()).Where(n => n.Length > 0))
+				{
+					Object sprite = blank(typeof(Sprite));
+					sprite.name = name;
+					list.Add((T)sprite);
+				}
 			return list.ToArray();
 		}
 
@@ -137,7 +147,7 @@ namespace UnityEngine
 
 		static bool dataFile(string f)
 		{
-			return !f.EndsWith(".meta", StringComparison.Ordinal) && !f.EndsWith(".cs", StringComparison.Ordinal);
+			return !f.EndsWith(".meta", StringComparison.Ordinal) && !f.EndsWith(".cs", StringComparison.Ordinal) && !f.EndsWith(".sprites", StringComparison.Ordinal);
 		}
 
 		static List<string> resourceFolders()
