@@ -3,7 +3,7 @@
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
-// and how many random rewards of an exploration show in a row.
+// how many random rewards of an exploration show in a row, and the signed float texts of a number that changes.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -52,6 +52,10 @@ namespace Player
 			dropBlank(tower, "exploreDisplays");
 			Resources.Load<GameObject>("UI/HouseDialog/SelectExploreModeDialog").transform.Find("RandomRewardScrollAdder")
 				.gameObject.AddComponent<SelectExploreModeRandomRewardScrollAdder>().itemInRow = 5;	// rewards in sight at once
+
+			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
+			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
+			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
 		}
 
 		// a child display for each id, named prefix + id (a UI part of the composite above it)

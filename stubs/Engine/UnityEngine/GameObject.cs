@@ -233,7 +233,8 @@ namespace UnityEngine
 		// Placeholder data ---------------------------------------------------------------------------------
 
 		// fills the serialized fields of a component given to a placeholder, before its Awake, as the scene's data would:
-		// a null one gets a blank (but for the game's scripts that its code hands in), an array or list of objects gets
+		// a null one gets a blank (but for the game's scripts that its code hands in, and what the code fills itself when
+		// empty), an array or list of objects gets
 		// blank elements, and the null slots of an array that the class sizes itself are filled (PlaceholderData)
 		void fill(Component c)
 		{
@@ -275,6 +276,8 @@ namespace UnityEngine
 						}
 						continue;
 					}
+					if (v == null && PlaceholderData.defaultedByCode(f))
+						continue;
 					if (v == null && (v = PlaceholderData.ownComponent(f) ? getComponent(ft) : blank(ft, f.Name)) != null)
 						f.SetValue(c, v);
 				}

@@ -21,7 +21,7 @@ namespace UnityEngine
 	{
 		class Usage
 		{
-			public bool assigned, added, own, toggled;
+			public bool assigned, added, own, toggled, defaulted;
 			public int elements = 1;
 		}
 
@@ -68,6 +68,12 @@ namespace UnityEngine
 		public static bool ownComponent(FieldInfo field)
 		{
 			return usage(field).own;
+		}
+
+		// a field that the code fills itself when it is empty (`if (f == null) f = Resources.Load(...)`): the scene left it so
+		public static bool defaultedByCode(FieldInfo field)
+		{
+			return usage(field).defaulted;
 		}
 
 		public static int elements(FieldInfo field)
@@ -165,6 +171,9 @@ namespace UnityEngine
 							// field = GetComponent<T>(): the script's own component
 							u.own |= i >= 2 && ops[i - 2].code == OpCodes.Ldarg_0 && isNamedCall(m, ops[i - 1], "GetComponent");
 						}
+						else if (i + 2 < ops.Count && ops[i + 1].code == OpCodes.Ldnull && isOperator(m, ops[i + 2], "op_Equality")
+							&& ops.Skip(i + 3).Take(12).Any(o => o.code == OpCodes.Stfld && resolveField(m, o.operand) == f))
+							u.defaulted = true;
 						else if (elementType(f.FieldType) != null)
 							read(m, ops, i, u);
 						else if (i + 1 < ops.Count && (isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide")))
