@@ -182,6 +182,8 @@ namespace Game.Tests
 				holds(h, m, 2700, 99);
 				Assert.Equal(20, tribe.tribalExp);
 				Assert.Equal(20, get(server(h, m), "tribalExp"));
+				UILabel exp = WindowManager.getRuntime().statusBar.expPointNumberAdder.targetLable;	// the status bar counts up to it
+				Assert.True(h.runUntil(() => exp.text == "20", 300), "the status bar shows " + exp.text);
 			}
 		}
 
