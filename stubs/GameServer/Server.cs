@@ -225,13 +225,14 @@ namespace GameServer
 			}
 		}
 
-		// dotnet run --project stubs/GameServer [--port N]; default port from GAME_SERVER
+		// dotnet run --project stubs/GameServer [--port N] [--past-tutorial]; default port from GAME_SERVER
 		static void Main(string[] args)
 		{
 			int port = new Uri(Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:18080/").Port;
 			int i = Array.IndexOf(args, "--port");
 			if (i >= 0 && i + 1 < args.Length) port = int.Parse(args[i + 1]);
 			Server server = new Server(port) { log = Console.Out };
+			server.state.pastTutorial = Array.IndexOf(args, "--past-tutorial") >= 0;
 			server.Start();
 			Console.WriteLine("GameServer: serving " + server.url + " (static data " + server.tables.folder + ")");
 			Console.WriteLine("GameServer: press Enter or Ctrl+C to stop");

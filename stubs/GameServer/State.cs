@@ -61,6 +61,7 @@ namespace GameServer
 		public readonly Dictionary<long, Member> members = new Dictionary<long, Member>();
 		public readonly JsonArray activities = new JsonArray();	// MessageAction/readActivity: {id, action, url, startTime, endTime}
 		public readonly JsonObject template;
+		public bool pastTutorial;	// new members start with the tutorial over (--past-tutorial: its battle can't end here)
 		readonly StaticTables tables;
 		long lastMemberId;
 
@@ -110,7 +111,8 @@ namespace GameServer
 				dino["startHealingTime"] = now;
 				addToBook(m, (int)Call.toLong(dino["staticDataID"]));
 			}
-			foreach (var group in tables.table("missions.dat").OfType<JsonObject>().GroupBy(t => Call.toLong(t["groupId"])))
+			foreach (var group in tables.table("missions.dat").OfType<JsonObject>().GroupBy(t => Call.toLong(t["groupId"]))
+				.Where(g => !pastTutorial || g.Key != Progress.tutorialGroup))
 			{
 				JsonObject first = group.OrderBy(t => Call.toLong(t["groupSort"])).First();
 				m.tasks.Add(task(first));

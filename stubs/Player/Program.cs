@@ -1,5 +1,5 @@
 // Stands in for Unity's player on the phone: starts the game server's stand-in on the port of GAME_SERVER unless one
-// answers there (--no-server: never) and ngircd on GAME_CHAT_PORT (default 6667) when it is installed, registers the
+// answers there (--no-server: never; --past-tutorial: its new members start with the tutorial over) and ngircd on GAME_CHAT_PORT (default 6667) when it is installed, registers the
 // scene set-ups, loads "Title" and runs 30 frames a second. Typed commands on standard input, in order:
 //   tap X Y      a press and a release at screen pixel (X, Y) (0,0 = bottom left of 1280x720)
 //   drag X Y X2 Y2  a press at (X, Y), moved to (X2, Y2) over ten frames, released there
@@ -28,6 +28,7 @@ namespace Player
 			if (Array.IndexOf(args, "--no-server") < 0 && address.IsLoopback && !answers(address.Port))
 			{
 				server = new GameServer.Server(address.Port);
+				server.state.pastTutorial = Array.IndexOf(args, "--past-tutorial") >= 0;
 				server.Start();
 			}
 			int chatPort = int.Parse(Environment.GetEnvironmentVariable("GAME_CHAT_PORT") ?? "6667");
