@@ -3,7 +3,8 @@
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
-// how many random rewards of an exploration show in a row, and the signed float texts of a number that changes.
+// how many random rewards of an exploration show in a row, the signed float texts of a number that changes, and the
+// size of a scroll list.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,6 +15,7 @@ namespace Player
 	public static class Prefabs
 	{
 		static readonly Assembly game = Assembly.Load("Assembly-CSharp");
+		const float viewSize = 5f;	// the main camera's orthographicSize (Scenes.rig keeps the default)
 
 		static readonly string[] houseDialogs = {
 			"HouseEditDialog", "TowerEditDialog", "ChooseBuildingDialog", "ZooEditDialog", "EvoWorkshopDialog", "MailboxDialog",
@@ -52,6 +54,18 @@ namespace Player
 			dropBlank(tower, "exploreDisplays");
 			Resources.Load<GameObject>("UI/HouseDialog/SelectExploreModeDialog").transform.Find("RandomRewardScrollAdder")
 				.gameObject.AddComponent<SelectExploreModeRandomRewardScrollAdder>().itemInRow = 5;	// rewards in sight at once
+
+			// a UI part is as big as its sprite (UIComponent.Awake), and the art is missing: a scroll list's blank background
+			// spans the screen from the list's top left, so that the list clips nothing in sight and what it lists takes taps
+			EngineLoop.placeholderData = c =>
+			{
+				if (c is UIScrollField)
+				{
+					SpriteRenderer background = c.GetComponent<SpriteRenderer>();
+					background.sprite = Sprite.Create(background.sprite.texture, new Rect(0f, 0f, Screen.width, Screen.height),
+						new Vector2(0f, 1f), Screen.height / (2f * viewSize));
+				}
+			};
 
 			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;

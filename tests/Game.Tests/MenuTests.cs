@@ -125,7 +125,7 @@ namespace Game.Tests
 				SoulStoneExchangeDisplay display = store.soulStoneExchangeDialog.GetComponentsInChildren<SoulStoneExchangeDisplay>().First(d => d.infoObject.amount == 50);
 				Assert.Equal(5500, display.infoObject.gifts[0].offer);
 
-				press(h, display.buyButton);
+				h.tap(ScreenView.tapPoint(display.buyButton.gameObject).Value);	// the user's tap, inside the list
 				Assert.Equal(dbm.localeString("dialogs", "shop", "buyCoinSucceeded"), confirm(h));
 				h.run(10);
 				Assert.Equal(50, dbm.tribeInfo.soulGem);

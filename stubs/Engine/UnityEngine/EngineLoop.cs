@@ -189,6 +189,10 @@ namespace UnityEngine
 			}
 		}
 
+		// the start's stand-in for prefab data that a blank can't hold: called with each script that a placeholder receives,
+		// once its fields are filled
+		public static Action<Component> placeholderData;
+
 		public static GameObject CreatePlaceholder(string name)
 		{
 			GameObject g = new GameObject(name);

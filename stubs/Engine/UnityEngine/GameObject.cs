@@ -145,6 +145,7 @@ namespace UnityEngine
 				{
 					fill(c);
 					PlaceholderData.link(c);
+					EngineLoop.placeholderData?.Invoke(c);
 				}
 				// the scene's sprite is missing art: a blank one
 				if (placeholder && c is BoxCollider2D)
