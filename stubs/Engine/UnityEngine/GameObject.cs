@@ -147,11 +147,11 @@ namespace UnityEngine
 					PlaceholderData.link(c);
 					EngineLoop.placeholderData?.Invoke(c);
 				}
-				// the scene's sprite is missing art: a blank one
+				// the scene's sprite is missing art: a blank one, as big as the blank box to tap
 				if (placeholder && c is BoxCollider2D)
 					((BoxCollider2D)c).size = new Vector2(PlaceholderData.boxSize, PlaceholderData.boxSize);
 				if (placeholder && c is SpriteRenderer)
-					((SpriteRenderer)c).sprite = Sprite.Create(Texture2D.blank(), new Rect(0f, 0f, 0f, 0f), Vector2.zero, 100f);
+					((SpriteRenderer)c).sprite = Sprite.Create(Texture2D.blank(), new Rect(0f, 0f, PlaceholderData.boxSize * 100f, PlaceholderData.boxSize * 100f), new Vector2(0.5f, 0.5f), 100f);
 				EngineLoop.refresh(c);
 				return c;
 			}
