@@ -68,6 +68,12 @@ namespace Player
 			// the dino list's parts it brings to z -5.6 to tap (TutorialTutor.moveInDinoSequence)
 			Transform dinos = GameObject.Find("CameraPivot/WindowManager/dinoDialogs").transform;
 			dinos.position = new Vector3(dinos.position.x, dinos.position.y, -5.3f);
+			// the bars at the screen's left corners hold their buttons to the right of the corner (NaviBars.initialize); blank
+			// parts stand around their parent, up to 2 units to its left
+			NaviBars bars = GameObject.Find("CameraPivot/WindowManager/naviBars").GetComponent<NaviBars>();
+			foreach (Component bar in new Component[] { bars.combatNaviBar, bars.positionNaviBar })
+				foreach (Transform button in bar.transform)
+					button.localPosition += Vector3.right * 2f;
 		}
 
 		static void pve()
