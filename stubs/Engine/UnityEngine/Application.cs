@@ -90,7 +90,8 @@ namespace UnityEngine
 	}
 
 	// Input.feedMouse and Input.feedKey (stand-in only) queue what the start or a test does; each takes effect at the
-	// start of a later frame, one change of a button or key per frame, so GetMouseButtonDown/Up hold for exactly one frame.
+	// start of a later frame, one mouse step and one change of a key per frame, so that a drag moves over frames and
+	// GetMouseButtonDown/Up hold for exactly one frame.
 	public static class Input
 	{
 		static readonly Queue<KeyValuePair<Vector3, bool>> mouseFeed = new Queue<KeyValuePair<Vector3, bool>>();
@@ -137,15 +138,11 @@ namespace UnityEngine
 		internal static void nextFrame()
 		{
 			wasPressed = pressed;
-			while (mouseFeed.Count > 0)
+			if (mouseFeed.Count > 0)
 			{
 				KeyValuePair<Vector3, bool> e = mouseFeed.Dequeue();
 				m_mousePosition = e.Key;
-				if (e.Value != pressed)
-				{
-					pressed = e.Value;
-					break;
-				}
+				pressed = e.Value;
 			}
 			while (keyFeed.Count > 0)
 			{
