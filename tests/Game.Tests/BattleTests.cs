@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -38,15 +37,7 @@ namespace Game.Tests
 		// the game started afresh on the phone, signed in as that player, in the village
 		static void login(GameHarness h, GameServer.Member m)
 		{
-			EngineLoop.Reset();
-			foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-				File.Delete(file);
-			foreach (string type in new[] { "EvreVioHandler:socialInstance", "EvreVioSDKHelper:helperInstance" })
-				GameHarness.game.GetType(type.Split(':')[0]).GetField(type.Split(':')[1], BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			Environment.SetEnvironmentVariable("GAME_EVREVIO_ID", m.evreVioId);
-			Player.Scenes.register();
-			h.startTitle();
-			h.tap("TitlePage/startClick");
+			h.restartAs(m.evreVioId);
 			inVillage(h);
 			Environment.SetEnvironmentVariable("GAME_EVREVIO_ID", null);	// signed in: the next test's phone has the default user
 			Assert.Equal(m.id, dbm.id);
@@ -54,7 +45,7 @@ namespace Game.Tests
 
 		static void inVillage(GameHarness h)
 		{
-			Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + GameHarness.scene);
+			h.waitForVillage();
 			h.run(60);
 		}
 

@@ -35,7 +35,7 @@ namespace Game.Tests
 			}
 			h.startTitle();
 			h.tap("TitlePage/startClick");
-			Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + GameHarness.scene);
+			h.waitForVillage();
 			h.run(30);
 			for (int i = 0; i < 5 && WindowManager.getRuntime().isShowing(); i++)	// the login's pop-ups (daily bonus, news) closed
 			{

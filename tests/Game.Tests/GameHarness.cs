@@ -21,14 +21,7 @@ namespace Game.Tests
 
 		public GameHarness()
 		{
-			EngineLoop.Reset();
-			foreach (string entry in Directory.GetFileSystemEntries(Application.persistentDataPath))
-				if (Directory.Exists(entry))
-					Directory.Delete(entry, true);
-				else
-					File.Delete(entry);
-			resetStatic("EvreVioHandler", "socialInstance");
-			resetStatic("EvreVioSDKHelper", "helperInstance");
+			freshInstall();
 			EvreVioSdk.paying = false;
 			EvreVioSdk.calls.Clear();
 			UnityNotificationManager.calls.Clear();
@@ -43,6 +36,29 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			server.Stop();
+		}
+
+		// a fresh engine and install: persistentDataPath emptied, the game's SDK singletons as a new process has them
+		static void freshInstall()
+		{
+			EngineLoop.Reset();
+			foreach (string entry in Directory.GetFileSystemEntries(Application.persistentDataPath))
+				if (Directory.Exists(entry))
+					Directory.Delete(entry, true);
+				else
+					File.Delete(entry);
+			resetStatic("EvreVioHandler", "socialInstance");
+			resetStatic("EvreVioSDKHelper", "helperInstance");
+		}
+
+		// the game started afresh on the phone, whose SDK signs in as `evreVioId`, and the title tapped
+		public void restartAs(string evreVioId)
+		{
+			freshInstall();
+			Environment.SetEnvironmentVariable("GAME_EVREVIO_ID", evreVioId);
+			Player.Scenes.register();
+			startTitle();
+			tap("TitlePage/startClick");
 		}
 
 		// a static of the game set back to null, as a new process has it
@@ -105,6 +121,12 @@ namespace Game.Tests
 			Assert.True(runUntil(() => GameObject.Find("TitlePage/countryPanel").transform.localPosition == Vector3.zero), "no country panel");
 			tap("TitlePage/countryPanel/Country_" + country);
 			tap("TitlePage/countryPanel/comfirm" + country);
+			waitForVillage();
+		}
+
+		// the frames until the village (SLG with its managers) stands
+		public void waitForVillage()
+		{
 			Assert.True(runUntil(() => scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + scene);
 		}
 	}

@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -40,16 +39,8 @@ namespace Game.Tests
 		// the game started afresh on the phone and signed in as that player; in the village
 		static DatabaseManager login(GameHarness h, GameServer.Member m)
 		{
-			EngineLoop.Reset();
-			foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-				File.Delete(file);
-			foreach (string type in new[] { "EvreVioHandler:socialInstance", "EvreVioSDKHelper:helperInstance" })
-				GameHarness.game.GetType(type.Split(':')[0]).GetField(type.Split(':')[1], BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			Environment.SetEnvironmentVariable("GAME_EVREVIO_ID", m.evreVioId);
-			Player.Scenes.register();
-			h.startTitle();
-			h.tap("TitlePage/startClick");
-			Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + GameHarness.scene);
+			h.restartAs(m.evreVioId);
+			h.waitForVillage();
 			DatabaseManager dbm = DatabaseManager.getRuntime();
 			Assert.Equal(m.id, dbm.id);
 			// what the village shows first: the daily bonus (once a day), then the announcements

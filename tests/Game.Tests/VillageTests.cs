@@ -37,7 +37,7 @@ namespace Game.Tests
 			}
 			h.startTitle();
 			h.tap("TitlePage/startClick");
-			Assert.True(h.runUntil(() => GameHarness.scene == "SLG" && GameObject.Find("Managers") != null, 6000), "not in the village: " + GameHarness.scene);
+			h.waitForVillage();
 			h.run(60);
 			while (h.runUntil(() => windows.isShowing(), 60))
 			{
