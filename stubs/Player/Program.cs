@@ -1,6 +1,6 @@
 // Stands in for Unity's player on the phone: starts the game server's stand-in on the port of GAME_SERVER unless one
 // answers there (--no-server: never; --past-tutorial: its new members start with the tutorial over) and ngircd on GAME_CHAT_PORT (default 6667) when it is installed, registers the
-// scene set-ups, loads "Title" and runs 30 frames a second. Typed commands on standard input, in order:
+// scene set-ups, loads "Title" (--scene NAME: that scene) and runs 30 frames a second. Typed commands on standard input, in order:
 //   tap X Y      a press and a release at screen pixel (X, Y) (0,0 = bottom left of 1280x720)
 //   drag X Y X2 Y2  a press at (X, Y), moved to (X2, Y2) over ten frames, released there
 //   key NAME     a press and a release of a KeyCode (e.g. Escape)
@@ -47,7 +47,8 @@ namespace Player
 			}) { IsBackground = true }.Start();
 
 			Scenes.register();
-			Application.LoadLevel("Title");
+			int scene = Array.IndexOf(args, "--scene") + 1;
+			Application.LoadLevel(scene > 0 && scene < args.Length ? args[scene] : "Title");
 			Stopwatch clock = Stopwatch.StartNew();
 			long frames = 0, waitUntil = 0;
 			while (!EngineLoop.quitRequested)

@@ -394,24 +394,45 @@ namespace Game.Tests
 			}
 		}
 
-		// J31: the debug scene's "DummyReplay" plays the recorded battle of Resources PVP/Replay --------------------
+		// J31: the debug scene signs in a new account, past the tutorial as the developer's is ------------------------
 
+		static void debugScene(GameHarness h)
+		{
+			GlobalSettings.server = GlobalSettings.proxy;	// as the Player's settings have it
+			h.server.state.pastTutorial = true;
+			Application.LoadLevel("PVPTestDummy");
+			Assert.True(h.runUntil(() => dbm != null && dbm.tribeInfo != null && dbm.tribeInfo.dinos.Count > 0, 3000), "not signed in");
+			h.run(30);
+		}
+
+		// its "Quick Start" searches an opponent and attacks it with the first dino
+		[Fact]
+		public void BattleDebugSceneQuickStart()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member rival = member(h, "Rival", "7001", 2);
+				debugScene(h);
+				string errors = exceptions(() =>
+				{
+					h.tap(new Vector3(85f, 665f, 0f));	// the OnGUI button at (10, 10, 150, 90)
+					PVPGameManager gm = null;
+					Assert.True(h.runUntil(() => GameHarness.scene == "PVPTest" && (gm = PVPGameManager.getRuntime()) != null
+						&& gm.gameStep == PVPGameManager.PVPGameStep.GamePlay, 3000), "no battle: " + GameHarness.scene);
+					Assert.Equal(rival.id, dbm.enemyTribeInfo.memberID);
+					fight(h, gm);
+				});
+				Assert.True(errors == "", errors);
+			}
+		}
+
+		// its "DummyReplay" plays the recorded battle of Resources PVP/Replay
 		[Fact]
 		public void BattleDebugSceneReplay()
 		{
 			using (GameHarness h = new GameHarness())
 			{
-				GlobalSettings.server = GlobalSettings.proxy;	// as the title page sets it
-				Application.LoadLevel("PVPTestDummy");
-				Assert.True(h.runUntil(() => dbm != null && dbm.tribeInfo != null && dbm.tribeInfo.dinos.Count > 0, 3000), "not signed in");
-				h.run(30);
-				// the developer's account is past the tutorial
-				dbm.missionCenter.missions.RemoveAll(x => x.groupID == 1000);
-				lock (h.server.state)
-				{
-					GameServer.Member m = h.server.state.find(dbm.id);
-					m.tasks.Remove(m.tasks.First(t => num(t["groupId"]) == 1000));
-				}
+				debugScene(h);
 				TribalInfoObject own = dbm.tribeInfo;
 				h.tap(new Vector3(255f, 565f, 0f));	// the OnGUI button at (180, 110, 150, 90)
 				PVPGameManager replay = null;

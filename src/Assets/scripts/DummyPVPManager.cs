@@ -117,7 +117,7 @@ public class DummyPVPManager : MonoBehaviour
 			List<PvPHouseCoinInfoObject> houseCoin = new List<PvPHouseCoinInfoObject>();
 			dbm.pvpSetInfoObject = new PvPSetInfoObject(-1, (int)PvpSceneState.DUMMY_PVP_MODE1/*pvp mode*/, string.Empty, "-1", 1000, 1000, 0, 0, string.Empty, houseCoin.ToArray() /*houseCoins*/, new ItemInfoObject[0] /*onTarget*/, new ItemInfoObject[0] /*dropList*/);
 						
-			Application.LoadLevel("PVPTest");
+			StartCoroutine(preparePvPscene());
 		}
 		
 		if(GUI.Button( new Rect(180,110,150,90), "DummyReplay" )){			

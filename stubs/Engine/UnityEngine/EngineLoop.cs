@@ -60,6 +60,7 @@ namespace UnityEngine
 				}
 			coroutines.RemoveAll(c => c.done);
 			each("LateUpdate");
+			GUI.shown.Clear();
 			each("OnGUI");
 			destroyPass();
 			loadPass();

@@ -1,7 +1,7 @@
 // Stand-in only: the renderer's stand-in for the start and the tests, what the screen would show. Each active object
 // within the main camera's view that shows a text (a TextMesh whose renderer is on) or takes taps (an enabled
 // BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre); what a hidden
-// UI element holds is not shown.
+// UI element holds is not shown. Then the buttons that OnGUI drew.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
@@ -15,6 +15,7 @@ namespace UnityEngine
 			foreach (GameObject root in EngineLoop.roots.ToArray())
 				if (root.activeInHierarchy)
 					walk(root, root.name, Camera.main, list);
+			list.AddRange(GUI.shown);
 			return list;
 		}
 

@@ -11,7 +11,7 @@ public static class GlobalSettings
 	public const string serverVariable = "GAME_SERVER";
 	public static string proxy = Environment.GetEnvironmentVariable(serverVariable) ?? "http://127.0.0.1:18080/";
 
-	public static string server { get; set; }
+	public static string server { get; set; } = proxy;
 	public static string chatServer { get; set; }
 	public static int chatPort { get; set; }
 
