@@ -135,7 +135,9 @@ namespace GameServer
 				try
 				{
 					string form = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-					string answer = handle(context.Request.Url.AbsolutePath.Trim('/'), HttpUtility.ParseQueryString(form)["json"] ?? string.Empty);
+					// a GET is a picture that the client shows (an announcement's): missing art, blank
+					string answer = context.Request.HttpMethod == "GET" ? string.Empty
+						: handle(context.Request.Url.AbsolutePath.Trim('/'), HttpUtility.ParseQueryString(form)["json"] ?? string.Empty);
 					byte[] bytes = Encoding.UTF8.GetBytes(answer);
 					context.Response.ContentType = "text/plain";
 					context.Response.ContentLength64 = bytes.Length;

@@ -1,5 +1,7 @@
 // Stand-in for the game server's database: every member in memory, by id (nothing is written to disk).
-// A new member starts from Data/newMember.json; JSON records keep the shapes the client's parsers read.
+// A new member starts from Data/newMember.json; the announcements are those of Data/activities.json (an action is the
+// menu dialog that the announcement leads to, -1 none; a url is the picture's, on this server). JSON records keep the
+// shapes the client's parsers read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +61,7 @@ namespace GameServer
 		public const int link_fb = 1;		// share action type of the Facebook link (RequestBase.ShareActionType.link_fb)
 
 		public readonly Dictionary<long, Member> members = new Dictionary<long, Member>();
-		public readonly JsonArray activities = new JsonArray();	// MessageAction/readActivity: {id, action, url, startTime, endTime}
+		public readonly JsonArray activities;	// MessageAction/readActivity: {id, action, url, startTime, endTime}
 		public readonly JsonObject template;
 		public bool pastTutorial;	// new members start with the tutorial over (--past-tutorial: its battle can't end here)
 		readonly StaticTables tables;
@@ -71,6 +73,10 @@ namespace GameServer
 			using (Stream s = typeof(State).Assembly.GetManifestResourceStream("newMember.json"))
 			{
 				template = (JsonObject)JsonNode.Parse(s);
+			}
+			using (Stream s = typeof(State).Assembly.GetManifestResourceStream("activities.json"))
+			{
+				activities = (JsonArray)JsonNode.Parse(s);
 			}
 		}
 

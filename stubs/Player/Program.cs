@@ -7,6 +7,9 @@
 //   type TEXT    what the user types into the next keyboard that opens (TEXT may be empty)
 //   frames N     wait until N more frames have run
 //   screen       what the screen shows: active objects with their visible texts and the point to tap
+//   pause        the phone sends the app to the background (OnApplicationFocus(false), OnApplicationPause(true)): its
+//                frames don't run (frames N still waits) until
+//   resume       the app is back (OnApplicationPause(false), OnApplicationFocus(true))
 //   quit         (also the end of the input, and Application.Quit)
 using System;
 using System.Collections.Concurrent;
@@ -20,6 +23,8 @@ namespace Player
 {
 	static class Program
 	{
+		static bool paused;
+
 		static int Main(string[] args)
 		{
 			GameServer.Server server = null;
@@ -62,7 +67,8 @@ namespace Player
 				}
 				if (frames >= waitUntil && commands.IsCompleted)
 					break;
-				EngineLoop.Frame();
+				if (!paused)
+					EngineLoop.Frame();
 				frames++;
 				long ahead = frames * 1000 / 30 - clock.ElapsedMilliseconds;
 				if (ahead > 0)
@@ -112,10 +118,17 @@ namespace Player
 							Console.WriteLine(line);
 						Console.WriteLine("---");
 						break;
+					case "pause":
+					case "resume":
+						if (paused == (c[0] == "pause"))
+							break;	// an app away can't be sent away again
+						paused = !paused;
+						EngineLoop.SendApplicationFocus(!paused);
+						break;
 					case "quit":
 						return false;
 					default:
-						Console.WriteLine("commands: tap X Y | drag X Y X2 Y2 | key NAME | type TEXT | frames N | screen | quit");
+						Console.WriteLine("commands: tap X Y | drag X Y X2 Y2 | key NAME | type TEXT | frames N | screen | pause | resume | quit");
 						break;
 				}
 			}

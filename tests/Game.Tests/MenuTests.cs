@@ -353,22 +353,21 @@ namespace Game.Tests
 			}
 		}
 
-		// J28: an announcement running now shows once on entering and takes the user to its dialog; the menu's news
-		// button shows the platform's announcements
+		// J28: the announcements that the server serves show once on entering, listed in the News dialog; the one with a
+		// dialog takes the user there; the menu's news button shows the platform's announcements
 		[Fact]
 		public void announcementShowsOnceAndLeadsToItsDialog()
 		{
 			using (GameHarness h = new GameHarness())
 			{
-				lock (h.server.state)
-					h.server.state.activities.Add(new JsonObject { ["id"] = 1, ["action"] = (int)MenuDialogs.MenuDialogEntry.market,
-						["url"] = h.server.url + "activity/1.png", ["startTime"] = 0, ["endTime"] = GameServer.Server.now + 3600000 });
 				villager(h);
 				MenuDialogs menu = windows.menuDialogs;
 				Assert.True(h.runUntil(() => !menu.advertisementDialog.isHiding(), 300), "no announcement");
-				Assert.Single(dbm.advertisementDataList);
 				Assert.NotEqual(0, dbm.nextAnnouncementTime);
-				menu.advertisementDialog.showDesignatedDialog(dbm.advertisementDataList[0].advertisementPortal);
+				AdvertisementDisplay[] entries = menu.advertisementDialog.GetComponentsInChildren<AdvertisementDisplay>();
+				Assert.Equal(new[] { 1, 2 }, dbm.advertisementDataList.Select(a => a.id));
+				Assert.Equal(2, entries.Count(e => ScreenView.tapPoint(e.gameObject) != null));
+				h.tap(ScreenView.tapPoint(entries[1].gameObject).Value);	// the second leads to the market
 				Assert.True(h.runUntil(() => !menu.marketDialog.isHiding(), 300), "not at the market");
 				press(h, menus + "marketDialog/ButtonCancel");
 				Assert.True(h.runUntil(() => !windows.isShowing(), 60));
@@ -584,8 +583,8 @@ namespace Game.Tests
 			h.run(3);
 		}
 
-		// J30: a house being built is worth a notification while the game is away; back in, they are cleared and the
-		// member logs in again
+		// J30: a house being built and a hungry dino are worth a notification each while the game is away (the phone's
+		// part as the Player's pause and resume do it); back in, they are cancelled and the member logs in again
 		[Fact]
 		public void notificationsWhileAwayClearedOnReturn()
 		{
@@ -597,15 +596,16 @@ namespace Game.Tests
 					lot["type"] = 1;
 					lot["profitType"] = 6;
 					lot["profitStartTime"] = GameServer.Server.now;
+					x.dinos[0]["hp"] = 0.5;
 				});
 				closeDialogs(h);
 				long login;
 				lock (h.server.state) login = m.lastLoginTime;
 				EngineLoop.SendApplicationFocus(false);
-				h.run(2);
-				int construction = (int)Notifier.NotificationType.constructionComplete;
-				Assert.True(UnityNotificationManager.pending.ContainsKey(construction));
+				int construction = (int)Notifier.NotificationType.constructionComplete, hungry = (int)Notifier.NotificationType.hungryDino;
+				Assert.Equal(new[] { hungry, construction }, UnityNotificationManager.pending.Keys.OrderBy(k => k));
 				Assert.Equal(dbm.localeString("notifications", "constructionComplete"), UnityNotificationManager.pending[construction].message);
+				Assert.Equal(180000, UnityNotificationManager.pending[hungry].delayMs);
 				System.Threading.Thread.Sleep(5);
 				EngineLoop.SendApplicationFocus(true);
 				h.run(10);

@@ -2,7 +2,7 @@
 // by the game's LeAndroidBridge. It answers at once through UnitySendMessage to the callback object and methods named
 // in InitSDK (the game's ComeBack): sign-in as a local test user (EvreVio id from env GAME_EVREVIO_ID, else 100001),
 // a push token, no Facebook friends and an empty Facebook profile. A charge is answered unpaid unless a test has set
-// EvreVioSdk.paying. Calls are recorded.
+// EvreVioSdk.paying. Calls are recorded (the announcement page's is printed).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,9 +92,10 @@ public static class EvreVioSdk {
 		answer(registrationIdCallback, "local-push-token-" + userId);
 	}
 
-	// the announcement page and the install tracking show and send nothing
+	// the platform's announcement page: the call is printed, nothing is shown; the install tracking sends nothing
 	public static void GoShowAnnouncement() {
 		calls.Add("GoShowAnnouncement()");
+		Console.WriteLine("EvreVio: GoShowAnnouncement() (the platform's announcement page)");
 	}
 
 	public static void GoActivate() {

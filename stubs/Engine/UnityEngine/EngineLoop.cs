@@ -6,7 +6,8 @@
 //   EngineLoop.RegisterScene(string name, Action setUp)        what Application.LoadLevel(name) builds, after it destroyed the
 //                                                              roots not kept by DontDestroyOnLoad (Awake and OnEnable follow set-up)
 //   EngineLoop.CreatePlaceholder(string name)          a scene root that stands in for missing scene data (see GameObject)
-//   EngineLoop.SendApplicationFocus(bool focus)        OnApplicationFocus(focus) and OnApplicationPause(!focus) to the scripts
+//   EngineLoop.SendApplicationFocus(bool focus)        OnApplicationFocus(focus) and OnApplicationPause(!focus) to the scripts,
+//                                                      in Unity's order
 //   EngineLoop.Reset()                                 destroys everything, forgets scenes and loaded resources, time 0 (tests)
 //   EngineLoop.quitRequested                           set by Application.Quit
 // and Input.feedMouse / Input.feedKey (see Input). A WWW started in a frame is waited for at the start of the next one,
@@ -201,14 +202,21 @@ namespace UnityEngine
 			return g;
 		}
 
+		// the app sent away: OnApplicationFocus(false), then OnApplicationPause(true), each to every active script; back:
+		// OnApplicationPause(false), then OnApplicationFocus(true)
 		public static void SendApplicationFocus(bool focus)
+		{
+			broadcast(focus ? "OnApplicationPause" : "OnApplicationFocus", false);
+			broadcast(focus ? "OnApplicationFocus" : "OnApplicationPause", true);
+		}
+
+		static void broadcast(string method, bool arg)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.enabledState && !b.destroyed)
 				{
 					object r;
-					invoke(b, "OnApplicationFocus", true, focus, out r);
-					invoke(b, "OnApplicationPause", true, !focus, out r);
+					invoke(b, method, true, arg, out r);
 				}
 		}
 

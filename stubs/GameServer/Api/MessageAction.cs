@@ -1,4 +1,5 @@
 // Stand-in for the game server's MessageAction group: mailbox, gifts, announcements, store-event progress, missions.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -58,11 +59,14 @@ namespace GameServer
 			return Reply.ok();
 		}
 
-		// the announcements running now
+		// the announcements running now, their pictures' urls on this server
 		[Api("MessageAction/readActivity")]
 		static Reply readActivity(Call c)
 		{
-			return Reply.ok(new JsonObject { ["activitys"] = cloneAll(c.state.activities.Where(a => Call.toLong(a["startTime"]) <= c.now && c.now <= Call.toLong(a["endTime"]))) });
+			JsonArray list = cloneAll(c.state.activities.Where(a => Call.toLong(a["startTime"]) <= c.now && c.now <= Call.toLong(a["endTime"])));
+			foreach (JsonNode a in list)
+				a["url"] = new Uri(new Uri(c.server.url), a["url"].ToString()).ToString();
+			return Reply.ok(new JsonObject { ["activitys"] = list });
 		}
 
 		// the member's deposits per store event
