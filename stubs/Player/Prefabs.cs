@@ -3,8 +3,8 @@
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
-// how many random rewards of an exploration show in a row, the signed float texts of a number that changes, and the
-// size of a scroll list.
+// how many random rewards of an exploration show in a row, the signed float texts of a number that changes, the
+// size of a scroll list, and the battle's parts that a blow goes through (battle).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -67,6 +67,9 @@ namespace Player
 				}
 			};
 
+			// the building of a house stands on the skeleton that its battle steps (PVPHouse, AnimationC_PVPHouse: one skeleton)
+			Resources.Load<GameObject>("Houses/BuildingAvatar").GetComponent<SkeletonFixedAnimation>();
+
 			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
@@ -90,6 +93,121 @@ namespace Player
 			Transform blank = owner.transform.Find(field);
 			owner.children.RemoveAll(c => c.transform == blank);
 			UnityEngine.Object.Destroy(blank.gameObject);
+		}
+
+		// the battle's prefabs: the parts that a blow goes through. DamageController.sendAttack broadcasts onAttack
+		// (AttackController_Striker, _Launcher, _Bomber) or onPatternAttack (AttackPattern_*); a striker or a pattern hands
+		// the hit to the DamageMaker beside it, a launcher to a Projectile, which hits the collider of its target (or of a
+		// child of it) and hands the hit to its own DamageMaker. soldier.dat's type names melee (1) or launcher (2); the
+		// rest is chosen here from the code that uses each part:
+		// - a hit is a plain one, its damage at once (DamageS_OnceHit), with no hit effect (the art's spark): the dinos'
+		//   blows (PVPDino.onSpineEvent: onAttack on the house), the soldiers', the shots and the skills
+		// - a soldier hits the first house standing (AttackPattern_HitFirstHouse: its blow is onPatternAttack,
+		//   Soldier.onSpineEvent), a launcher by a shot (Projectile/SoldierProjectile), the bomber (type 5, whose blow is
+		//   onAttack on itself) by a blast where it stands (Soldier/Bomb); its skeleton and animation controller are on the
+		//   child "Soldier" (Soldier.Awake, DamageController.Start)
+		// - the egg tower (type 3: onPatternAttack, PVPHouse.onSpineEvent) lobs its egg at a soldier or the dino
+		//   (AttackPattern_HitRandomTarget); the houses' shots are Projectile/HouseProjectile and EggTowerProjectile
+		// - a dino's skill (Ability/Ability_<abilityID>: SpecialAttackController_Dino; ability.dat names only its damage)
+		//   strikes the first house; an effect (a skill, the blast, a soldier's arrival and retreat) plays its "start"
+		//   (AbilityEffectController)
+		// - bodies are boxes standing on the ground (y 0): a soldier 1 x 1.5, a dino 3 x 3, a house 3 x 3 units
+		public static void battle(DatabaseManager db)
+		{
+			foreach (int id in db.dinoSettings.Keys)
+			{
+				GameObject dino = Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000"));
+				body(dino, 3f, 3f);
+				// it walks on its feet (MoveController_Dino: on how far they slide back; any speed above 0 lets it)
+				MoveController_Dino walker = dino.GetComponent<MoveController_Dino>();
+				walker.moveSpeedMax = 1f;
+				foot(walker.leftFeet, dino, "foot_l");
+				foot(walker.rightFeet, dino, "foot_r");
+				dino.GetComponent<AttackController_Striker>();
+				hit(dino);
+				effect("Ability/Ability_" + db.dinoSettings[id].abilityID.ToString("000"), typeof(AttackPattern_HitFirstHouse));
+			}
+			foreach (KeyValuePair<int, SoldierInfoObject> s in db.soldierSettings)
+			{
+				GameObject soldier = Resources.Load<GameObject>("Soldier/Soldier_" + s.Key.ToString("000"));
+				body(soldier, 1f, 1.5f);
+				GameObject skeleton = soldier.transform.Find("Soldier").gameObject;
+				skeleton.GetComponent<SkeletonFixedAnimation>();
+				if (skeleton.GetComponent<IAminationController>() == null)
+					skeleton.AddComponent(s.Value.attackType == 1 ? typeof(AnimationC_Melee) : typeof(AnimationC_Launcher));
+				if (s.Key == 5)
+					soldier.GetComponent<AttackController_Bomber>().effectPrefab = effect("Soldier/Bomb", typeof(AttackPattern_HitFirstHouse)).transform;
+				else
+				{
+					soldier.GetComponent<AttackPattern_HitFirstHouse>();
+					if (s.Value.attackType == 1)
+						hit(soldier);
+					else
+						soldier.GetComponent<AttackController_Launcher>().projectile = shot("Projectile/SoldierProjectile").transform;
+				}
+			}
+			// the houses' attack parts (PVPHouseCreateManger.getAttackerName: by type and look, houseSkin.dat) hold their body
+			foreach (string type in new[] { "House", "ArrowTower", "EggTower", "Wall" })
+				foreach (int look in new[] { 1, 2, 3, 4 })
+				{
+					GameObject attack = Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack/Attack_" + type + "_" + look.ToString("000"));
+					body(attack, 3f, 3f);
+					if (type == "EggTower")
+						attack.transform.Find("AttackObject").GetComponent<AttackPattern_HitRandomTarget>();
+				}
+			body(Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack/Attack_EvoWorkshop"), 3f, 3f);
+			body(Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack"), 3f, 3f);
+			shot("Projectile/HouseProjectile");
+			shot("Projectile/EggTowerProjectile");
+			effect("Soldier/summon", null);
+			effect("Soldier/retreat", null);
+		}
+
+		static void foot(Transform foot, GameObject dino, string bone)
+		{
+			BoneFollower follower = foot.GetComponent<BoneFollower>();
+			follower.skeletonRenderer = dino.GetComponent<SkeletonFixedAnimation>();
+			follower.boneName = bone;
+		}
+
+		static void body(GameObject g, float width, float height)
+		{
+			BoxCollider2D box = g.GetComponent<BoxCollider2D>();
+			box.size = new Vector2(width, height);
+			box.offset = new Vector2(0f, height / 2f);
+		}
+
+		// a plain hit, with no spark
+		static void hit(GameObject g)
+		{
+			DamageMaker maker = g.GetComponent<DamageMaker>();
+			maker.DamageName = "DamageS_OnceHit";
+			maker.hitEffect = null;
+		}
+
+		static GameObject shot(string path)
+		{
+			GameObject g = Resources.Load<GameObject>(path);
+			g.GetComponent<Projectile>();
+			hit(g);
+			return g;
+		}
+
+		// an effect that plays its "start" on its own skeleton, and strikes by the pattern with a plain hit
+		static GameObject effect(string path, Type pattern)
+		{
+			GameObject g = Resources.Load<GameObject>(path);
+			SkeletonFixedAnimation skeleton = g.GetComponent<SkeletonFixedAnimation>();
+			skeleton.AnimationName = "start";
+			AbilityEffectController controller = (AbilityEffectController)g.transform.GetComponent(path.StartsWith("Soldier/") && pattern == null ? typeof(RetreatEffectController) : typeof(AbilityEffectController));
+			controller.sAnim = skeleton;
+			controller.skeletonAnimsList.Clear();
+			if (pattern != null)
+			{
+				g.transform.GetComponent(pattern);
+				hit(g);
+			}
+			return g;
 		}
 	}
 }

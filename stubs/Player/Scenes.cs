@@ -123,14 +123,9 @@ namespace Player
 			if (db != null)
 				foreach (int id in db.dinoSettings.Keys)
 					Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000")).transform.Find("CenterPoint").localPosition = new Vector3(-1.5f, 1.5f, 0f);
-			// the soldiers' prefabs carry their animation controller (DamageController asks for it): melee or launcher
+			// what the battle's blows go through (Prefabs.battle), and the ground that shots fall on
 			if (db != null)
-				foreach (System.Collections.Generic.KeyValuePair<int, SoldierInfoObject> s in db.soldierSettings)
-				{
-					GameObject soldier = Resources.Load<GameObject>("Soldier/Soldier_" + s.Key.ToString("000"));
-					if (soldier.GetComponents<AnimationC_Soldier>().Length == 0)
-						soldier.AddComponent(s.Value.attackType == 1 ? typeof(AnimationC_Soldier) : typeof(AnimationC_Launcher));
-				}
+				Prefabs.battle(db);
 			GameObject pivot = cameraPivot();
 			child(pivot, "AudoListener", "SFXPlayer");
 			child(pivot, "UIAnchors/Top/TimeBar", "HPController", "HealthBar");
@@ -164,6 +159,9 @@ namespace Player
 				"LauncherSoldierLayer", "MeleeSoldierHitShow", "LauncherSoldierHitShow", "ProjectileLayer", "DinoLayer_Front",
 				"DinoLayer_Back", "HouseLayer", "PeopleLayer" })
 				root(layer);
+			BoxCollider2D ground = root("Ground").AddComponent<BoxCollider2D>();
+			ground.size = new Vector2(1000f, 1f);
+			ground.offset = new Vector2(0f, -0.5f);
 			root("Frontgate", "Frontgate");
 			root("LastFight").AddComponent<SpriteRenderer>();
 			// the result: its OK and retry buttons go back (PVPGameManager.backToSLG tells the retry by its name)
@@ -237,6 +235,10 @@ namespace Player
 					f.SetValue(manager, null);
 				}
 			}
+			// the screen anchors stand in front of the dialogs: the code puts a dialog's corner parts just in front of them
+			// (PvPOpponentSelectDialog, PvEScoutingDialog), over the dialogs' full-screen tap catchers
+			foreach (Transform anchor in GameObject.Find("CameraPivot/UIAnchors").transform)
+				anchor.position = new Vector3(anchor.position.x, anchor.position.y, windows.transform.position.z - 0.5f);
 			child(windows, "statusBar").name = "StatusBar";
 			child(windows, "storeDialogs/storeDialog").name = "StoreDialog";
 		}

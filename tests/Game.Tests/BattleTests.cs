@@ -2,8 +2,8 @@
 // stage (J15), a friendly practice (J16), the defence report, battle log, replay and revenge of the one attacked (J17),
 // and the game's message when no dino can fight; then the rules they rest on: damage types against defences, the seeded
 // random that lets a replay play its battle again, the end conditions and the reward sums.
-// The art is missing, so no attack lands by itself (the hits come from the skeletons' animation events and the prefabs'
-// damage data): a battle left to itself ends by time out, lost; the rules' tests deal the hits through DamageController.
+// The blows land on the blank skeletons' keyed events and go through the Player's battle prefabs: the battles are left
+// to the game's own code; the rules' tests deal their hits through DamageController.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -196,33 +196,38 @@ namespace Game.Tests
 				PVPGameManager gm = searchAndAttack(h);
 				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);
 				Assert.Equal(rival.id, dbm.enemyTribeInfo.memberID);
-				// a soldier sent in with the first soldier button (the 8 charm points of the start pay for one)
+				// soldiers sent in with the first soldier button (the 8 charm points of the start pay for four)
 				string errors = exceptions(() =>
 				{
-					h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_01");
+					for (int i = 0; i < 4; i++)
+						h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_01");
 					h.run(120);
 				});
-				Assert.Single(gm.pvpSoldierCreateManager.getAllSoldier());
-				Assert.Equal(1, gm.soldierNumber);
+				Assert.Equal(4, gm.pvpSoldierCreateManager.getAllSoldier().Count);
 				Assert.True(errors == "", errors);
+				// the battle left to the game: the dino's and the soldiers' blows bring every house down
 				fight(h, gm);
-				Assert.False(gm.gameResultInfo.gameResult);
-				Assert.Equal(2, dbm.combatResult.result);
-				Assert.Equal(0, dbm.combatResult.attAddCoin);
+				Assert.All(GameObject.Find("HouseLayer").transform.GetComponentsInChildren<HPController>(), hp => Assert.Equal(0f, hp.HP));
+				Assert.True(gm.gameResultInfo.gameResult);
+				Assert.Equal(1, dbm.combatResult.result);
+				Assert.Equal(600, dbm.combatResult.attAddCoin);
 				leave(h, "SLG");
 				inVillage(h);
-				// the search's 100 coins, the loss's exp (even match, lv 1: 2) and rank (-1), one battle today
-				Assert.Equal(2900, value(h, me, "coin"));
-				Assert.Equal(2, value(h, me, "tribalExp"));
-				Assert.Equal(-1, value(h, me, "standingsPoint"));
+				// the server's credits: the search's 100 coins and the loot of 600, the win's exp (lv 1: 4) and rank (+3), the
+				// system's summon points (the defender has none)
+				Assert.Equal(3500, value(h, me, "coin"));
+				Assert.Equal(4, value(h, me, "tribalExp"));
+				Assert.Equal(3, value(h, me, "standingsPoint"));
+				Assert.Equal(10, value(h, me, "summonPoint"));
 				Assert.Equal(1, value(h, me, "pvpNum"));
-				Assert.Equal(2900, dbm.tribeInfo.coin);
-				Assert.Equal(2, dbm.tribeInfo.tribalExp);
+				Assert.Equal(3500, dbm.tribeInfo.coin);
+				Assert.Equal(4, dbm.tribeInfo.tribalExp);
 				lock (h.server.state)
 				{
 					JsonObject log = (JsonObject)Assert.Single(rival.pvpLogs);
 					Assert.Equal("Tester", log["attName"].ToString());
-					Assert.Equal(2, num(log["result"]));
+					Assert.Equal(1, num(log["result"]));
+					Assert.Equal(600, num(log["defLoseCoin"]));
 					Assert.True((bool)log["replay"]);
 					Assert.True(h.server.state.replays.ContainsKey(num(log["id"])));
 				}
@@ -260,17 +265,20 @@ namespace Game.Tests
 				PVPGameManager gm = attack(h, pve.dinoSelectDialog);
 				Assert.Equal(0, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal(new[] { 500, 5 }, dbm.pvpSetInfoObject.firstTimeGifts.Select(g => g.amount));
+				// soldiers sent in, the battle left to the game: the stage cleared
+				for (int i = 0; i < 4; i++)
+					h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_01");
 				fight(h, gm);
-				Assert.False(gm.gameResultInfo.gameResult);
+				Assert.True(gm.gameResultInfo.gameResult);
 				leave(h, "PVE");
-				// lost: no gifts; the stage keeps its opening seen and no star
+				// the first clear's gifts and the pass gifts (500 and 150 coins ...), the stage's star (its challenges not met)
 				lock (h.server.state)
 				{
-					Assert.Equal(0, num(me.tribe["pveStages"][0]));
-					Assert.Equal(3000, num(me.tribe["coin"]));
+					Assert.Equal(1, num(me.tribe["pveStages"][0]));
+					Assert.Equal(3650, num(me.tribe["coin"]));
 					Assert.Null(me.battle);
 				}
-				Assert.Equal(0, dbm.tribeInfo.pveProgress[0]);
+				Assert.Equal(1, dbm.tribeInfo.pveProgress[0]);
 			}
 		}
 
@@ -299,7 +307,15 @@ namespace Game.Tests
 				PVPGameManager gm = attack(h, pvp.dinoSelectDialog);
 				Assert.Equal(3, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal("Buddy", dbm.pvpSetInfoObject.memberName);
+				// a soldier sent in (2 of the 8 charm points), then called back: it leaves with half its cost back
+				h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_01");
+				h.run(30);
+				h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_Retreat");
+				Assert.True(h.runUntil(() => gm.pvpSoldierCreateManager.soldierCharmPoint == 7, 300), "no refund");
+				Assert.Empty(gm.pvpSoldierCreateManager.getAllSoldier());
+				// the dino left alone against the houses: lost
 				fight(h, gm);
+				Assert.False(gm.gameResultInfo.gameResult);
 				leave(h, "SLG");
 				inVillage(h);
 				// nothing lost, the practice's friendly points won; the friend was not attacked
@@ -367,8 +383,7 @@ namespace Game.Tests
 				Assert.Equal(5, dbm.pvpSetInfoObject.isPvP);
 				UnityEngine.Random.seed = dbm.replayInfo.randomSeed;
 				Assert.Equal(Enumerable.Range(0, 301).Select(i => UnityEngine.Random.Range(0, 100)), replay.randomList);
-				Assert.True(h.runUntil(() => replay.gamePlayFrame > dbm.replayInfo.buttonActionList.Last().buttonPressTime + 30, 3000));
-				Assert.Equal(2, replay.pvpSoldierCreateManager.soldiersList.Count);
+				pressesPlayed(h, replay);
 				fight(h, replay);
 				Assert.Equal(dbm.replayInfo.result.gameResult, replay.gameResultInfo.gameResult);
 				press(h, "CameraPivot/UIAnchors/TopRight/QuitButton");
@@ -392,6 +407,16 @@ namespace Game.Tests
 					Assert.Equal("Tester", back["attName"].ToString());
 				}
 			}
+		}
+
+		// the recorded presses at their frames: two soldiers, then their retreat (both gone)
+		static void pressesPlayed(GameHarness h, PVPGameManager replay)
+		{
+			List<ButtonSaveInfo> presses = dbm.replayInfo.buttonActionList;
+			Assert.True(h.runUntil(() => replay.gamePlayFrame > presses[1].buttonPressTime + 1, 3000));
+			Assert.Equal(2, replay.pvpSoldierCreateManager.soldiersList.Count);
+			Assert.True(h.runUntil(() => replay.gamePlayFrame > presses.Last().buttonPressTime
+				&& replay.pvpSoldierCreateManager.soldiersList.Count == 0, 3000), "no retreat");
 		}
 
 		// J31: the debug scene's "DummyReplay" plays the recorded battle of Resources PVP/Replay --------------------
@@ -419,10 +444,7 @@ namespace Game.Tests
 					&& replay.gameStep == PVPGameManager.PVPGameStep.GamePlay, 3000), "no replay");
 				Assert.Equal((int)PvpSceneState.TRY_DINO_REPLAY, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal(new[] { 1, 1, 4 }, dbm.replayInfo.buttonActionList.Select(b => b.buttonType));
-				// its presses at their frames: two soldiers, then their retreat
-				Assert.True(h.runUntil(() => replay.gamePlayFrame > dbm.replayInfo.buttonActionList.Last().buttonPressTime + 30, 3000));
-				Assert.Equal(2, replay.pvpSoldierCreateManager.soldiersList.Count);
-				Assert.True(replay.pvpSoldierCreateManager.inRetreatType);
+				pressesPlayed(h, replay);
 				fight(h, replay);
 				Assert.Equal(dbm.replayInfo.result.gameResult, replay.gameResultInfo.gameResult);
 				press(h, "CameraPivot/UIAnchors/TopRight/QuitButton");

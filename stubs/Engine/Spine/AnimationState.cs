@@ -1,5 +1,5 @@
 // Stands in for spine-csharp 2.x AnimationState and TrackEntry: tracks of playing animations with their queues,
-// advanced by Update(delta), raising Start, End and Complete as the runtime does (blank animations raise no Event).
+// advanced by Update(delta), raising the animations' keyed Events, Start, End and Complete as the runtime does.
 using System.Collections.Generic;
 using System.Text;
 
@@ -11,9 +11,7 @@ namespace Spine {
 
 		public event StartEndDelegate Start;
 		public event StartEndDelegate End;
-#pragma warning disable 67 // blank animations have no keyed events
 		public event EventDelegate Event;
-#pragma warning restore 67
 		public event CompleteDelegate Complete;
 
 		SkeletonData data;
@@ -67,6 +65,8 @@ namespace Spine {
 				if (current == null) continue;
 				float last = current.time, end = current.endTime;
 				current.time += delta;
+				keyed(current, i, last);
+				if (tracks[i] != current) continue;
 				bool completed = current.loop ? (int)(last / end) < (int)(current.time / end) : last < end && current.time >= end;
 				if (completed && Complete != null) Complete(this, i, (int)(current.time / end));
 				if (tracks[i] != current) continue;
@@ -92,6 +92,19 @@ namespace Spine {
 			return names.Length == 0 ? "<none>" : names.ToString();
 		}
 
+		// the entry's events whose key was passed since `last` (each loop's), before its Complete, as the runtime applies them
+		void keyed(TrackEntry entry, int index, float last) {
+			float end = entry.endTime, key = end / 2;
+			int passed = entry.loop ? passes(entry.time, key, end) - passes(last, key, end) : last < key && entry.time >= key ? 1 : 0;
+			for (int n = 0; n < passed; n++)
+				foreach (Event e in entry.animation.events)
+					if (Event != null && tracks[index] == entry) Event(this, index, e);
+		}
+
+		static int passes(float time, float key, float end) {
+			return time < key ? 0 : (int)((time - key) / end) + 1;
+		}
+
 		void setCurrent(int index, TrackEntry entry) {
 			while (tracks.Count <= index) tracks.Add(null);
 			if (tracks[index] != null) ended(tracks[index], index);
@@ -108,6 +121,9 @@ namespace Spine {
 	}
 
 	public class TrackEntry {
+		internal Animation Animation { get { return animation; } }
+		internal float Time { get { return time; } }
+
 		internal Animation animation;
 		internal bool loop, ended;
 		internal float time, delay, endTime;

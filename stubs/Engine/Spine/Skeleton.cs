@@ -1,8 +1,12 @@
 // Stands in for spine-csharp 2.x SkeletonData, Skeleton, SlotData, Slot, Animation and Event.
 // The skeleton art is missing, so every SkeletonData is blank: one empty slot, a default skin whose attachments are
-// blank regions, and
-// the animations asked for by name, made on demand, each a fixed short time long and without events.
+// blank regions, and the animations asked for by name, made on demand, each a fixed short time long, keying halfway
+// through the events that the game's handlers look for in an animation of that name (Animation.keyed), and moving
+// only the bones that the game's movers read (Animation.bone).
+using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
 
 namespace Spine {
 	public class SkeletonData {
@@ -109,16 +113,60 @@ namespace Spine {
 	public class Animation {
 		public float duration;
 		string name;
+		internal Event[] events;	// keyed halfway through
 
 		public Animation(string name, float duration) {
 			this.name = name;
 			this.duration = duration;
+			events = keyed(name);
+		}
+
+		// the events of the missing art, read off the game's handlers of AnimationState.Event (e.ToString(), e.Float,
+		// e.Int; none reads e.String), each in the animations that the code plays where that handler listens
+		static Event[] keyed(string name) {
+			// a blow: PVPDino and Soldier in attack_01..10 (AnimationC_Dino, _Melee, _Launcher), PVPHouse in the egg tower's
+			// "attack" (AnimationC_PVPHouse); they deal atk x e.Float / ceil(duration) x duration, the whole blow at 1
+			if (name == "attack" || Regex.IsMatch(name, "^attack_(0[1-9]|10)$"))
+				return new[] { new Event("attack") { Float = 1 } };
+			switch (name) {
+			case "skill":	// PVPDino: the dino's skill (AnimationC_Dino)
+				return new[] { new Event("skill") };
+			case "victory":	// the dino's roar (e.Int: its first sound) and a shake of one: PVPDino, DinoLevelingAnimation,
+			case "victory_village":	// DinoGrowingAnimation (GachaponAnimation plays them too, listening to none)
+				return new[] { new Event("roar"), new Event("shake_1") };
+			case "start":	// an effect's first animation (AbilityEffectController): its strike, and a retreat's smoke taking the soldier away (RetreatEffectController)
+				return new[] { new Event("attack"), new Event("disappear") };
+			case "pvp":	// AnimationC_SummonGem: a falling gem stops (type 1), a result's gem hands on to the next (type 3, "ui")
+				return new[] { new Event("explode") };
+			case "ui":
+				return new[] { new Event("next") };
+			case "country_select_01":	// SelectCountryPanel: the fade to white
+				return new[] { new Event("white_start") };
+			}
+			return new Event[0];
+		}
+
+		// where a bone stands at a time of the animation, from the skeleton's origin (null: a bone that the art doesn't move
+		// for the game's code). MoveController_Dino moves a dino by how far the foot on the ground slides back (its leftFeet
+		// and rightFeet follow "foot_l" and "foot_r"): in "walk" each slides back a stride over the animation, the right
+		// one half a stride later, at a soldier's pace (2.5 units a second, PVPSoldierCreateManager). PVPHouse tells a
+		// house's fall by how far its "building" has sunk (its dust below 0.1, its coins and gems below 0.8): in
+		// "collapse" it sinks by 2 units. They rest at 0 otherwise.
+		internal Vector2? bone(string bone, float time) {
+			if (bone == "foot_l" || bone == "foot_r") {
+				if (name != "walk") return Vector2.zero;
+				float phase = time / duration + (bone == "foot_r" ? 0.5f : 0);
+				return new Vector2(2.5f * duration * (0.5f - (phase - (float)Math.Floor(phase))), 0);
+			}
+			if (bone == "building")
+				return new Vector2(0, name == "collapse" ? -2f * Math.Min(time / duration, 1) : 0);
+			return null;
 		}
 
 		public string Name { get { return name; } }
 	}
 
-	// a keyed event of an animation; blank animations have none
+	// a keyed event of an animation
 	public class Event {
 		string name;
 
