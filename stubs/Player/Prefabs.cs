@@ -111,7 +111,8 @@ namespace Player
 		// - a dino's skill (Ability/Ability_<abilityID>: SpecialAttackController_Dino; ability.dat names only its damage)
 		//   strikes the first house; an effect (a skill, the blast, a soldier's arrival and retreat) plays its "start"
 		//   (AbilityEffectController)
-		// - bodies are boxes standing on the ground (y 0): a soldier 1 x 1.5, a dino 3 x 3, a house 3 x 3 units
+		// - bodies are boxes standing on the ground (y 0): a soldier 1 x 1.5, a dino 3 x 3, a house 3 x 3 units; a charm or
+		//   angry point to tap is a box of 0.5 (PVPCharmButton, PVPAngryPointButton: PVP/CharmPoint, PVP/AngryPoint)
 		public static void battle(DatabaseManager db)
 		{
 			foreach (int id in db.dinoSettings.Keys)
@@ -161,6 +162,18 @@ namespace Player
 			shot("Projectile/EggTowerProjectile");
 			effect("Soldier/summon", null);
 			effect("Soldier/retreat", null);
+			// the points thrown out of a hit house or the broken gate (CreatCharmPointController), to tap
+			CreatCharmPointController points = Resources.Load<GameObject>("PVP/DinoCharmPointCreater").GetComponent<CreatCharmPointController>();
+			points.charmPoint = point("PVP/CharmPoint", typeof(PVPCharmButton));
+			points.angryPoint = point("PVP/AngryPoint", typeof(PVPAngryPointButton));
+		}
+
+		static Transform point(string path, Type button)
+		{
+			GameObject g = Resources.Load<GameObject>(path);
+			g.transform.GetComponent(button);
+			g.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+			return g.transform;
 		}
 
 		static void foot(Transform foot, GameObject dino, string bone)

@@ -271,14 +271,16 @@ namespace Game.Tests
 				fight(h, gm);
 				Assert.True(gm.gameResultInfo.gameResult);
 				leave(h, "PVE");
-				// the first clear's gifts and the pass gifts (500 and 150 coins ...), the stage's star (its challenges not met)
+				// the first clear's gifts and the pass gifts (500 and 150 coins ...), the stars of the stage's challenges met
+				int stars = gm.scorerController.checkStarNumber();
+				Assert.InRange(stars, 1, 3);
 				lock (h.server.state)
 				{
-					Assert.Equal(1, num(me.tribe["pveStages"][0]));
+					Assert.Equal(stars, num(me.tribe["pveStages"][0]));
 					Assert.Equal(3650, num(me.tribe["coin"]));
 					Assert.Null(me.battle);
 				}
-				Assert.Equal(1, dbm.tribeInfo.pveProgress[0]);
+				Assert.Equal(stars, dbm.tribeInfo.pveProgress[0]);
 			}
 		}
 

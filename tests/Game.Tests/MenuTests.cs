@@ -382,7 +382,8 @@ namespace Game.Tests
 		// target in front of its filter): the name, the first house on the free lot, its building sped up for a soul gem,
 		// a newcomer dragged into it, a villager's ability dragged into the house, the house upgraded, a dino put in the pen
 		// and levelled up with two others, a rune crafted in the workshop and equipped, then off to the first PvE stage
-		// and its battle. GameAnalytics records each step; the server moves the tutorial task as each ends.
+		// and its battle, won, and back to the village for the last step. GameAnalytics records each step; the server
+		// moves the tutorial task as each ends.
 		// (A scroll field's items take their listener's tap or drag: the placeholders' scroll fields have no size.)
 		[Fact]
 		public void tutorialLeadsANewMember()
@@ -497,8 +498,33 @@ namespace Game.Tests
 				Assert.True(readCutscene(h, () => go.position.z < -7.95f, 1200), "not pointed at the start");
 				Assert.True(tapWhenPointed(h, go, () => GameHarness.scene == "PVPTest"), "no battle");
 
+				// the battle: the tutorial stops it at what it points at until the user taps that (a soldier, the retreat, a
+				// charm point and an angry point thrown out of the house that the dino hits, the dino's skill)
+				PVPGameManager gm = null;
+				Assert.True(h.runUntil(() => (gm = PVPGameManager.getRuntime()) != null && gm.gameStep == PVPGameManager.PVPGameStep.GamePlay, 3000), "no battle on");
+				string buttons = "CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/";
+				Assert.True(tapWhenStopped(h, gm, () => GameObject.Find(buttons + "Soldier_01").transform), "no soldier");
+				Assert.Equal(1, gm.soldierNumber);
+				Assert.True(tapWhenStopped(h, gm, () => GameObject.Find(buttons + "Soldier_Retreat").transform), "no retreat");
+				Assert.True(gm.pvpSoldierCreateManager.inRetreatType);
+				CreatCharmPointController points = gm.pvpHouseCreateManger.getFirstHouse().transform.Find("DinoCharmPointCreater").GetComponent<CreatCharmPointController>();
+				int charm = gm.pvpSoldierCreateManager.soldierCharmPoint;
+				Assert.True(tapWhenStopped(h, gm, () => points.items.FirstOrDefault(i => i.name.StartsWith("CharmPoint"))), "no charm point");
+				Assert.True(h.runUntil(() => gm.pvpSoldierCreateManager.soldierCharmPoint > charm, 300), "no charm");
+				Assert.True(tapWhenStopped(h, gm, () => points.items.FirstOrDefault(i => i.name.StartsWith("AngryPoint"))), "no angry point");
+				Assert.Equal(gm.dino.angerPointMax, gm.dino.angerPoint);
+				Assert.True(tapWhenStopped(h, gm, () => GameObject.Find(buttons + "Skill/skillButtonEventListener").transform), "no skill");
+				Assert.Equal(0, gm.dino.angerPoint);
+				Assert.True(h.runUntil(() => gm.gameStep == PVPGameManager.PVPGameStep.GameEnd, 5000), "no end: " + gm.gameStep);
+				Assert.True(gm.gameResultInfo.gameResult);
+
+				// won, back in the village: the tutorial's last step (a dino egg bought at the totem) begins
+				h.tap("BattleResultDialog/OkButton");
+				Assert.True(readCutscene(h, () => GameHarness.scene == "SLG" && GameObject.Find("Totem(Clone)") != null
+					&& dbm.missionCenter.getTutorialStage() == 1012, 3000), "not back");
+
 				// the rune's step leaves for the battle scene before it ends
-				for (int step = 1001; step <= 1011; step++)
+				for (int step = 1001; step <= 1012; step++)
 				{
 					Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
 					Assert.Equal(step < 1010, GameAnalyticsSDK.GameAnalytics.calls.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")"));
@@ -506,7 +532,7 @@ namespace Game.Tests
 				lock (h.server.state)
 				{
 					Assert.Equal("Chief", m.name);
-					Assert.Equal(1011, num(tutorialTask(m)["taskId"]));
+					Assert.Equal(1012, num(tutorialTask(m)["taskId"]));
 					JsonObject built = (JsonObject)((JsonArray)m.tribe["houses"]).First(x => num(x["positionID"]) == 2);
 					Assert.Equal(2, num(built["level"]));
 					Assert.Single((JsonArray)built["peopleInHouse"]);
@@ -515,6 +541,26 @@ namespace Game.Tests
 					Assert.Contains(m.dinos, d => num(d["id"]) == zoo.dino.dynamicData.id && num(d["level"]) > 1 && ((JsonArray)d["runeID"]).Any(r => num(r) > 0));
 				}
 			}
+		}
+
+		// the battle stopped by the tutorial: the user taps what it points at until it goes on
+		static bool tapWhenStopped(GameHarness h, PVPGameManager gm, Func<Transform> target)
+		{
+			int frame = 0;
+			bool tapped = false;
+			return h.runUntil(() =>
+			{
+				if (!gm.pause)
+					return tapped;
+				Transform t = target();
+				Vector3? point = t == null ? null : ScreenView.tapPoint(t.gameObject);
+				if (point != null && ++frame % 10 == 0)
+				{
+					h.tap(point.Value);
+					tapped = true;
+				}
+				return false;
+			}, 9000);
 		}
 
 		static bool highlighted(Transform t)
