@@ -61,7 +61,7 @@ namespace GameServer
 		public readonly Dictionary<long, Member> members = new Dictionary<long, Member>();
 		public readonly JsonArray activities = new JsonArray();	// MessageAction/readActivity: {id, action, url, startTime, endTime}
 		public readonly JsonObject template;
-		public bool pastTutorial;	// new members start with the tutorial over (--past-tutorial: its battle can't end here)
+		public bool pastTutorial;	// new members start with the tutorial over (--past-tutorial)
 		readonly StaticTables tables;
 		long lastMemberId;
 
@@ -116,6 +116,12 @@ namespace GameServer
 			{
 				JsonObject first = group.OrderBy(t => Call.toLong(t["groupSort"])).First();
 				m.tasks.Add(task(first));
+			}
+			// as the tutorial leaves a member: its first dino in the pen (TutorialTutor.moveInDinoSequence)
+			if (pastTutorial)
+			{
+				m.dinos[0]["dinoZooID"] = m.dinoZoos[0]["id"].DeepClone();
+				m.dinoZoos[0]["dinoInZoo"] = m.dinos[0]["id"].DeepClone();
 			}
 			m.shareInfo[link_fb] = 0;
 			members.Add(m.id, m);
