@@ -250,6 +250,50 @@ namespace Game.Tests
 			}
 		}
 
+		// J24 by taps: another country picked in the profile (its list finds the profile dialog by the scene's name) is
+		// the member's
+		[Fact]
+		public void optionsChooseAnotherCountry()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				mainMenu(h, "Options");
+				h.tap(menus + "optionDialog/Personal");
+				h.tap(menus + "accountResetDialog/SelectCountry");
+				string taiwan = dbm.localeString("country", "Taiwan");
+				Func<CountryDisplay> country = () => windows.menuDialogs.selectCountryDialog.GetComponentsInChildren<CountryDisplay>()
+					.FirstOrDefault(d => d.transform.Find("CountryName").GetComponent<TextMeshEx>().text == taiwan && ScreenView.tapPoint(d.gameObject) != null);
+				Assert.True(h.runUntil(() => country() != null, 600), "no country list");
+				h.tap(ScreenView.tapPoint(country().gameObject).Value);
+				h.tap(menus + "accountResetDialog/YesButton");
+				Assert.True(h.runUntil(() => dbm.countryName == "Taiwan", 300), "country not taken");
+				lock (h.server.state) Assert.Equal("Taiwan", m.countryName);
+			}
+		}
+
+		// the rule: what a closed dialog holds takes no taps (the Friends dialog shows and hides some of its buttons
+		// itself): the dino list's Cancel, where the closed Friends dialog's buttons stood, closes the list
+		[Fact]
+		public void closedDialogTakesNoTaps()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				villager(h);
+				closeDialogs(h);
+				MenuDialogs menu = windows.menuDialogs;
+				mainMenu(h, "FriendList");
+				Assert.True(h.runUntil(() => !menu.friendDialog.isHiding(), 60), "no friends");
+				h.tap(menus + "friendDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60), "friends stay");
+				mainMenu(h, "DinoList");
+				h.tap("WindowManager/dinoDialogs/dinoListDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60), "a dialog stays");
+				Assert.True(menu.friendDialog.isHiding());
+			}
+		}
+
 		// J25: last taken a minute before the day's reset hour: today's comes on entering, with its gift
 		[Fact]
 		public void dailyBonusIsReceivedOnEntering()

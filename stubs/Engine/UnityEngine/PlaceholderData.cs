@@ -23,6 +23,7 @@ namespace UnityEngine
 		{
 			public bool assigned, added, own, toggled, defaulted;
 			public int elements = 1;
+			public List<string> found = new List<string>();	// the paths it is set from (f = transform.Find(path).GetComponent<T>())
 		}
 
 		struct Op
@@ -96,7 +97,7 @@ namespace UnityEngine
 			for (Transform t = part.transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
 				foreach (Component whole in t.gameObject.components)
 				{
-					if (showsItself(whole.GetType(), part.GetType()))
+					if (showsItself(whole, part))
 						return;
 					foreach (FieldInfo f in ownKindLists(whole.GetType()))
 						if (f.FieldType.GetGenericArguments()[0].IsInstanceOfType(part))
@@ -109,12 +110,16 @@ namespace UnityEngine
 				}
 		}
 
-		// a part that the whole's code shows and hides itself (a field of the part's kind): not one of its listed parts
-		static bool showsItself(Type whole, Type part)
+		// a part that the whole's code shows and hides itself (a field that holds it: the blank made for the field, or the
+		// child that the code finds for it): not one of its listed parts
+		static bool showsItself(Component whole, Component part)
 		{
-			for (Type t = whole; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			string path = part.name;
+			for (Transform t = part.transform.m_parent; t != null && t != whole.transform; t = t.m_parent)
+				path = t.name + "/" + path;
+			for (Type t = whole.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (f.FieldType == part && usage(f).toggled)
+					if (f.FieldType == part.GetType() && usage(f).toggled && (part.name == f.Name || usage(f).found.Contains(path)))
 						return true;
 			return false;
 		}
@@ -170,6 +175,8 @@ namespace UnityEngine
 							u.assigned = true;
 							// field = GetComponent<T>(): the script's own component
 							u.own |= i >= 2 && ops[i - 2].code == OpCodes.Ldarg_0 && isNamedCall(m, ops[i - 1], "GetComponent");
+							if (i >= 3 && ops[i - 3].code == OpCodes.Ldstr && isNamedCall(m, ops[i - 1], "GetComponent") && isMethod(m, ops[i - 2], "Find"))
+								u.found.Add(m.Module.ResolveString(ops[i - 3].operand));
 						}
 						else if (i + 2 < ops.Count && ops[i + 1].code == OpCodes.Ldnull && isOperator(m, ops[i + 2], "op_Equality")
 							&& ops.Skip(i + 3).Take(12).Any(o => o.code == OpCodes.Stfld && resolveField(m, o.operand) == f))
@@ -283,6 +290,18 @@ namespace UnityEngine
 			{
 				MethodBase target = m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
 				return target.Name == name && target.GetParameters().Length == 0;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		static bool isMethod(MethodInfo m, Op op, string name)
+		{
+			try
+			{
+				return (op.code == OpCodes.Callvirt || op.code == OpCodes.Call) && m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null).Name == name;
 			}
 			catch (Exception)
 			{

@@ -71,6 +71,14 @@ namespace UnityEngine
 						next = c;
 						break;
 					}
+				// the scene names an object after its script, where the placeholder named the blank after the field that holds it
+				if (next == null && t.gameObject.placeholder)
+					foreach (Transform c in t.children)
+						if (c.gameObject.placeholder && !c.destroyed && c.gameObject.getComponent(part) is MonoBehaviour script && script.GetType().Namespace != "UnityEngine")
+						{
+							next = c;
+							break;
+						}
 				if (next == null)
 				{
 					if (!t.gameObject.placeholder)
