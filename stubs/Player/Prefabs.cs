@@ -3,8 +3,9 @@
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
-// how many random rewards of an exploration show in a row, the signed float texts of a number that changes, and the
-// size of a scroll list.
+// how many random rewards of an exploration show in a row, the black market's goods (ids 0..5), the signed float
+// texts of a number that changes; and the start's layout of missing art: the size of a scroll list and where its
+// parts stand, and a panel's box (one whose taps the code blocks) over its parts.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -65,11 +66,62 @@ namespace Player
 					background.sprite = Sprite.Create(background.sprite.texture, new Rect(0f, 0f, Screen.width, Screen.height),
 						new Vector2(0f, 1f), Screen.height / (2f * viewSize));
 				}
+				// a list's entries (the prefabs of its adder) and what its content holds stand in the list
+				if (c is UIScrollFieldAdder)
+					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+						if ((f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject)) && f.GetValue(c) is UnityEngine.Object entry && entry != null)
+							entries.Add(entry.name + "(Clone)");
+				if (c is UIScrollField && ((UIScrollField)c).scrollContent != null)
+					layOutInList(((UIScrollField)c).scrollContent.transform);
+				// the black market's goods, a display for each of the hour's six (MarketItemDisplay buys the good of its id)
+				if (c is MarketPage)
+				{
+					MarketPage market = (MarketPage)c;
+					market.goodsDisplay = displays<MarketItemDisplay>(market.transform, "Goods", 0, 1, 2, 3, 4, 5);
+					dropBlank(market, "goodsDisplay");
+				}
 			};
+
+			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(k) : (Vector3?)null;
+			EngineLoop.spansParts = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Exists(blocks) || l.OnTouchStartDelegateList.Exists(blocks));
 
 			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
+		}
+
+		// in a scroll list (its content, its entries), which shows and takes taps right of and below its top left, a blank
+		// part stands right of and below its whole
+		static readonly HashSet<string> entries = new HashSet<string>();
+
+		static Vector3 listSlot(int k)
+		{
+			return new Vector3((k % 8 + 0.5f) * 0.5f, -(k / 8 + 0.5f) * 0.5f, -0.01f);
+		}
+
+		static bool inList(Transform t)
+		{
+			for (; t != null; t = t.parent)
+				if (entries.Contains(t.name) || t.GetComponents<UIContent>().Length > 0 && t.parent != null && t.parent.GetComponents<UIScrollField>().Length > 0)
+					return true;
+			return false;
+		}
+
+		// the blanks that the code found in a content before it was its list's
+		static void layOutInList(Transform t)
+		{
+			int k = 0;
+			foreach (Transform part in t)
+			{
+				part.localPosition = listSlot(k++);
+				layOutInList(part);
+			}
+		}
+
+		// a box whose taps the game's code blocks (UIEventListener.block*: a dialog, an action bubble) is a panel's picture
+		static bool blocks(VoidDelegate d)
+		{
+			return d.Method.DeclaringType == typeof(UIEventListener) && d.Method.Name.StartsWith("block");
 		}
 
 		// a child display for each id, named prefix + id (a UI part of the composite above it)

@@ -182,6 +182,25 @@ namespace Game.Tests
 			}
 		}
 
+		// the rule: a placeholder holds as many parts as the code reads: the black market lays out each of the hour's goods
+		// (MarketItemDisplay buys the good of its id), and the last is bought by a tap on its button
+		[Fact]
+		public void blackMarketLaysOutEachGood()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x => { foreach (string k in new[] { "coin", "soulGem", "summonPoint", "friendlyPoint" }) x.tribe[k] = 100000; });
+				closeDialogs(h);
+				mainMenu(h, "Market");
+				Assert.True(h.runUntil(() => dbm.marketGoods.Count == 6, 300), "no goods");
+				MarketItemDisplay last = windows.menuDialogs.marketDialog.GetComponentsInChildren<MarketItemDisplay>().FirstOrDefault(d => d.id == 5);
+				Assert.True(last != null, "the last good is not laid out");
+				h.tap(ScreenView.tapPoint(last.transform.Find("BuyBtn").gameObject).Value);
+				Assert.True(h.runUntil(() => dbm.marketGoods[5].bought, 60), "not bought");
+				Assert.True(h.runUntil(() => { lock (h.server.state) return (bool)m.blackMarket["itemIdList"][5]["bought"]; }, 300), "not bought on the server");
+			}
+		}
+
 		// J23
 		[Fact]
 		public void mainMenuOpensBackpackAndDinoBook()

@@ -182,6 +182,39 @@ namespace Game.Tests
 			}
 		}
 
+		// the rule: what a list holds takes taps where it stands, in the list's area and in front of it: a friend's action
+		// button and the Remove of its bubble, the search box and its button, each by a tap at its point
+		[Fact]
+		public void SocialFriendsListTakesTaps()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member alice = member(h, "Alice", 300001, 2), carol = member(h, "Carol", 300003, 2);
+				lock (h.server.state)
+				{
+					alice.friends.Add(carol.id);
+					carol.friends.Add(alice.id);
+				}
+				DatabaseManager dbm = login(h, alice);
+				press(h, "CameraPivot/UIAnchors/TopRight/menuNaviBar/menuBtn");
+				press(h, "WindowManager/menuDialogs/mainMenuDialog/FriendList");
+				FriendDisplay old = shown<FriendDisplay>(friendDialog + "/FriendListPage", d => label(d, "FriendTag/FriendName") == "Carol");
+				h.tap(ScreenView.tapPoint(old.transform.Find("ListAction").gameObject).Value);
+				h.tap(friendDialog + "/FriendListPage/FriendListActions/DeleteFriend");
+				Assert.True(h.runUntil(() => GameObject.Find("YesNoDialog(Clone)") != null, 300), "no question");
+				press(h, "YesNoDialog(Clone)/YesButton");
+				Assert.True(h.runUntil(() => !dbm.socialHub.myFriendList.Any(f => f.name == "Carol"), 300), "not removed");
+
+				h.tap(friendDialog + "/RecommandBtn");
+				h.tap(search);
+				TouchScreenKeyboard.feedText("99999");
+				press(h, "InputDialog(Clone)/InputBox");
+				press(h, "InputDialog(Clone)/YesButton");
+				h.tap(search + "/SearchBtn");
+				Assert.Equal("No player with ID 99999 was found.", confirmed(h));
+			}
+		}
+
 		[Fact]
 		public void SocialMailboxFriendRequestAndClovers()
 		{

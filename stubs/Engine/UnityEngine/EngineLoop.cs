@@ -193,6 +193,11 @@ namespace UnityEngine
 		// once its fields are filled
 		public static Action<Component> placeholderData;
 
+		// the start's rules for placeholders' missing art: where a blank part stands (null: beside its siblings), and whether
+		// a box is a panel's picture that spans the parts in front of it
+		public static Func<Transform, int, Vector3?> placeholderSlot;
+		public static Func<Collider2D, bool> spansParts;
+
 		public static GameObject CreatePlaceholder(string name)
 		{
 			GameObject g = new GameObject(name);

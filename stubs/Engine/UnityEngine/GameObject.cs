@@ -302,11 +302,17 @@ namespace UnityEngine
 					if ((object)manager != null && manager.GetType() == ft)
 						return manager;
 				}
-			// a prefab reference is a template outside the scene, anything else a child
-			GameObject g;
+			// a prefab reference is a template outside the scene, anything else a child (the one that the code already
+			// found by the scene's name)
+			GameObject g = null;
 			if (name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
 				g = new GameObject(name, true);
 			else
+				foreach (Transform c in transform.children)
+					if (c.gameObject.placeholder && !c.destroyed && ft != typeof(GameObject) && PlaceholderData.sceneName(c.name, name, ft)
+						&& !c.gameObject.components.Exists(x => x is MonoBehaviour))
+						g = c.gameObject;
+			if (g == null)
 				g = placeholderChild(name);
 			g.placeholder = true;
 			g.fillDepth = fillDepth + 1;
@@ -315,16 +321,41 @@ namespace UnityEngine
 			return g.getComponent(ft);
 		}
 
-		// a blank child that Transform.Find of a placeholder gives for an absent name, laid out beside its siblings
+		// a blank child that Transform.Find of a placeholder gives for an absent name, laid out beside its siblings, on the
+		// first slot where no other part of the whole above stands (its parts' parts spread around them)
 		internal GameObject placeholderChild(string name)
 		{
 			GameObject g = new GameObject(name, false);
 			g.placeholder = true;
 			g.fillDepth = fillDepth;
 			g.transform.m_parent = transform;
-			g.transform.m_localPosition = PlaceholderData.slot(transform.children.Count);
+			int k = transform.children.Count;
 			transform.children.Add(g.transform);
+			Transform whole = null;
+			for (Transform t = transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
+				if (t.gameObject.components.Exists(c => !c.standIn && PlaceholderData.composite(c.GetType())))
+				{
+					whole = t;
+					break;
+				}
+			for (;; k++)
+			{
+				g.transform.m_localPosition = EngineLoop.placeholderSlot?.Invoke(transform, k) ?? PlaceholderData.slot(k);
+				if (whole == null || !taken(whole, g.transform, g.transform.position))
+					break;
+			}
 			return g;
+		}
+
+		static bool taken(Transform t, Transform self, Vector3 p)
+		{
+			Vector3 q = t.position;
+			if (t != self && Math.Abs(q.x - p.x) < PlaceholderData.boxSize && Math.Abs(q.y - p.y) < PlaceholderData.boxSize)
+				return true;
+			foreach (Transform c in t.children)
+				if (c != self && !c.destroyed && taken(c, self, p))
+					return true;
+			return false;
 		}
 
 		// Messages -----------------------------------------------------------------------------------------

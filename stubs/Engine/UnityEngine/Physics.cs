@@ -1,6 +1,6 @@
 // Stands in for UnityEngine's 2D physics (Physics2D, RaycastHit2D, Collider2D, BoxCollider2D, Rigidbody2D) and the
 // 3D bodies and joints that the code links (Rigidbody, Joint, HingeJoint). Rays and points test the boxes of the
-// active, enabled BoxCollider2D in world space; a Rigidbody2D falls with gravity; overlapping boxes of which one is a
+// active, enabled BoxCollider2D in world space (a panel's box that the start says spans its parts, over them too); a Rigidbody2D falls with gravity; overlapping boxes of which one is a
 // trigger and one has a body get OnTriggerEnter2D/OnTriggerExit2D. Nothing collides.
 using System;
 using System.Collections.Generic;
@@ -52,10 +52,26 @@ namespace UnityEngine
 				if (t < 0f || t > distance)
 					continue;
 				Vector3 p = ray.origin + ray.direction * t;
-				if (c.OverlapPoint(p))
+				if (c.OverlapPoint(p) || EngineLoop.spansParts != null && EngineLoop.spansParts(c) && partAt(c.transform, p, z))
 					hits.Add(new RaycastHit2D(c, p, t));
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		// a shown part (a switched-off one too) under the point, in front of the panel at z
+		static bool partAt(Transform t, Vector2 p, float z)
+		{
+			foreach (Transform child in t.children)
+			{
+				GameObject g = child.gameObject;
+				Renderer r = (Renderer)g.find(typeof(Renderer));
+				Collider2D box = (Collider2D)g.find(typeof(Collider2D));
+				if (!g.m_active || g.destroyed || r != null && !r.enabled && box != null && !box.enabled)
+					continue;
+				if (box != null && child.position.z <= z && box.OverlapPoint(p) || partAt(child, p, z))
+					return true;
+			}
+			return false;
 		}
 
 		static List<Collider2D> live()

@@ -91,13 +91,20 @@ namespace UnityEngine
 			return new Vector3((k % 8 - 3.5f) * spacing, -(k / 8) * spacing, -0.01f);
 		}
 
+		// the placeholder names a blank after the field that holds it ("scrollContent", "accountResetDialog"), the scene by
+		// what it is ("Content", "AccountResetDialog"): a name that ends both the field's name and its script's
+		public static bool sceneName(string name, string field, Type script)
+		{
+			return field.EndsWith(name, StringComparison.OrdinalIgnoreCase) && script.Name.EndsWith(name, StringComparison.Ordinal);
+		}
+
 		// puts a script given to a placeholder in the own-kind list of the nearest placeholder script above it
 		public static void link(Component part)
 		{
 			for (Transform t = part.transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
 				foreach (Component whole in t.gameObject.components)
 				{
-					if (showsItself(whole, part))
+					if (showsItself(whole, part) || element(whole, part))
 						return;
 					foreach (FieldInfo f in ownKindLists(whole.GetType()))
 						if (f.FieldType.GetGenericArguments()[0].IsInstanceOfType(part))
@@ -122,6 +129,20 @@ namespace UnityEngine
 					if (f.FieldType == part.GetType() && usage(f).toggled && (part.name == f.Name || usage(f).found.Contains(path)))
 						return true;
 			return false;
+		}
+
+		// an element made for one of the whole's arrays or lists (StarDisplay.stars): the code reaches it there
+		static bool element(Component whole, Component part)
+		{
+			FieldInfo f = whole.GetType().GetField(part.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Type e = f == null ? null : elementType(f.FieldType);
+			return e != null && e.IsInstanceOfType(part);
+		}
+
+		// a script of the game that lists its parts (a list of its own kind)
+		public static bool composite(Type t)
+		{
+			return t.Assembly != typeof(MonoBehaviour).Assembly && ownKindLists(t).Any();
 		}
 
 		static IEnumerable<FieldInfo> ownKindLists(Type t)

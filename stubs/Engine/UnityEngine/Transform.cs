@@ -71,10 +71,11 @@ namespace UnityEngine
 						next = c;
 						break;
 					}
-				// the scene names an object after its script, where the placeholder named the blank after the field that holds it
+				// the placeholder named a blank after the field that holds it ("scrollContent", "accountResetDialog"), the scene
+				// by what it is ("Content", "AccountResetDialog"): the name ends both the field's and its script's
 				if (next == null && t.gameObject.placeholder)
 					foreach (Transform c in t.children)
-						if (c.gameObject.placeholder && !c.destroyed && c.gameObject.getComponent(part) is MonoBehaviour script && script.GetType().Namespace != "UnityEngine")
+						if (c.gameObject.placeholder && !c.destroyed && named(c.gameObject, part))
 						{
 							next = c;
 							break;
@@ -88,6 +89,14 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
+		}
+
+		static bool named(GameObject g, string name)
+		{
+			foreach (Component c in g.components)
+				if (c is MonoBehaviour && c.GetType().Namespace != "UnityEngine" && PlaceholderData.sceneName(name, g.name, c.GetType()))
+					return true;
+			return false;
 		}
 
 		public Transform FindChild(string name)
