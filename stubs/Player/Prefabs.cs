@@ -56,6 +56,11 @@ namespace Player
 			Resources.Load<GameObject>("UI/HouseDialog/SelectExploreModeDialog").transform.Find("RandomRewardScrollAdder")
 				.gameObject.AddComponent<SelectExploreModeRandomRewardScrollAdder>().itemInRow = 5;	// rewards in sight at once
 
+			// a talk plays over the screen: its bubble stands in front of the tutor's blocker and the dialogs (the tutor puts
+			// its blocker 7.9 in front of the camera's pivot, then plays the talk 4 in front: TutorialTutor.enableBlocker)
+			Transform talk = Resources.Load<GameObject>("PvE/CutscenePlayer").transform.Find("TalkBubble");
+			talk.localPosition = new Vector3(talk.localPosition.x, talk.localPosition.y, -4.2f);
+
 			// a UI part is as big as its sprite (UIComponent.Awake), and the art is missing: a scroll list's blank background
 			// spans the screen from the list's top left, so that the list clips nothing in sight and what it lists takes taps
 			EngineLoop.placeholderData = c =>
