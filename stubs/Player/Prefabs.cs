@@ -3,8 +3,10 @@
 // prefab of UI/HouseDialog for its UIDialog, HouseManager the workshop's for its House: the prefab and its script
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
-// how many random rewards of an exploration show in a row, the signed float texts of a number that changes, the
-// size of a scroll list, and the battle's parts that a blow goes through (battle).
+// how many random rewards of an exploration show in a row, the black market's goods (ids 0..5), the signed float
+// texts of a number that changes, the battle's parts that a blow goes through (battle); and the start's layout of
+// missing art: the size of a scroll list and where its parts stand, and a panel's box (one whose taps the code blocks)
+// over its parts.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -55,6 +57,11 @@ namespace Player
 			Resources.Load<GameObject>("UI/HouseDialog/SelectExploreModeDialog").transform.Find("RandomRewardScrollAdder")
 				.gameObject.AddComponent<SelectExploreModeRandomRewardScrollAdder>().itemInRow = 5;	// rewards in sight at once
 
+			// a talk plays over the screen: its bubble stands in front of the tutor's blocker and the dialogs (the tutor puts
+			// its blocker 7.9 in front of the camera's pivot, then plays the talk 4 in front: TutorialTutor.enableBlocker)
+			Transform talk = Resources.Load<GameObject>("PvE/CutscenePlayer").transform.Find("TalkBubble");
+			talk.localPosition = new Vector3(talk.localPosition.x, talk.localPosition.y, -4.2f);
+
 			// a UI part is as big as its sprite (UIComponent.Awake), and the art is missing: a scroll list's blank background
 			// spans the screen from the list's top left, so that the list clips nothing in sight and what it lists takes taps
 			EngineLoop.placeholderData = c =>
@@ -65,7 +72,24 @@ namespace Player
 					background.sprite = Sprite.Create(background.sprite.texture, new Rect(0f, 0f, Screen.width, Screen.height),
 						new Vector2(0f, 1f), Screen.height / (2f * viewSize));
 				}
+				// a list's entries (the prefabs of its adder) and what its content holds stand in the list
+				if (c is UIScrollFieldAdder)
+					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+						if ((f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject)) && f.GetValue(c) is UnityEngine.Object entry && entry != null)
+							entries.Add(entry.name + "(Clone)");
+				if (c is UIScrollField && ((UIScrollField)c).scrollContent != null)
+					layOutInList(((UIScrollField)c).scrollContent.transform);
+				// the black market's goods, a display for each of the hour's six (MarketItemDisplay buys the good of its id)
+				if (c is MarketPage)
+				{
+					MarketPage market = (MarketPage)c;
+					market.goodsDisplay = displays<MarketItemDisplay>(market.transform, "Goods", 0, 1, 2, 3, 4, 5);
+					dropBlank(market, "goodsDisplay");
+				}
 			};
+
+			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(k) : (Vector3?)null;
+			EngineLoop.spansParts = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Exists(blocks) || l.OnTouchStartDelegateList.Exists(blocks));
 
 			// the building of a house stands on the skeleton that its battle steps (PVPHouse, AnimationC_PVPHouse: one skeleton)
 			Resources.Load<GameObject>("Houses/BuildingAvatar").GetComponent<SkeletonFixedAnimation>();
@@ -73,6 +97,40 @@ namespace Player
 			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
+		}
+
+		// in a scroll list (its content, its entries), which shows and takes taps right of and below its top left, a blank
+		// part stands right of and below its whole
+		static readonly HashSet<string> entries = new HashSet<string>();
+
+		static Vector3 listSlot(int k)
+		{
+			return new Vector3((k % 8 + 0.5f) * 0.5f, -(k / 8 + 0.5f) * 0.5f, -0.01f);
+		}
+
+		static bool inList(Transform t)
+		{
+			for (; t != null; t = t.parent)
+				if (entries.Contains(t.name) || t.GetComponents<UIContent>().Length > 0 && t.parent != null && t.parent.GetComponents<UIScrollField>().Length > 0)
+					return true;
+			return false;
+		}
+
+		// the blanks that the code found in a content before it was its list's
+		static void layOutInList(Transform t)
+		{
+			int k = 0;
+			foreach (Transform part in t)
+			{
+				part.localPosition = listSlot(k++);
+				layOutInList(part);
+			}
+		}
+
+		// a box whose taps the game's code blocks (UIEventListener.block*: a dialog, an action bubble) is a panel's picture
+		static bool blocks(VoidDelegate d)
+		{
+			return d.Method.DeclaringType == typeof(UIEventListener) && d.Method.Name.StartsWith("block");
 		}
 
 		// a child display for each id, named prefix + id (a UI part of the composite above it)

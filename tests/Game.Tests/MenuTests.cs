@@ -182,6 +182,25 @@ namespace Game.Tests
 			}
 		}
 
+		// the rule: a placeholder holds as many parts as the code reads: the black market lays out each of the hour's goods
+		// (MarketItemDisplay buys the good of its id), and the last is bought by a tap on its button
+		[Fact]
+		public void blackMarketLaysOutEachGood()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, x => { foreach (string k in new[] { "coin", "soulGem", "summonPoint", "friendlyPoint" }) x.tribe[k] = 100000; });
+				closeDialogs(h);
+				mainMenu(h, "Market");
+				Assert.True(h.runUntil(() => dbm.marketGoods.Count == 6, 300), "no goods");
+				MarketItemDisplay last = windows.menuDialogs.marketDialog.GetComponentsInChildren<MarketItemDisplay>().FirstOrDefault(d => d.id == 5);
+				Assert.True(last != null, "the last good is not laid out");
+				h.tap(ScreenView.tapPoint(last.transform.Find("BuyBtn").gameObject).Value);
+				Assert.True(h.runUntil(() => dbm.marketGoods[5].bought, 60), "not bought");
+				Assert.True(h.runUntil(() => { lock (h.server.state) return (bool)m.blackMarket["itemIdList"][5]["bought"]; }, 300), "not bought on the server");
+			}
+		}
+
 		// J23
 		[Fact]
 		public void mainMenuOpensBackpackAndDinoBook()
@@ -247,6 +266,50 @@ namespace Game.Tests
 				lock (h.server.state) Assert.True(m.online);
 				Assert.Equal("Rex", dbm.username);
 				Assert.False(dbm.gameSettings.sfx);
+			}
+		}
+
+		// J24 by taps: another country picked in the profile (its list finds the profile dialog by the scene's name) is
+		// the member's
+		[Fact]
+		public void optionsChooseAnotherCountry()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h);
+				closeDialogs(h);
+				mainMenu(h, "Options");
+				h.tap(menus + "optionDialog/Personal");
+				h.tap(menus + "accountResetDialog/SelectCountry");
+				string taiwan = dbm.localeString("country", "Taiwan");
+				Func<CountryDisplay> country = () => windows.menuDialogs.selectCountryDialog.GetComponentsInChildren<CountryDisplay>()
+					.FirstOrDefault(d => d.transform.Find("CountryName").GetComponent<TextMeshEx>().text == taiwan && ScreenView.tapPoint(d.gameObject) != null);
+				Assert.True(h.runUntil(() => country() != null, 600), "no country list");
+				h.tap(ScreenView.tapPoint(country().gameObject).Value);
+				h.tap(menus + "accountResetDialog/YesButton");
+				Assert.True(h.runUntil(() => dbm.countryName == "Taiwan", 300), "country not taken");
+				lock (h.server.state) Assert.Equal("Taiwan", m.countryName);
+			}
+		}
+
+		// the rule: what a closed dialog holds takes no taps (the Friends dialog shows and hides some of its buttons
+		// itself): the dino list's Cancel, where the closed Friends dialog's buttons stood, closes the list
+		[Fact]
+		public void closedDialogTakesNoTaps()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				villager(h);
+				closeDialogs(h);
+				MenuDialogs menu = windows.menuDialogs;
+				mainMenu(h, "FriendList");
+				Assert.True(h.runUntil(() => !menu.friendDialog.isHiding(), 60), "no friends");
+				h.tap(menus + "friendDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60), "friends stay");
+				mainMenu(h, "DinoList");
+				h.tap("WindowManager/dinoDialogs/dinoListDialog/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 60), "a dialog stays");
+				Assert.True(menu.friendDialog.isHiding());
 			}
 		}
 
