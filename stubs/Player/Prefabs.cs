@@ -62,10 +62,23 @@ namespace Player
 			Transform talk = Resources.Load<GameObject>("PvE/CutscenePlayer").transform.Find("TalkBubble");
 			talk.localPosition = new Vector3(talk.localPosition.x, talk.localPosition.y, -4.2f);
 
+			// the coin that the user drags onto the totem (GachaponCoin: OnMouseDown, OnTriggerEnter2D with the totem's Glow)
+			// has a box to press, a trigger, on a body that the drag moves (it doesn't fall)
+			GameObject coin = Resources.Load<GameObject>("Animations/Gachapon/Coin");
+			coin.AddComponent<BoxCollider2D>().isTrigger = true;
+			coin.AddComponent<Rigidbody2D>().gravityScale = 0f;
+
 			// a UI part is as big as its sprite (UIComponent.Awake), and the art is missing: a scroll list's blank background
 			// spans the screen from the list's top left, so that the list clips nothing in sight and what it lists takes taps
 			EngineLoop.placeholderData = c =>
 			{
+				// a group of dialogs stands on the centre of the window manager: its filter spans the screen, and its dialogs' rows
+				// of parts would otherwise shift left off the screen
+				if (c is IDialogEntries)
+					c.transform.localPosition = new Vector3(0f, 0f, c.transform.localPosition.z);
+				// the totem's summon buttons, told apart by their id: GachaPage.purchase's cases 1..6, in the order the page finds them
+				if (c is UIButton && c.transform.parent != null && c.transform.parent.parent != null && c.transform.parent.parent.GetComponents<GachaPage>().Length > 0)
+					((UIButton)c).id = Array.IndexOf(summons, c.name) + 1;
 				if (c is UIScrollField)
 				{
 					SpriteRenderer background = c.GetComponent<SpriteRenderer>();
@@ -98,6 +111,8 @@ namespace Player
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
 		}
+
+		static readonly string[] summons = { "Soulgem1", "Soulgem10", "SummonPoint1", "SummonPoint10", "FriendPoint1", "FriendPoint10" };
 
 		// in a scroll list (its content, its entries), which shows and takes taps right of and below its top left, a blank
 		// part stands right of and below its whole

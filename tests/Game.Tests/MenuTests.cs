@@ -444,8 +444,8 @@ namespace Game.Tests
 		// target in front of its filter): the name, the first house on the free lot, its building sped up for a soul gem,
 		// a newcomer dragged into it, a villager's ability dragged into the house, the house upgraded, a dino put in the pen
 		// and levelled up with two others, a rune crafted in the workshop and equipped, then off to the first PvE stage
-		// and its battle, won, and back to the village for the last step. GameAnalytics records each step; the server
-		// moves the tutorial task as each ends.
+		// and its battle, won, and back to the village for the last step: a dino summoned at the totem, and the game starts
+		// over. GameAnalytics records each step; the server moves the tutorial task as each ends, to its last, finished.
 		// (A scroll field's items take their listener's tap or drag: the placeholders' scroll fields have no size.)
 		[Fact]
 		public void tutorialLeadsANewMember()
@@ -580,21 +580,39 @@ namespace Game.Tests
 				Assert.True(h.runUntil(() => gm.gameStep == PVPGameManager.PVPGameStep.GameEnd, 5000), "no end: " + gm.gameStep);
 				Assert.True(gm.gameResultInfo.gameResult);
 
-				// won, back in the village: the tutorial's last step (a dino egg bought at the totem) begins
+				// won, back in the village: the tutorial's last step begins
 				h.tap("BattleResultDialog/OkButton");
 				Assert.True(readCutscene(h, () => GameHarness.scene == "SLG" && GameObject.Find("Totem(Clone)") != null
 					&& dbm.missionCenter.getTutorialStage() == 1012, 3000), "not back");
+
+				// the last step: a dino summoned at the totem for soul gems (its coin dropped on the totem, the eggs cracked
+				// with taps), out of the totem dialog, the last talk, and the game starts over past the tutorial
+				Transform totem = GameObject.Find("Totem(Clone)").transform;
+				TotemEditDialog totemDlg = windows.houseDialogs.totemEditDlg;
+				Assert.True(tapWhenPointed(h, totem, () => windows.isShowing()), "no totem dialog");
+				h.run(30);
+				h.tap(tutorPoint("blocker"));
+				h.run(10);
+				h.tap(tutorPoint("blocker"));
+				Assert.True(tapWhenPointed(h, totemDlg.gachaPage.transform.Find("Soulgem_Bar/Soulgem1"), () => GameObject.Find("Coin(Clone)") != null), "no coin");
+				h.run(60);
+				drag(h, GameObject.Find("Coin(Clone)").transform.position, totem.Find("Glow").position);
+				frame = 0;
+				Assert.True(h.runUntil(() => { if (++frame % 30 == 0) h.tap(new Vector3(640f, 360f)); return !totemDlg.isHiding(); }, 1200), "no summon");
+				Assert.True(tapWhenPointed(h, totemDlg.transform.Find("ButtonCancel"), () => !windows.isShowing()), "totem dialog stays");
+				Assert.True(readCutscene(h, () => GameHarness.scene == "Login", 1200), "no new start");
 
 				// the rune's step leaves for the battle scene before it ends
 				for (int step = 1001; step <= 1012; step++)
 				{
 					Assert.Contains("NewProgressionEvent(GAProgressionStatusStart, Tutorial, " + step + ")", GameAnalyticsSDK.GameAnalytics.calls);
-					Assert.Equal(step < 1010, GameAnalyticsSDK.GameAnalytics.calls.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")"));
+					Assert.Equal(step < 1010 || step == 1012, GameAnalyticsSDK.GameAnalytics.calls.Contains("NewProgressionEvent(GAProgressionStatusComplete, Tutorial, " + step + ")"));
 				}
 				lock (h.server.state)
 				{
 					Assert.Equal("Chief", m.name);
-					Assert.Equal(1012, num(tutorialTask(m)["taskId"]));
+					Assert.Equal(1013, num(tutorialTask(m)["taskId"]));
+					Assert.Equal("true", tutorialTask(m)["finished"].ToString().ToLowerInvariant());
 					JsonObject built = (JsonObject)((JsonArray)m.tribe["houses"]).First(x => num(x["positionID"]) == 2);
 					Assert.Equal(2, num(built["level"]));
 					Assert.Single((JsonArray)built["peopleInHouse"]);

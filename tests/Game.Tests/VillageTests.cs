@@ -290,7 +290,6 @@ namespace Game.Tests
 				int dinosBefore = tribe.dinos.Count;
 				open(h, GameObject.Find("Totem(Clone)/SLGTotem(Clone)").transform);
 				GameObject button = GameObject.Find(dialogs + "totemEditDlg/gachaPage/Soulgem_Bar/Soulgem1");
-				button.GetComponent<UIComponent>().id = 1;	// the scene's id of the 1-dino soul gem summon (GachaPage.purchase)
 				press(h, button);
 				GachaponAnimation gachapon = GameObject.Find("AnimationLayer").GetComponent<AnimationManager>().gachaponAnim;
 				Assert.True(h.runUntil(() => GameObject.Find("Coin(Clone)") != null, 600), "no coin to drop");
