@@ -17,7 +17,8 @@ namespace Player
 	public static class Prefabs
 	{
 		static readonly Assembly game = Assembly.Load("Assembly-CSharp");
-		const float viewSize = 5f;	// the main camera's orthographicSize (Scenes.rig keeps the default)
+		// the main camera's orthographicSize as CameraControl.initialize sets it for the screen (lists are set up before it)
+		static float viewSize { get { return (float)Screen.width / Screen.height < 1.5f ? 3.84f : 3.2f; } }
 
 		static readonly string[] houseDialogs = {
 			"HouseEditDialog", "TowerEditDialog", "ChooseBuildingDialog", "ZooEditDialog", "EvoWorkshopDialog", "MailboxDialog",
