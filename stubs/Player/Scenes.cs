@@ -68,6 +68,10 @@ namespace Player
 			// the dino list's parts it brings to z -5.6 to tap (TutorialTutor.moveInDinoSequence)
 			Transform dinos = GameObject.Find("CameraPivot/WindowManager/dinoDialogs").transform;
 			dinos.position = new Vector3(dinos.position.x, dinos.position.y, -5.3f);
+			// the dino info, which DinoDialogs opens over the list after it moves the filter to -6, stands in front of that
+			// filter, 1.4 in front of the list (as HouseDialogs.createDialog puts a dialog over another)
+			Transform info = dinos.GetComponent<DinoDialogs>().dinoInfoDialog.transform;
+			info.localPosition = new Vector3(info.localPosition.x, info.localPosition.y, -1.4f);
 			// the bars at the screen's left corners hold their buttons to the right of the corner (NaviBars.initialize); blank
 			// parts stand around their parent, up to 2 units to its left
 			NaviBars bars = GameObject.Find("CameraPivot/WindowManager/naviBars").GetComponent<NaviBars>();

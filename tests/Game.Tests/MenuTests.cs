@@ -292,6 +292,29 @@ namespace Game.Tests
 			}
 		}
 
+		// the rule: a dialog that the code opens over another (after moving the filter to -6) stands in front of that
+		// filter: the dino info over the dino list closes by its own Cancel, back to the list
+		[Fact]
+		public void dialogOverADialogTakesItsTaps()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				villager(h);
+				closeDialogs(h);
+				DinoDialogs dinos = windows.dinoDialogs;
+				mainMenu(h, "DinoList");
+				Assert.True(h.runUntil(() => !dinos.dinoListDialog.isHiding(), 60), "no dino list");
+				h.run(30);
+				Transform entry = dinos.dinoListDialog.GetComponentsInChildren<DinoListDisplay>().First(d => !d.isHiding()).transform;
+				h.tap(ScreenView.tapPoint(entry.Find("DinoInfoButton").gameObject).Value);
+				Assert.True(h.runUntil(() => !dinos.dinoInfoDialog.isHiding(), 60), "no dino info");
+				h.run(30);
+				h.tap(ScreenView.tapPoint(dinos.dinoInfoDialog.transform.Find("ButtonCancel").gameObject).Value);
+				Assert.True(h.runUntil(() => dinos.dinoInfoDialog.isHiding(), 60), "dino info stays");
+				Assert.False(dinos.dinoListDialog.isHiding());
+			}
+		}
+
 		// the rule: what a closed dialog holds takes no taps (the Friends dialog shows and hides some of its buttons
 		// itself): the dino list's Cancel, where the closed Friends dialog's buttons stood, closes the list
 		[Fact]
@@ -495,7 +518,8 @@ namespace Game.Tests
 				DinoListDialog dinoList = windows.dinoDialogs.dinoListDialog;
 				Assert.True(tapWhenPointed(h, zoo, () => !dinoList.isHiding()), "no dino list");
 				h.run(30);
-				press(h, dinoList.transform.Find("ScrollField/scrollContent").Cast<Transform>().First());
+				h.tap(ScreenView.tapPoint(dinoList.transform.Find("ScrollField/scrollContent").Cast<Transform>().First().gameObject).Value);
+				h.run(3);
 				Assert.True(tapWhenPointed(h, dinoList.transform.Find("OKButton"), () => zoo.dino != null), "no dino in the pen");
 				Assert.True(readCutscene(h, () => dbm.missionCenter.getTutorialStage() == 1008, 600), "dino not moved in");
 
@@ -512,8 +536,11 @@ namespace Game.Tests
 				h.run(30);
 				foreach (Transform tribute in dinoList.transform.Find("ScrollField/scrollContent").Cast<Transform>()
 					.Where(t => !t.GetComponent<DinoListDisplay>().isHiding()).Take(2).ToList())
-					press(h, tribute);
-				press(h, dinoList.transform.Find("OKButton"));
+				{
+					h.tap(ScreenView.tapPoint(tribute.gameObject).Value);
+					h.run(3);
+				}
+				h.tap(ScreenView.tapPoint(dinoList.transform.Find("OKButton").gameObject).Value);
 				Assert.True(h.runUntil(() => !leveling.isHiding() && leveling.tributeDinoIDs.Count == 2, 300), "no tributes");
 				h.tap(GameHarness.tapPoint(path(leveling.transform.Find("ConfirmButton"))).Value);
 				Assert.True(h.runUntil(() => leveling.isHiding(), 60), "not levelled");
