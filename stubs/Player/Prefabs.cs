@@ -69,6 +69,13 @@ namespace Player
 			coin.AddComponent<BoxCollider2D>().isTrigger = true;
 			coin.AddComponent<Rigidbody2D>().gravityScale = 0f;
 
+			// the newcomer hangs from the Maiasaura's "Mouth" until it is down on the ground (AIenterTribe): it follows the
+			// skeleton's mouth, which comes down as the Maiasaura puts it down
+			GameObject maiasaura = Resources.Load<GameObject>("Dino/Maiasaura");
+			BoneFollower mouth = maiasaura.transform.Find("Mouth").GetComponent<BoneFollower>();
+			mouth.skeletonRenderer = maiasaura.GetComponent<SkeletonAnimation>();
+			mouth.boneName = "mouth";
+
 			// a UI part is as big as its sprite (UIComponent.Awake), and the art is missing: a scroll list's blank background
 			// spans the screen from the list's top left, so that the list clips nothing in sight and what it lists takes taps
 			EngineLoop.placeholderData = c =>

@@ -494,6 +494,8 @@ namespace Game.Tests
 
 				SLGpeopleManager people = GameObject.Find("Managers").GetComponent<SLGpeopleManager>();
 				Assert.True(readCutscene(h, () => people.newPeople != null && people.newPeople.slgPeople.slgTalker.currentDialogBubble != null), "no newcomer");
+				Assert.True(h.runUntil(() => !people.newPeople.slgPeople.slgDrager.dragLock, 600), "the newcomer never lands");
+				Assert.InRange(Camera.main.WorldToScreenPoint(people.newPeople.transform.position).x, 0f, Screen.width);	// in sight
 				for (int i = 0; i < 5 && house.peopleInHouse.Count == 0; i++)
 				{
 					drag(h, people.newPeople.transform.position, house.transform.position);

@@ -151,7 +151,8 @@ namespace Spine {
 		// and rightFeet follow "foot_l" and "foot_r"): in "walk" each slides back a stride over the animation, the right
 		// one half a stride later, at a soldier's pace (2.5 units a second, PVPSoldierCreateManager). PVPHouse tells a
 		// house's fall by how far its "building" has sunk (its dust below 0.1, its coins and gems below 0.8): in
-		// "collapse" it sinks by 2 units. They rest at 0 otherwise.
+		// "collapse" it sinks by 2 units. They rest at 0 otherwise. The Maiasaura carries a newcomer in its "mouth", which
+		// AIenterTribe lets fall once it is down on the ground: it is held 2 units up, and in "put_down_NN" comes down to it.
 		internal Vector2? bone(string bone, float time) {
 			if (bone == "foot_l" || bone == "foot_r") {
 				if (name != "walk") return Vector2.zero;
@@ -160,6 +161,8 @@ namespace Spine {
 			}
 			if (bone == "building")
 				return new Vector2(0, name == "collapse" ? -2f * Math.Min(time / duration, 1) : 0);
+			if (bone == "mouth")
+				return new Vector2(0, name.StartsWith("put_down_") ? 2f * (1 - Math.Min(time / duration, 1)) : 2f);
 			return null;
 		}
 
