@@ -69,6 +69,15 @@ namespace Player
 
 			// the building of a house stands on the skeleton that its battle steps (PVPHouse, AnimationC_PVPHouse: one skeleton)
 			Resources.Load<GameObject>("Houses/BuildingAvatar").GetComponent<SkeletonFixedAnimation>();
+			// a house (type 1) is drawn with that avatar as a tower or a wall is (HouseManager.appendAvatar), whose House the
+			// code adds to a bare object: House.initialize takes its skeleton from the avatar, the prefab holds none of its
+			// own (a blank one would take the fall that AnimationC_PVPHouse plays, and the house would never go)
+			foreach (int look in new[] { 1, 2, 3, 4 })
+			{
+				House house = Resources.Load<GameObject>("Houses/House_" + look.ToString("000")).GetComponent<House>();
+				UnityEngine.Object.Destroy(house.sAnim.gameObject);
+				house.sAnim = null;
+			}
 
 			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
@@ -113,6 +122,34 @@ namespace Player
 		//   (AbilityEffectController)
 		// - bodies are boxes standing on the ground (y 0): a soldier 1 x 1.5, a dino 3 x 3, a house 3 x 3 units; a charm or
 		//   angry point to tap is a box of 0.5 (PVPCharmButton, PVPAngryPointButton: PVP/CharmPoint, PVP/AngryPoint)
+		// the houses' skills: whom each strikes and with what, read off the skill's text (Locale abilities_<id>_desc: "the
+		// enemy" one dino or soldier, "enemies" every soldier), the names the code gives the prefabs (SpecialAttackController:
+		// the barrel strikes melee soldiers, the gravel launchers), the soldiers' wards against them
+		// (PVPSoldierCreateManager.setPassiveAbility) and DamageMaker's kinds; the heal and the shield go to the first house
+		// standing. No kind of DamageMaker heals: the heal's maker names none.
+		static readonly Dictionary<SpecialAttackType, KeyValuePair<Type, string>> houseAbilities = new Dictionary<SpecialAttackType, KeyValuePair<Type, string>>
+		{
+			{ SpecialAttackType.Rock, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_Rock") },
+			{ SpecialAttackType.Fire, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_Fire") },
+			{ SpecialAttackType.ConcussiveShot, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_ConcussiveShot") },
+			{ SpecialAttackType.Freeze, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_Freeze") },
+			{ SpecialAttackType.Mucus, strike(typeof(AttackPattern_HitSoliders), "DamageS_Mucus") },
+			{ SpecialAttackType.Shock, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_Shock") },
+			{ SpecialAttackType.ReplyHP, strike(typeof(AttackPattern_HitFirstHouse), "") },
+			{ SpecialAttackType.PoisonShot, strike(typeof(AttackPattern_HitRandomTarget), "DamageS_PoisonShot") },
+			{ SpecialAttackType.Invincible, strike(typeof(AttackPattern_HitFirstHouse), "DamageS_Invincible") },
+			{ SpecialAttackType.Barrel, strike(typeof(AttackPattern_HitMeleeSoliders), "DamageS_Barrel") },
+			{ SpecialAttackType.Gravel, strike(typeof(AttackPattern_HitLauncherSoliders), "DamageS_Gravel") },
+			{ SpecialAttackType.TenArrowsShot, strike(typeof(AttackPattern_HitSoliders), "DamageS_TenArrowsShot") },
+			{ SpecialAttackType.Curse, strike(typeof(AttackPattern_HitSoliders), "DamageS_CurseSoldier") },
+			{ SpecialAttackType.PoisonFog, strike(typeof(AttackPattern_HitSoliders), "DamageS_PoisonShot") },
+		};
+
+		static KeyValuePair<Type, string> strike(Type pattern, string damage)
+		{
+			return new KeyValuePair<Type, string>(pattern, damage);
+		}
+
 		public static void battle(DatabaseManager db)
 		{
 			foreach (int id in db.dinoSettings.Keys)
@@ -162,6 +199,20 @@ namespace Player
 			shot("Projectile/EggTowerProjectile");
 			effect("Soldier/summon", null);
 			effect("Soldier/retreat", null);
+			// a house's skills: its special attack part (PVPHouseCreateManger.getSpecialAttackerName) plays them
+			// (SpecialAttackController.specilAttack: Ability/Ability_<SpecialAttackType>, handed its actor and damage)
+			GameObject special = Resources.Load<GameObject>("Houses/PVPHouseItem/HouseSpecialAttack");
+			special.GetComponent<SpecialAttackController>();
+			foreach (int look in new[] { 1, 2, 3, 4 })
+				Resources.Load<GameObject>("Houses/PVPHouseItem/HouseSpecialAttack/SpecialAttack_" + look.ToString("000")).GetComponent<SpecialAttackController>();
+			foreach (KeyValuePair<SpecialAttackType, KeyValuePair<Type, string>> a in houseAbilities)
+			{
+				GameObject ability = effect("Ability/Ability_" + ((int)a.Key).ToString("000"), a.Value.Key);
+				ability.GetComponent<DamageMaker>().DamageName = a.Value.Value;
+				AttackPattern_HitRandomTarget random = ability.GetComponent<AttackPattern_HitRandomTarget>();
+				if (random != null)
+					random.randomTimes = 1;	// one target, unless the skill sends its count (setArrackDamageTime)
+			}
 			// the points thrown out of a hit house or the broken gate (CreatCharmPointController), to tap
 			CreatCharmPointController points = Resources.Load<GameObject>("PVP/DinoCharmPointCreater").GetComponent<CreatCharmPointController>();
 			points.charmPoint = point("PVP/CharmPoint", typeof(PVPCharmButton));

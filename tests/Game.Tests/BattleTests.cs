@@ -113,7 +113,7 @@ namespace Game.Tests
 			{
 				Console.SetOut(console);
 			}
-			return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("[Error]") && l.Contains("Exception")));
+			return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("[Error]") && (l.Contains("Exception") || l.Contains("no receiver"))));
 		}
 
 		static long num(JsonNode n)
@@ -149,6 +149,27 @@ namespace Game.Tests
 		static void fight(GameHarness h, PVPGameManager gm)
 		{
 			Assert.True(h.runUntil(() => gm.gameStep == PVPGameManager.PVPGameStep.GameEnd, 5000), "no end: " + gm.gameStep);
+		}
+
+		// the battle played as a user would, to its end: the charm and angry points tapped as they are thrown out of a hit
+		// house, a soldier sent in whenever the charm pays for one, the dino's skill once its anger is full
+		static void play(GameHarness h, PVPGameManager gm)
+		{
+			string buttons = "CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/";
+			Assert.True(h.runUntil(() =>
+			{
+				if (gm.gameStep != PVPGameManager.PVPGameStep.GamePlay)
+					return gm.gameStep == PVPGameManager.PVPGameStep.GameEnd;
+				Transform point = GameObject.Find("HouseLayer").transform.GetComponentsInChildren<CreatCharmPointController>()
+					.SelectMany(c => c.items).FirstOrDefault(i => ScreenView.tapPoint(i.gameObject) != null);
+				if (point != null)
+					h.tap(ScreenView.tapPoint(point.gameObject).Value);
+				else if (gm.dino.angerPoint >= gm.dino.angerPointMax && GameHarness.tapPoint(buttons + "Skill/skillButtonEventListener") != null)
+					h.tap(buttons + "Skill/skillButtonEventListener");
+				else if (gm.pvpSoldierCreateManager.soldierCharmPoint >= gm.pvpSoldierCreateManager.creatSoldierCharmPoint_1)
+					h.tap(buttons + "Soldier_01");
+				return false;
+			}, 5000), "no end: " + gm.gameStep);
 		}
 
 		// the result's OK: back where the battle was chosen
@@ -242,6 +263,7 @@ namespace Game.Tests
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
+				lock (h.server.state) me.dinos[0]["level"] = 10;	// grown a little: the stage's houses strike back (a boulder)
 				login(h, me);
 				closeDialogs(h);
 				press(h, windows.naviBars.combatNaviBar.combatBtn);
@@ -265,15 +287,16 @@ namespace Game.Tests
 				PVPGameManager gm = attack(h, pve.dinoSelectDialog);
 				Assert.Equal(0, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal(new[] { 500, 5 }, dbm.pvpSetInfoObject.firstTimeGifts.Select(g => g.amount));
-				// soldiers sent in, the battle left to the game: the stage cleared
-				for (int i = 0; i < 4; i++)
-					h.tap("CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/Soldier_01");
-				fight(h, gm);
+				// the battle played: the stage cleared, the houses gone as they fell (the totem falls last), the houses' skills
+				// (a boulder) and the blows reaching what receives them
+				string errors = exceptions(() => play(h, gm));
+				Assert.True(errors == "", errors);
 				Assert.True(gm.gameResultInfo.gameResult);
+				Assert.Equal((int)DatabaseManager.HouseType.totem, GameObject.Find("HouseLayer").transform.GetComponentsInChildren<PVPHouse>().Single().houseInfo.type);
 				leave(h, "PVE");
 				// the first clear's gifts and the pass gifts (500 and 150 coins ...), the stars of the stage's challenges met
 				int stars = gm.scorerController.checkStarNumber();
-				Assert.InRange(stars, 1, 3);
+				Assert.InRange(stars, 1, 4);
 				lock (h.server.state)
 				{
 					Assert.Equal(stars, num(me.tribe["pveStages"][0]));

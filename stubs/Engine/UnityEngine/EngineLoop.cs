@@ -243,6 +243,7 @@ namespace UnityEngine
 			Resources.clear();
 			Input.clear();
 			Physics2D.clear();
+			Random.seed = 0;
 			WWW.waitPending();
 		}
 
