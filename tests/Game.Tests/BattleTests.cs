@@ -213,6 +213,7 @@ namespace Game.Tests
 			{
 				GameServer.Member rival = member(h, "Rival", "7001", 2);
 				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
+				lock (h.server.state) me.dinos[0]["level"] = 10;	// grown a little: a won raid whatever the battle's seed
 				login(h, me);
 				PVPGameManager gm = searchAndAttack(h);
 				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);
