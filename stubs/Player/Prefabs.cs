@@ -87,19 +87,19 @@ namespace Player
 				// the totem's summon buttons, told apart by their id: GachaPage.purchase's cases 1..6, in the order the page finds them
 				if (c is UIButton && c.transform.parent != null && c.transform.parent.parent != null && c.transform.parent.parent.GetComponents<GachaPage>().Length > 0)
 					((UIButton)c).id = Array.IndexOf(summons, c.name) + 1;
+				// a list's entries (the prefabs of its adder) and what its content holds stand in the list
 				if (c is UIScrollField)
 				{
 					SpriteRenderer background = c.GetComponent<SpriteRenderer>();
 					background.sprite = Sprite.Create(background.sprite.texture, new Rect(0f, 0f, Screen.width, Screen.height),
 						new Vector2(0f, 1f), Screen.height / (2f * viewSize));
+					if (((UIScrollField)c).scrollContent != null)
+						layOutInList(((UIScrollField)c).scrollContent.transform);
 				}
-				// a list's entries (the prefabs of its adder) and what its content holds stand in the list
 				if (c is UIScrollFieldAdder)
 					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 						if ((f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject)) && f.GetValue(c) is UnityEngine.Object entry && entry != null)
 							entries.Add(entry.name + "(Clone)");
-				if (c is UIScrollField && ((UIScrollField)c).scrollContent != null)
-					layOutInList(((UIScrollField)c).scrollContent.transform);
 				// the black market's goods, a display for each of the hour's six (MarketItemDisplay buys the good of its id)
 				if (c is MarketPage)
 				{
@@ -236,6 +236,8 @@ namespace Player
 			foreach (int id in db.dinoSettings.Keys)
 			{
 				GameObject dino = Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000"));
+				// its body's centre lies behind its head, where the camera settles at the battle's end
+				dino.transform.Find("CenterPoint").localPosition = new Vector3(-1.5f, 1.5f, 0f);
 				body(dino, 3f, 3f);
 				// it walks on its feet (MoveController_Dino: on how far they slide back; any speed above 0 lets it)
 				MoveController_Dino walker = dino.GetComponent<MoveController_Dino>();

@@ -122,12 +122,8 @@ namespace Player
 			// the victory and defeat sounds (missing art: blank)
 			managers.GetComponent<SFXPlayer>().clipList = new System.Collections.Generic.List<AudioClip> {
 				Resources.Load<AudioClip>("PVP/Sounds/Victory"), Resources.Load<AudioClip>("PVP/Sounds/Defeat") };
-			// the dinos' prefabs: their body's centre lies behind their head, where the camera settles at the battle's end
+			// the dinos' and soldiers' prefabs: what the battle's blows go through (Prefabs.battle)
 			DatabaseManager db = DatabaseManager.getRuntime();
-			if (db != null)
-				foreach (int id in db.dinoSettings.Keys)
-					Resources.Load<GameObject>("Dino/Dino_" + id.ToString("000")).transform.Find("CenterPoint").localPosition = new Vector3(-1.5f, 1.5f, 0f);
-			// what the battle's blows go through (Prefabs.battle), and the ground that shots fall on
 			if (db != null)
 				Prefabs.battle(db);
 			GameObject pivot = cameraPivot();
@@ -163,6 +159,7 @@ namespace Player
 				"LauncherSoldierLayer", "MeleeSoldierHitShow", "LauncherSoldierHitShow", "ProjectileLayer", "DinoLayer_Front",
 				"DinoLayer_Back", "HouseLayer", "PeopleLayer" })
 				root(layer);
+			// the ground that shots fall on
 			BoxCollider2D ground = root("Ground").AddComponent<BoxCollider2D>();
 			ground.size = new Vector2(1000f, 1f);
 			ground.offset = new Vector2(0f, -0.5f);

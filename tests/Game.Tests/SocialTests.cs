@@ -108,11 +108,26 @@ namespace Game.Tests
 
 		const string friendDialog = "WindowManager/menuDialogs/friendDialog", search = friendDialog + "/FriendRecommandPage/ScrollField/Content/FriendSearch_BG";
 
-		// from the village: main menu, friends, suggestions; searches the id and asks that player to be friends
-		static void invite(GameHarness h, int showId, string name)
+		// from the village: main menu, friends
+		static void openFriends(GameHarness h)
 		{
 			press(h, "CameraPivot/UIAnchors/TopRight/menuNaviBar/menuBtn");
 			press(h, "WindowManager/menuDialogs/mainMenuDialog/FriendList");
+		}
+
+		static void befriend(GameHarness h, GameServer.Member a, GameServer.Member b)
+		{
+			lock (h.server.state)
+			{
+				a.friends.Add(b.id);
+				b.friends.Add(a.id);
+			}
+		}
+
+		// from the village: main menu, friends, suggestions; searches the id and asks that player to be friends
+		static void invite(GameHarness h, int showId, string name)
+		{
+			openFriends(h);
 			press(h, friendDialog + "/RecommandBtn");
 			type(h, search, showId.ToString());
 			press(h, search + "/SearchBtn");
@@ -142,14 +157,9 @@ namespace Game.Tests
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member bob = member(h, "Bob", 300002, 1), alice = member(h, "Alice", 300001, 2), carol = member(h, "Carol", 300003, 2);
-				lock (h.server.state)
-				{
-					alice.friends.Add(carol.id);
-					carol.friends.Add(alice.id);
-				}
+				befriend(h, alice, carol);
 				DatabaseManager dbm = login(h, alice);
-				press(h, "CameraPivot/UIAnchors/TopRight/menuNaviBar/menuBtn");
-				press(h, "WindowManager/menuDialogs/mainMenuDialog/FriendList");
+				openFriends(h);
 				press(h, friendDialog + "/RecommandBtn");
 				Assert.Equal("ID: " + alice.showId, GameObject.Find(friendDialog + "/FriendRecommandPage/UserIDlabel").GetComponent<TextMeshEx>().text);
 				Assert.Contains(dbm.socialHub.recommendList, f => f.showId == bob.showId);
@@ -190,14 +200,9 @@ namespace Game.Tests
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member alice = member(h, "Alice", 300001, 2), carol = member(h, "Carol", 300003, 2);
-				lock (h.server.state)
-				{
-					alice.friends.Add(carol.id);
-					carol.friends.Add(alice.id);
-				}
+				befriend(h, alice, carol);
 				DatabaseManager dbm = login(h, alice);
-				press(h, "CameraPivot/UIAnchors/TopRight/menuNaviBar/menuBtn");
-				press(h, "WindowManager/menuDialogs/mainMenuDialog/FriendList");
+				openFriends(h);
 				FriendDisplay old = shown<FriendDisplay>(friendDialog + "/FriendListPage", d => label(d, "FriendTag/FriendName") == "Carol");
 				h.tap(ScreenView.tapPoint(old.transform.Find("ListAction").gameObject).Value);
 				h.tap(friendDialog + "/FriendListPage/FriendListActions/DeleteFriend");
@@ -277,11 +282,7 @@ namespace Game.Tests
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member bob = member(h, "Bob", 300002, 1, 300), alice = member(h, "Alice", 300001, 1, 120), carol = member(h, "Carol", 300003, 2, 500);
-				lock (h.server.state)
-				{
-					alice.friends.Add(bob.id);
-					bob.friends.Add(alice.id);
-				}
+				befriend(h, alice, bob);
 				DatabaseManager dbm = login(h, alice);
 				press(h, "CameraPivot/UIAnchors/TopLeft/combatNaviBar/rankingBtn");
 				RankingDialog dialog = GameObject.Find("WindowManager/menuDialogs/rankingDialog").GetComponent<RankingDialog>();
