@@ -1,7 +1,8 @@
 // Stands in for UnityEngine's 2D physics (Physics2D, RaycastHit2D, Collider2D, BoxCollider2D, Rigidbody2D) and the
 // 3D bodies and joints that the code links (Rigidbody, Joint, HingeJoint). Rays and points test the boxes of the
-// active, enabled BoxCollider2D in world space (a panel's box that the start says spans its parts, over them too); a Rigidbody2D falls with gravity; overlapping boxes of which one is a
-// trigger and one has a body get OnTriggerEnter2D/OnTriggerExit2D. Nothing collides.
+// active, enabled BoxCollider2D in world space (a panel's box that the start says spans its parts, over them too); a
+// Rigidbody2D falls with gravity; overlapping boxes of which one is a trigger and one has a body get
+// OnTriggerEnter2D/OnTriggerExit2D. Nothing collides.
 using System;
 using System.Collections.Generic;
 using System.Linq;
