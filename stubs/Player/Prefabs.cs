@@ -260,7 +260,7 @@ namespace Player
 					soldier.GetComponent<AttackController_Bomber>().effectPrefab = effect("Soldier/Bomb", typeof(AttackPattern_HitFirstHouse)).transform;
 				else
 				{
-					soldier.GetComponent<AttackPattern_HitFirstHouse>();
+					kept(soldier.GetComponent<AttackPattern_HitFirstHouse>());
 					if (s.Value.attackType == 1)
 						hit(soldier);
 					else
@@ -274,7 +274,7 @@ namespace Player
 					GameObject attack = Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack/Attack_" + type + "_" + look.ToString("000"));
 					body(attack, 3f, 3f);
 					if (type == "EggTower")
-						attack.transform.Find("AttackObject").GetComponent<AttackPattern_HitRandomTarget>();
+						kept(attack.transform.Find("AttackObject").GetComponent<AttackPattern_HitRandomTarget>());
 				}
 			body(Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack/Attack_EvoWorkshop"), 3f, 3f);
 			body(Resources.Load<GameObject>("Houses/PVPHouseItem/PVPHouseAttack"), 3f, 3f);
@@ -300,6 +300,18 @@ namespace Player
 			CreatCharmPointController points = Resources.Load<GameObject>("PVP/DinoCharmPointCreater").GetComponent<CreatCharmPointController>();
 			points.charmPoint = point("PVP/CharmPoint", typeof(PVPCharmButton));
 			points.angryPoint = point("PVP/AngryPoint", typeof(PVPAngryPointButton));
+			// the anger of one point: half the first skills' cost (ability.dat 101, 102: 100), so that the points that a broken
+			// tower and house throw at the least (PVPHouseCreateManger: towerAPMinNumber and houseAPMinNumber, 1 as each falls),
+			// the first stage's village, fill it (the tutorial's one point gives 100: PVPTutorialController)
+			points.oneAngryPointGetPoint = 50;
+		}
+
+		// a pattern on an actor strikes at each of its blows, by the force of that blow (AttackPattern.sendAttackMessage destroys
+		// the pattern after its first one, as an effect's, unless it is kept; setAttackDamage keeps the first force)
+		static void kept(AttackPattern pattern)
+		{
+			pattern.keepAttackPattern = true;
+			pattern.setDamageOneTime = false;
 		}
 
 		static Transform point(string path, Type button)

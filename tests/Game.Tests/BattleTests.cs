@@ -153,9 +153,10 @@ namespace Game.Tests
 
 		// the battle played as a user would, to its end: the charm and angry points tapped as they are thrown out of a hit
 		// house, a soldier sent in whenever the charm pays for one, the dino's skill once its anger is full
-		static void play(GameHarness h, PVPGameManager gm)
+		static int play(GameHarness h, PVPGameManager gm)
 		{
 			string buttons = "CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/";
+			int skills = 0;
 			Assert.True(h.runUntil(() =>
 			{
 				if (gm.gameStep != PVPGameManager.PVPGameStep.GamePlay)
@@ -165,11 +166,15 @@ namespace Game.Tests
 				if (point != null)
 					h.tap(ScreenView.tapPoint(point.gameObject).Value);
 				else if (gm.dino.angerPoint >= gm.dino.angerPointMax && GameHarness.tapPoint(buttons + "Skill/skillButtonEventListener") != null)
+				{
 					h.tap(buttons + "Skill/skillButtonEventListener");
+					skills += gm.dino.angerPoint == 0 ? 1 : 0;
+				}
 				else if (gm.pvpSoldierCreateManager.soldierCharmPoint >= gm.pvpSoldierCreateManager.creatSoldierCharmPoint_1)
 					h.tap(buttons + "Soldier_01");
 				return false;
 			}, 5000), "no end: " + gm.gameStep);
+			return skills;
 		}
 
 		// the result's OK: back where the battle was chosen
@@ -213,7 +218,6 @@ namespace Game.Tests
 			{
 				GameServer.Member rival = member(h, "Rival", "7001", 2);
 				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
-				lock (h.server.state) me.dinos[0]["level"] = 10;	// grown a little: a won raid whatever the battle's seed
 				login(h, me);
 				PVPGameManager gm = searchAndAttack(h);
 				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);
@@ -227,6 +231,10 @@ namespace Game.Tests
 				});
 				Assert.Equal(4, gm.pvpSoldierCreateManager.getAllSoldier().Count);
 				Assert.True(errors == "", errors);
+				// at the house, each soldier strikes at each of its blows, not at its first only
+				h.run(120);
+				Assert.NotEmpty(gm.pvpSoldierCreateManager.getAllSoldier());
+				Assert.All(gm.pvpSoldierCreateManager.getAllSoldier(), s => Assert.Single(s.GetComponents<AttackPattern_HitFirstHouse>()));
 				// the battle left to the game: the dino's and the soldiers' blows bring every house down
 				fight(h, gm);
 				Assert.All(GameObject.Find("HouseLayer").transform.GetComponentsInChildren<HPController>(), hp => Assert.Equal(0f, hp.HP));
@@ -264,7 +272,6 @@ namespace Game.Tests
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
-				lock (h.server.state) me.dinos[0]["level"] = 10;	// grown a little: the stage's houses strike back (a boulder)
 				login(h, me);
 				closeDialogs(h);
 				press(h, windows.naviBars.combatNaviBar.combatBtn);
@@ -288,11 +295,13 @@ namespace Game.Tests
 				PVPGameManager gm = attack(h, pve.dinoSelectDialog);
 				Assert.Equal(0, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal(new[] { 500, 5 }, dbm.pvpSetInfoObject.firstTimeGifts.Select(g => g.amount));
-				// the battle played: the stage cleared, the houses gone as they fell (the totem falls last), the houses' skills
-				// (a boulder) and the blows reaching what receives them
-				string errors = exceptions(() => play(h, gm));
+				// the battle played by a new member's dino: the stage cleared, the houses gone as they fell (the totem falls last),
+				// the houses' skills (a boulder) and the blows reaching what receives them, the dino's skill once its anger is full
+				int skills = 0;
+				string errors = exceptions(() => skills = play(h, gm));
 				Assert.True(errors == "", errors);
 				Assert.True(gm.gameResultInfo.gameResult);
+				Assert.True(skills > 0, "no skill");
 				Assert.Equal((int)DatabaseManager.HouseType.totem, GameObject.Find("HouseLayer").transform.GetComponentsInChildren<PVPHouse>().Single().houseInfo.type);
 				leave(h, "PVE");
 				// the first clear's gifts and the pass gifts (500 and 150 coins ...), the stars of the stage's challenges met
