@@ -319,6 +319,7 @@ namespace Player
 			GameObject g = Resources.Load<GameObject>(path);
 			g.transform.GetComponent(button);
 			g.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+			g.GetComponent<BounceWithGroundEffect>();	// it bounces to rest on the ground, where it lies to be tapped (gravityScale 0)
 			return g.transform;
 		}
 

@@ -151,18 +151,20 @@ namespace Game.Tests
 			Assert.True(h.runUntil(() => gm.gameStep == PVPGameManager.PVPGameStep.GameEnd, 5000), "no end: " + gm.gameStep);
 		}
 
-		// the battle played as a user would, to its end: the charm and angry points tapped as they are thrown out of a hit
-		// house, a soldier sent in whenever the charm pays for one, the dino's skill once its anger is full
+		// the battle played as a user would, to its end: the charm and angry points tapped where they come to rest once thrown
+		// out of a hit house, a soldier sent in whenever the charm pays for one, the dino's skill once its anger is full
 		static int play(GameHarness h, PVPGameManager gm)
 		{
 			string buttons = "CameraPivot/UIAnchors/BottomLeft/SoldierUIContent/";
 			int skills = 0;
+			HashSet<Transform> thrown = new HashSet<Transform>();	// a fallen house's points lie on
 			Assert.True(h.runUntil(() =>
 			{
 				if (gm.gameStep != PVPGameManager.PVPGameStep.GamePlay)
 					return gm.gameStep == PVPGameManager.PVPGameStep.GameEnd;
-				Transform point = GameObject.Find("HouseLayer").transform.GetComponentsInChildren<CreatCharmPointController>()
-					.SelectMany(c => c.items).FirstOrDefault(i => ScreenView.tapPoint(i.gameObject) != null);
+				thrown.UnionWith(GameObject.Find("HouseLayer").transform.GetComponentsInChildren<CreatCharmPointController>().SelectMany(c => c.items));
+				thrown.RemoveWhere(i => i == null);
+				Transform point = thrown.FirstOrDefault(i => i.GetComponent<Rigidbody2D>().gravityScale == 0f && ScreenView.tapPoint(i.gameObject) != null);
 				if (point != null)
 					h.tap(ScreenView.tapPoint(point.gameObject).Value);
 				else if (gm.dino.angerPoint >= gm.dino.angerPointMax && GameHarness.tapPoint(buttons + "Skill/skillButtonEventListener") != null)
