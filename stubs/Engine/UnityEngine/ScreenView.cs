@@ -50,7 +50,7 @@ namespace UnityEngine
 			string line = path;
 			TextMesh text = (TextMesh)g.find(typeof(TextMesh));
 			Renderer renderer = (Renderer)g.find(typeof(MeshRenderer));
-			bool shows = text != null && !string.IsNullOrEmpty(text.text) && (renderer == null || renderer.enabled);
+			bool shows = text != null && !string.IsNullOrWhiteSpace(text.text) && (renderer == null || renderer.enabled);
 			if (shows)
 				line += "  \"" + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / ") + "\"";
 			Vector3? tap = tapPoint(g);
