@@ -104,6 +104,10 @@ namespace Player
 			root("HouseLayer");
 			root("PeopleLayer");
 			windowManager("pveDialogs", "storeDialogs", "statusBar");
+			// the PvE dialogs stand just in front of their filter (z -5), behind the talk that the tutorial plays 2 in front
+			// of the pivot over the dino choice, its bubble 4.2 in front of that (TutorialTutor.firstPvEcombatSequence)
+			Transform pveDialogs = GameObject.Find("CameraPivot/WindowManager/pveDialogs").transform;
+			pveDialogs.position = new Vector3(pveDialogs.position.x, pveDialogs.position.y, -5.3f);
 		}
 
 		static void pvpTest()

@@ -696,15 +696,16 @@ namespace Game.Tests
 			return GameHarness.tapPoint("SLGgameManager/TutorialTutor(Clone)/" + name).Value;
 		}
 
-		// the user reads the cutscene's lines (its bubble's next button) until `until`
+		// the user reads the cutscene's lines (taps its bubble's next button) until `until`
 		static bool readCutscene(GameHarness h, Func<bool> until, int frames = 3000)
 		{
+			int frame = 0;
 			return h.runUntil(() =>
 			{
 				GameObject next = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/CutscenePlayer(Clone)/TalkBubble/NextLine")
 					?? GameObject.Find("PvEcaveScene/CutscenePlayer(Clone)/TalkBubble/NextLine");
-				if (next != null && next.GetComponent<BoxCollider2D>().enabled)
-					next.GetComponent<UIEventListener>().OnTap();
+				if (next != null && next.GetComponent<BoxCollider2D>().enabled && ++frame % 10 == 0)
+					h.tap(ScreenView.tapPoint(next).Value);
 				return until();
 			}, frames);
 		}
