@@ -3,6 +3,9 @@
 // scene set-ups, loads "Title" (--scene NAME: that scene) and runs 30 frames a second. Typed commands on standard input, in order:
 //   tap X Y      a press and a release at screen pixel (X, Y) (0,0 = bottom left of 1280x720)
 //   drag X Y X2 Y2  a press at (X, Y), moved to (X2, Y2) over ten frames, released there
+//   press X Y    a finger pressed at (X, Y) and held there (frames N: as long as it is held) until
+//   move X Y     the held finger moves to (X, Y) over ten frames
+//   release      the finger is lifted where it is
 //   key NAME     a press and a release of a KeyCode (e.g. Escape)
 //   type TEXT    what the user types into the next keyboard that opens (TEXT may be empty)
 //   frames N     wait until N more frames have run
@@ -24,6 +27,7 @@ namespace Player
 	static class Program
 	{
 		static bool paused;
+		static Vector3 finger;	// where the finger is (press, move)
 
 		static int Main(string[] args)
 		{
@@ -101,6 +105,19 @@ namespace Player
 							Input.feedMouse(from + (to - from) * (i / 10f), true);
 						Input.feedMouse(to, false);
 						break;
+					case "press":
+						finger = new Vector3(float.Parse(c[1]), float.Parse(c[2]), 0f);
+						Input.feedMouse(finger, true);
+						break;
+					case "move":
+						Vector3 next = new Vector3(float.Parse(c[1]), float.Parse(c[2]), 0f);
+						for (int i = 1; i <= 10; i++)
+							Input.feedMouse(finger + (next - finger) * (i / 10f), true);
+						finger = next;
+						break;
+					case "release":
+						Input.feedMouse(finger, false);
+						break;
 					case "key":
 						KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), c[1], true);
 						Input.feedKey(key, true);
@@ -128,7 +145,7 @@ namespace Player
 					case "quit":
 						return false;
 					default:
-						Console.WriteLine("commands: tap X Y | drag X Y X2 Y2 | key NAME | type TEXT | frames N | screen | pause | resume | quit");
+						Console.WriteLine("commands: tap X Y | drag X Y X2 Y2 | press X Y | move X Y | release | key NAME | type TEXT | frames N | screen | pause | resume | quit");
 						break;
 				}
 			}
