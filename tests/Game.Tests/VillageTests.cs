@@ -6,6 +6,7 @@
 // A tap on a building or a dialog button is what its listener does (UIEventListener.OnTap, as the Raycaster gives it):
 // the blank prefabs put a dialog's buttons on one spot, behind the camera filter.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
@@ -206,38 +207,54 @@ namespace Game.Tests
 			}
 		}
 
-		// J04: the arrow tower dragged along the lots; the buildings between make room, the server has the same places
+		// J04: the house and the arrow tower held down and dragged onto other lots (House -> Move, tapped where the screen
+		// lists them); the buildings between make room (HouseMover), the server has the same places
 		[Fact]
-		public void MoveATower()
+		public void MoveAHouseAndATower()
 		{
 			using (GameHarness h = new GameHarness())
 			{
 				GameServer.Member m = villager(h);
-				House tower = firstOfType(2);
-				int from = tower.positionID;
-				open(h, slg(tower));
-				press(h, dialogs + "TowerEditDialog(Clone)/MoveHouse");
-				// the user holds the tower, drags it over the next lots and lets it go (HouseDrager follows the pointer)
-				Camera camera = Camera.main;
-				Vector3 start = camera.WorldToScreenPoint(slg(tower).transform.position);
-				Vector3 end = camera.WorldToScreenPoint(village.houseManager.getPosition(from + 2));
-				Input.feedMouse(start, true);
-				h.run(20);
-				for (int k = 1; k <= 30; k++)
-				{
-					Input.feedMouse(start + (end - start) * (k / 30f), true);
-					h.run(2);
-				}
-				h.run(30);
-				Input.feedMouse(end, false);
-				h.run(60);
-				leave(h);
-				int to = tower.positionID;
-				Assert.True(to > from, "the tower stays at " + from);
+				House house = firstOfType(1), tower = firstOfType(2);
+				h.tap("House_001(Clone)/SLGHouse(Clone)");
+				h.tap(dialogs + "GameIllustrationDialog(Clone)/InfoCloseBtn");	// the guide, the first time
+				h.tap(dialogs + "HouseEditDialog(Clone)/MoveHouse");
+				carry(h, house, house.positionID + 1);
+				h.tap(dialogs + "HouseEditDialog(Clone)/ButtonCancel");
+				h.tap("ArrowTower_001(Clone)/SLGHouse(Clone)");
+				h.run(30);	// the dialog comes up
+				h.tap(dialogs + "TowerEditDialog(Clone)/MoveHouse");
+				carry(h, tower, tower.positionID - 1);
+				h.tap(dialogs + "TowerEditDialog(Clone)/ButtonCancel");
 				var places = tribe.houses.Select(x => x.id + "@" + x.positionID).ToArray();
-				synced(h, m, s => get(serverHouse(h, m, tower.id), "positionID") == to, "the server keeps the old place");
+				synced(h, m, s => get(serverHouse(h, m, tower.id), "positionID") == tower.positionID, "the server keeps the old place");
 				Assert.Equal(places, ((JsonArray)server(h, m)["houses"]).Select(x => get(x, "id") + "@" + get(x, "positionID")).ToArray());
 			}
+		}
+
+		// the user holds the building, drags it onto the lot at `lot` and lets it go (HouseDrager follows the finger once
+		// it is pulled up): it stands on another lot, the others in their order around it
+		static void carry(GameHarness h, House building, int lot)
+		{
+			Func<int[]> order = () => village.houseManager.houses.Where(x => x.positionID > 0).OrderBy(x => x.positionID).Select(x => x.id).ToArray();
+			List<int> expected = order().ToList();
+			int from = building.positionID;
+			Vector3 start = ScreenView.tapPoint(slg(building).gameObject).Value;
+			Vector3 end = ScreenView.tapPoint(slg(village.houseManager.getHouseByPositionID(lot)).gameObject).Value;
+			Input.feedMouse(start, true);
+			h.run(20);
+			for (int k = 1; k <= 30; k++)
+			{
+				Input.feedMouse(start + (end - start) * (k / 30f), true);
+				h.run(2);
+			}
+			h.run(30);
+			Input.feedMouse(end, false);
+			h.run(60);
+			Assert.NotEqual(from, building.positionID);
+			expected.Remove(building.id);
+			expected.Insert(building.positionID - 1, building.id);
+			Assert.Equal(expected, order());
 		}
 
 		// J04: the arrow tower sold for the "sell" of its level (200); an empty lot is left
