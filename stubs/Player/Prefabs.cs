@@ -4,9 +4,9 @@
 // share the name); the building choices of ChooseBuildingDialog (the tutorial looks up "ChooseHouse"), and the item
 // displays of the workshop (relics 11..15) and of the watchtower (regions 0..3), told apart by their UIComponent id,
 // how many random rewards of an exploration show in a row, the black market's goods (ids 0..5), the signed float
-// texts of a number that changes, the battle's parts that a blow goes through (battle); and the start's layout of
-// missing art: the size of a scroll list and where its parts stand, and a panel's box (one whose taps the code blocks)
-// over its parts.
+// texts (a number that changes, the theater's reward), the battle's parts that a blow goes through (battle); and the
+// start's layout of missing art: the size of a scroll list and where its parts stand, and a panel's box (one whose
+// taps the code blocks) over its parts.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -124,9 +124,12 @@ namespace Player
 				house.sAnim = null;
 			}
 
-			// the float texts of a number that goes up or down are signed (NumberAddAnimation), in green and in red
+			// the float texts that the code draws with a sign (PVPFloatTextController.init(n, true): NumberAddAnimation.cs 185
+			// and 202, Theater.cs 103) are of a type whose digits have one (ImageFloatText.cs 33: 0, 3, 5, 6; the code's default
+			// TYPE_1_R has none): a number that goes up in green (the theater's reward too), one that goes down in red
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberAddAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 			Resources.Load<GameObject>("UI/PVPItem/FloatText/NumberReduceAnimation").AddComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_R;
+			Resources.Load<GameObject>("Houses/Theater").GetComponent<Theater>().floatTextPrefab.GetComponent<PVPFloatTextController>().imageType = PVPFloatTextController.ImageType.TYPE_3_G;
 		}
 
 		static readonly string[] summons = { "Soulgem1", "Soulgem10", "SummonPoint1", "SummonPoint10", "FriendPoint1", "FriendPoint10" };

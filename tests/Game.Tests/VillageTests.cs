@@ -538,7 +538,8 @@ namespace Game.Tests
 			}
 		}
 
-		// J13: the theater's ad plays to its end: 2 soul gems (tribalEvent.dat 18)
+		// J13: the theater's ad, tapped where the screen lists it, plays to its end: 2 soul gems (tribalEvent.dat 18); five
+		// minutes later (AdManager.playTimeInterval, Theater.chcekPeriod) it plays again for 2 more
 		[Fact]
 		public void PlayATheaterAd()
 		{
@@ -551,11 +552,22 @@ namespace Game.Tests
 				typeof(Vungle).GetField("onAdEndedEvent", statics).SetValue(null, null);
 				GameServer.Member m = villager(h);
 				int played = dbm.adPlayCount;
-				press(h, village.houseManager.theater.gameObject);
-				answer(h, "YesNoDialog", true);	// the first time, what the ad is for
+				h.tap("CameraPivot/UIAnchors/BottomLeft/positionNaviBar/totemBtn");
+				h.run(60);
+				for (int k = 0; k <= 10; k++)	// a swipe to the theater, right of the totem
+					Input.feedMouse(new Vector3(900f - 40f * k, 400f, 0f), true);
+				Input.feedMouse(new Vector3(500f, 400f, 0f), false);
+				h.run(60);
+				h.tap("Theater(Clone)");
+				h.tap("YesNoDialog(Clone)/YesButton");	// the first time, what the ad is for
 				Assert.Equal("playAd(False, , 6)", Vungle.calls.Last(c => c.StartsWith("playAd")));
 				holds(h, m, 3000, 102);
-				Assert.Equal(played + 1, dbm.adPlayCount);
+
+				dbm.adPlayTimestamp -= 300000;	// the phone's clock five minutes on (the frames move only the game's time)
+				h.run(9000);
+				h.tap("Theater(Clone)");
+				holds(h, m, 3000, 104);
+				Assert.Equal(played + 2, dbm.adPlayCount);
 			}
 		}
 
