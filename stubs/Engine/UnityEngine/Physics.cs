@@ -1,8 +1,8 @@
 // Stands in for UnityEngine's 2D physics (Physics2D, RaycastHit2D, Collider2D, BoxCollider2D, Rigidbody2D) and the
 // 3D bodies and joints that the code links (Rigidbody, Joint, HingeJoint). Rays and points test the boxes of the
-// active, enabled BoxCollider2D in world space (a panel's box that the start says spans its parts, over them too); a
-// Rigidbody2D falls with gravity; overlapping boxes of which one is a trigger and one has a body get
-// OnTriggerEnter2D/OnTriggerExit2D. Nothing collides.
+// active, enabled BoxCollider2D in world space (a panel's box that the start says spans its parts, over them too; a
+// tap's ray none inside a hidden UI element); a Rigidbody2D falls with gravity; overlapping boxes of which one is a
+// trigger and one has a body get OnTriggerEnter2D/OnTriggerExit2D. Nothing collides.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,10 +53,25 @@ namespace UnityEngine
 				if (t < 0f || t > distance)
 					continue;
 				Vector3 p = ray.origin + ray.direction * t;
-				if (c.OverlapPoint(p) || EngineLoop.spansParts != null && EngineLoop.spansParts(c) && partAt(c.transform, p, z))
+				if ((c.OverlapPoint(p) || EngineLoop.spansParts != null && EngineLoop.spansParts(c) && partAt(c.transform, p, z)) && !hidden(c.transform.m_parent))
 					hits.Add(new RaycastHit2D(c, p, t));
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		// inside a hidden UI element (its picture and its box both off), which the screen doesn't show (ScreenView): the
+		// scene's data wires its parts to hide with it (a part that a dialog's code shows itself, as FriendDialog its
+		// RefreshButton, would take the taps of whatever stands below the hidden dialog)
+		static bool hidden(Transform t)
+		{
+			for (; t != null; t = t.m_parent)
+			{
+				Renderer r = (Renderer)t.gameObject.find(typeof(Renderer));
+				Collider2D box = (Collider2D)t.gameObject.find(typeof(Collider2D));
+				if (r != null && !r.enabled && box != null && !box.enabled)
+					return true;
+			}
+			return false;
 		}
 
 		// a shown part (a switched-off one too) under the point, in front of the panel at z
