@@ -47,11 +47,6 @@ namespace Player
 			}
 			dropBlank(dialog, "displays");
 
-			Transform page = Resources.Load<GameObject>("UI/HouseDialog/EvoWorkshopDialog").transform.Find("ProductPage");
-			EvoItemProductPage products = page.gameObject.AddComponent<EvoItemProductPage>();
-			products.evoItemDisplays = displays<EvoItemDisplay>(page.Find("ScrollField/Content"), "EvoItem", 11, 12, 13, 14, 15);	// in the page's scroll field
-			dropBlank(products, "evoItemDisplays");
-
 			WatchtowerDialog tower = Resources.Load<GameObject>("UI/HouseDialog/WatchtowerDialog").GetComponent<WatchtowerDialog>();
 			tower.exploreDisplays = displays<ExploreDisplay>(tower.transform, "Explore", 0, 1, 2, 3);
 			dropBlank(tower, "exploreDisplays");
@@ -94,12 +89,20 @@ namespace Player
 					background.sprite = Sprite.Create(background.sprite.texture, new Rect(0f, 0f, Screen.width, Screen.height),
 						new Vector2(0f, 1f), Screen.height / (2f * viewSize));
 					if (((UIScrollField)c).scrollContent != null)
-						layOutInList(((UIScrollField)c).scrollContent.transform);
+					{
+						Transform content = ((UIScrollField)c).scrollContent.transform;
+						content.localPosition = new Vector3(0f, 0f, content.localPosition.z);	// at its top left, as UIScrollFieldAdder puts it
+						layOutInList(content);
+					}
 				}
 				if (c is UIScrollFieldAdder)
 					foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 						if ((f.FieldType == typeof(Transform) || f.FieldType == typeof(GameObject)) && f.GetValue(c) is UnityEngine.Object entry && entry != null)
 							entries.Add(entry.name + "(Clone)");
+				// an entry is drawn right of and below the point where the adder puts it (its box on the first slot of its block),
+				// so that it takes taps inside the list's cut-off area (RuneRecipeScrollAdder puts the first on the top left)
+				if (c is BoxCollider2D && entries.Contains(c.name))
+					((BoxCollider2D)c).offset = listSlot(0);
 				// the black market's goods, a display for each of the hour's six (MarketItemDisplay buys the good of its id)
 				if (c is MarketPage)
 				{
@@ -109,8 +112,16 @@ namespace Player
 				}
 			};
 
-			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(k) : (Vector3?)null;
+			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(parent, k) : (Vector3?)null;
 			EngineLoop.spansParts = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Exists(blocks) || l.OnTouchStartDelegateList.Exists(blocks));
+
+			// the workshop's relics stand in the page's scroll list (EvoItemDisplay: the page three up, its parts cut off)
+			Transform page = Resources.Load<GameObject>("UI/HouseDialog/EvoWorkshopDialog").transform.Find("ProductPage");
+			EvoItemProductPage products = page.gameObject.AddComponent<EvoItemProductPage>();
+			page.Find("ScrollField/Content");
+			page.Find("ScrollField").GetComponent<UIScrollField>();
+			products.evoItemDisplays = displays<EvoItemDisplay>(page.Find("ScrollField/Content"), "EvoItem", 11, 12, 13, 14, 15);
+			dropBlank(products, "evoItemDisplays");
 
 			// the building of a house stands on the skeleton that its battle steps (PVPHouse, AnimationC_PVPHouse: one skeleton)
 			Resources.Load<GameObject>("Houses/BuildingAvatar").GetComponent<SkeletonFixedAnimation>();
@@ -140,12 +151,54 @@ namespace Player
 			return new Vector3((k % 8 + 0.5f) * 0.5f, -(k / 8 + 0.5f) * 0.5f, -0.01f);
 		}
 
+		// where a blank part stands in a list: an entry's parts in the rows below the slot of its own box (which is in the
+		// row of the entries beside it); in the list's content, on the first slot of the content's rows after its whole's
+		// that no other part of the list takes (what a list holds without placing it, as the workshop's relics, holds parts
+		// of parts, which would otherwise stand on those of the entries beside it)
+		static Vector3 listSlot(Transform parent, int k)
+		{
+			Transform content = parent;
+			Vector3 at = Vector3.zero;	// the whole's point in the content
+			for (; content != null && !isContent(content); content = content.parent)
+				at += content.localPosition;
+			if (content == null)
+				return listSlot(entries.Contains(parent.name) ? k + 8 : k);
+			Transform blank = null;
+			foreach (Transform t in parent)
+				blank = t;
+			List<Vector3> parts = new List<Vector3>();
+			points(content, Vector3.zero, blank, parts);
+			int n = parent == content ? 0 : Math.Min(Math.Max((int)(at.x / 0.5f), 0), 7) + 8 * Math.Max((int)(-at.y / 0.5f), 0) + 1;
+			for (int skip = k - (parent.childCount - 1); ; n++)
+			{
+				Vector3 slot = listSlot(n);
+				if (!parts.Exists(p => Math.Abs(p.x - slot.x) < 0.45f && Math.Abs(p.y - slot.y) < 0.45f) && skip-- == 0)
+					return new Vector3(slot.x - at.x, slot.y - at.y, slot.z);
+			}
+		}
+
+		// the points of what a list's content holds, in the content
+		static void points(Transform t, Vector3 at, Transform except, List<Vector3> list)
+		{
+			foreach (Transform part in t)
+				if (part != except)
+				{
+					list.Add(at + part.localPosition);
+					points(part, at + part.localPosition, except, list);
+				}
+		}
+
 		static bool inList(Transform t)
 		{
 			for (; t != null; t = t.parent)
-				if (entries.Contains(t.name) || t.GetComponents<UIContent>().Length > 0 && t.parent != null && t.parent.GetComponents<UIScrollField>().Length > 0)
+				if (entries.Contains(t.name) || isContent(t))
 					return true;
 			return false;
+		}
+
+		static bool isContent(Transform t)
+		{
+			return t.GetComponents<UIContent>().Length > 0 && t.parent != null && t.parent.GetComponents<UIScrollField>().Length > 0;
 		}
 
 		// the blanks that the code found in a content before it was its list's

@@ -375,10 +375,7 @@ namespace Game.Tests
 		}
 
 		// the entry of the battle log (its scroll field's content lives under the camera)
-		static CombatRecordDisplay logEntry()
-		{
-			return GameObject.Find("CameraPivot").transform.GetComponentsInChildren<CombatRecordDisplay>().Single();
-		}
+		const string logEntry = "CameraPivot/WindowManager/pvpDialogs/combatRecordDialog/ScrollField/scrollContent/combatRecordDisplayPrefab(Clone)/";
 
 		[Fact]
 		public void BattleDefenceReportReplayAndRevenge()
@@ -413,7 +410,7 @@ namespace Game.Tests
 				// the battle log: its replay plays the recorded battle again, from its seed and its presses
 				press(h, windows.naviBars.combatNaviBar.recordBtn);
 				waitFor(h, pvp.combatRecordDialog);
-				press(h, logEntry().transform.Find("Replay"));
+				h.tap(logEntry + "Replay");
 				PVPGameManager replay = null;
 				Assert.True(h.runUntil(() => GameHarness.scene == "PVPTest" && (replay = PVPGameManager.getRuntime()) != null
 					&& replay.gameStep == PVPGameManager.PVPGameStep.GamePlay, 6000), "no replay");
@@ -431,7 +428,7 @@ namespace Game.Tests
 				closeDialogs(h);
 				press(h, windows.naviBars.combatNaviBar.recordBtn);
 				waitFor(h, pvp.combatRecordDialog);
-				press(h, logEntry().transform.Find("Revenge"));
+				h.tap(logEntry + "Revenge");
 				PVPGameManager revenge = attack(h, pvp.dinoSelectDialog);
 				Assert.Equal(2, dbm.pvpSetInfoObject.isPvP);
 				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);

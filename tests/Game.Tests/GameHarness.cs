@@ -85,11 +85,12 @@ namespace Game.Tests
 			get { return Application.loadedLevelName; }
 		}
 
-		// the screen pixel to tap an object at (GameObject.Find path), null while it takes no taps
+		// the screen pixel to tap an object at (GameObject.Find path), null while it takes no taps or stands off the screen
 		public static Vector3? tapPoint(string path)
 		{
 			GameObject g = GameObject.Find(path);
-			return g == null ? null : ScreenView.tapPoint(g);
+			Vector3? p = g == null ? null : ScreenView.tapPoint(g);
+			return p != null && p.Value.x >= 0f && p.Value.x <= Screen.width && p.Value.y >= 0f && p.Value.y <= Screen.height ? p : null;
 		}
 
 		// a user's tap: press, release, and the frames that take them in

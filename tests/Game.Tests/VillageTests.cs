@@ -401,14 +401,15 @@ namespace Game.Tests
 			{
 				GameServer.Member m = villager(h);
 				open(h, firstOfType(5));
-				EvoItemProductPage page = houseDialogs.evoWorkshopDlg.evoItemProductPage;
-				press(h, page.evoItemDisplays[0].transform.Find("Button").gameObject, 30);
+				string relic = dialogs + "EvoWorkshopDialog(Clone)/ProductPage/ScrollField/Content/EvoItem11/Button";
+				h.tap(relic);
+				h.run(30);
 				Assert.True(tribe.evoItemProductionInfos[11].isInProduction);
 				synced(h, m, s => (bool)s["evoItem"][0]["producting"], "nothing in production on the server");
 				holds(h, m, 2500, 100);
 
 				h.run(30);
-				press(h, page.evoItemDisplays[0].transform.Find("Button").gameObject);
+				h.tap(relic);
 				Assert.Equal("Spend 1 Soul Gems to finish production now?", waitFor(h, "YesNoDialog"));
 				answer(h, "YesNoDialog", true);
 				leave(h);
@@ -427,8 +428,17 @@ namespace Game.Tests
 				GameServer.Member m = villager(h);
 				open(h, firstOfType(5));
 				press(h, dialogs + "EvoWorkshopDialog(Clone)/CraftRunes");
-				houseDialogs.evoWorkshopDlg.craftRunePage.currentRecipe = dbm.itemSettings[101];	// the rune dragged onto the recipe
-				press(h, dialogs + "EvoWorkshopDialog(Clone)/CraftRunePage/RuneMergeArea/Confirm", 200);
+				// the recipe dragged from its place in the list onto the merge area
+				string page = dialogs + "EvoWorkshopDialog(Clone)/CraftRunePage/", recipe = page + "RuneBG/ScrollField/scrollContent/recipeDisplayPrefab(Clone)";
+				Assert.True(h.runUntil(() => GameHarness.tapPoint(recipe) != null, 300), "no recipe");
+				Vector3 from = GameHarness.tapPoint(recipe).Value, to = GameHarness.tapPoint(page + "RuneMergeArea").Value;
+				for (int i = 0; i <= 10; i++)
+					Input.feedMouse(from + (to - from) * (i / 10f), true);
+				Input.feedMouse(to, false);
+				h.run(20);
+				Assert.Same(dbm.itemSettings[101], houseDialogs.evoWorkshopDlg.craftRunePage.currentRecipe);
+				h.tap(page + "RuneMergeArea/Confirm");
+				h.run(200);
 				leave(h);
 				Assert.Equal("101x1", string.Join(",", tribe.backpack.Where(x => x.type >= 100).Select(x => x.type + "x" + x.amount)));
 				synced(h, m, s => ((JsonArray)s["backpack"]).Select(x => get(x, "itemId") + "x" + get(x, "amount")).SequenceEqual(new[] { "101x1" }), "no rune on the server");
