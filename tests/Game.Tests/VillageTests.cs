@@ -221,6 +221,12 @@ namespace Game.Tests
 				h.tap(dialogs + "HouseEditDialog(Clone)/MoveHouse");
 				carry(h, house, house.positionID + 1);
 				h.tap(dialogs + "HouseEditDialog(Clone)/ButtonCancel");
+				h.tap("CameraPivot/UIAnchors/BottomLeft/positionNaviBar/totemBtn");	// the view went along with the house
+				h.run(60);
+				for (int k = 0; k <= 10; k++)	// a swipe to the tower, left of the totem
+					Input.feedMouse(new Vector3(300f + 50f * k, 400f, 0f), true);
+				Input.feedMouse(new Vector3(800f, 400f, 0f), false);
+				h.run(60);
 				h.tap("ArrowTower_001(Clone)/SLGHouse(Clone)");
 				h.run(30);	// the dialog comes up
 				h.tap(dialogs + "TowerEditDialog(Clone)/MoveHouse");
