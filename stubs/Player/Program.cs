@@ -9,7 +9,8 @@
 //   key NAME     a press and a release of a KeyCode (e.g. Escape)
 //   type TEXT    what the user types into the next keyboard that opens (TEXT may be empty)
 //   frames N     wait until N more frames have run
-//   screen       what the screen shows: active objects with their visible texts and the point to tap
+//   screen       what the screen shows: active objects with their visible texts and the point to tap; no frames run
+//                then until the next command, so that what moves is still where it was shown when the user taps it
 //   pause        the phone sends the app to the background (OnApplicationFocus(false), OnApplicationPause(true)): its
 //                frames don't run (frames N still waits) until
 //   resume       the app is back (OnApplicationPause(false), OnApplicationFocus(true))
@@ -26,7 +27,7 @@ namespace Player
 {
 	static class Program
 	{
-		static bool paused;
+		static bool paused, looking;	// looking: the user reads the screen (no frames until the next command)
 		static Vector3 finger;	// where the finger is (press, move)
 
 		static int Main(string[] args)
@@ -63,8 +64,12 @@ namespace Player
 			while (!EngineLoop.quitRequested)
 			{
 				string command;
-				if (frames >= waitUntil && commands.TryTake(out command))
+				if (looking)
+					clock.Stop();
+				if (frames >= waitUntil && commands.TryTake(out command, looking ? Timeout.Infinite : 0))
 				{
+					clock.Start();
+					looking = false;
 					if (!run(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries), frames, ref waitUntil))
 						break;
 					continue;
@@ -134,6 +139,7 @@ namespace Player
 						foreach (string line in ScreenView.lines())
 							Console.WriteLine(line);
 						Console.WriteLine("---");
+						looking = true;
 						break;
 					case "pause":
 					case "resume":
