@@ -21,7 +21,7 @@ namespace Game.Tests
 		static PvPDialogs pvp { get { return windows.pvpDialogs; } }
 
 		// a player past the tutorial (today's bonus taken) whose first dino is in the zoo, so it can fight
-		static GameServer.Member member(GameHarness h, string name, string evreVioId, int country = 1)
+		internal static GameServer.Member member(GameHarness h, string name, string evreVioId, int country = 1)
 		{
 			lock (h.server.state)
 			{
@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		// the game started afresh on the phone, signed in as that player, in the village
-		static void login(GameHarness h, GameServer.Member m)
+		internal static void login(GameHarness h, GameServer.Member m)
 		{
 			h.restartAs(m.evreVioId);
 			inVillage(h);
@@ -374,6 +374,21 @@ namespace Game.Tests
 			return (JsonObject)reply["data"];
 		}
 
+		// the rival, on another phone, searches, finds the only other tribe and wins; the battle it sends is the recorded one
+		// of Resources PVP/Replay (its soldiers fell at two points: the ghost fires); the coins the defender lost
+		internal static long raid(GameHarness h, GameServer.Member rival)
+		{
+			JsonObject set = (JsonObject)call(h, rival, "PvpAction/readPvpList", new JsonObject { ["resourceType"] = 1 })["pvpSet"];
+			Assert.Equal("Tester", set["memberName"].ToString());
+			long pvpId = num(call(h, rival, "PvpAction/startPvp", new JsonObject { ["dinoId"] = 1 })["pvpId"]);
+			call(h, rival, "PvpAction/endPvp", new JsonObject { ["pvpSet"] = new JsonObject
+			{
+				["id"] = pvpId, ["result"] = 1, ["totemCoin"] = set["totemCoin"].DeepClone(), ["dinoId"] = 1, ["dinoHp"] = 0.5,
+				["houseCoin"] = set["houseCoin"].DeepClone(), ["pvpprocess"] = Resources.Load<TextAsset>("PVP/Replay").text,
+			}});
+			return num(set["maxCoin"]);
+		}
+
 		// the entry of the battle log (its scroll field's content lives under the camera)
 		static CombatRecordDisplay logEntry()
 		{
@@ -387,18 +402,7 @@ namespace Game.Tests
 			{
 				GameServer.Member rival = member(h, "Rival", "7001", 2);
 				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
-				// the rival, on another phone, searches, finds this tribe and wins; the battle it sends is the recorded one of
-				// Resources PVP/Replay
-				string process = Resources.Load<TextAsset>("PVP/Replay").text;
-				JsonObject set = (JsonObject)call(h, rival, "PvpAction/readPvpList", new JsonObject { ["resourceType"] = 1 })["pvpSet"];
-				Assert.Equal("Tester", set["memberName"].ToString());
-				long pvpId = num(call(h, rival, "PvpAction/startPvp", new JsonObject { ["dinoId"] = 1 })["pvpId"]);
-				call(h, rival, "PvpAction/endPvp", new JsonObject { ["pvpSet"] = new JsonObject
-				{
-					["id"] = pvpId, ["result"] = 1, ["totemCoin"] = set["totemCoin"].DeepClone(), ["dinoId"] = 1, ["dinoHp"] = 0.5,
-					["houseCoin"] = set["houseCoin"].DeepClone(), ["pvpprocess"] = process,
-				}});
-				long lost = num(set["maxCoin"]);
+				long lost = raid(h, rival);
 
 				// the defence report on entering the village: what was lost
 				login(h, me);
@@ -408,10 +412,27 @@ namespace Game.Tests
 				Assert.Equal(lost, log.defLoseCoin);
 				Assert.Equal(lost, pvp.pvpNotificationDialog.loseCoin);
 				Assert.Equal(3000 - lost, value(h, me, "coin"));
+
+				// revenge from the report once it has counted up (its OK shows): the report marked, the attacker gets one; back
+				// in the village, the top bars again
+				const string report = "CameraPivot/WindowManager/pvpDialogs/pvpNotificationDialog/";
+				Assert.True(h.runUntil(() => GameHarness.tapPoint(report + "OKButton") != null), "the report counts on");
+				h.tap(report + "ScrollField/scrollContent/pvpNotificationPrefab(Clone)/Revenge");
+				PVPGameManager revenge = attack(h, pvp.dinoSelectDialog);
+				Assert.Equal(2, dbm.pvpSetInfoObject.isPvP);
+				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);
+				fight(h, revenge);
+				leave(h, "SLG");
+				lock (h.server.state)
+				{
+					Assert.True((bool)me.pvpLogs[0]["revenge"]);
+					JsonObject back = (JsonObject)Assert.Single(rival.pvpLogs);
+					Assert.Equal("Tester", back["attName"].ToString());
+				}
 				closeDialogs(h);
 
-				// the battle log: its replay plays the recorded battle again, from its seed and its presses
-				press(h, windows.naviBars.combatNaviBar.recordBtn);
+				// the battle log from the top bar: its replay plays the recorded battle again, from its seed and its presses
+				h.tap("CameraPivot/UIAnchors/TopLeft/combatNaviBar/recordBtn");
 				waitFor(h, pvp.combatRecordDialog);
 				press(h, logEntry().transform.Find("Replay"));
 				PVPGameManager replay = null;
@@ -426,23 +447,6 @@ namespace Game.Tests
 				press(h, "CameraPivot/UIAnchors/TopRight/QuitButton");
 				inVillage(h);
 				Assert.Equal(me.id, dbm.tribeInfo.memberID);
-
-				// revenge on the attacker: the report marked, the attacker gets one
-				closeDialogs(h);
-				press(h, windows.naviBars.combatNaviBar.recordBtn);
-				waitFor(h, pvp.combatRecordDialog);
-				press(h, logEntry().transform.Find("Revenge"));
-				PVPGameManager revenge = attack(h, pvp.dinoSelectDialog);
-				Assert.Equal(2, dbm.pvpSetInfoObject.isPvP);
-				Assert.Equal("Rival", dbm.pvpSetInfoObject.memberName);
-				fight(h, revenge);
-				leave(h, "SLG");
-				lock (h.server.state)
-				{
-					Assert.True((bool)me.pvpLogs[0]["revenge"]);
-					JsonObject back = (JsonObject)Assert.Single(rival.pvpLogs);
-					Assert.Equal("Tester", back["attName"].ToString());
-				}
 			}
 		}
 

@@ -155,6 +155,24 @@ namespace Game.Tests
 			Assert.Equal(new long[] { coin, soulGem }, new long[] { get(s, "coin"), get(s, "soulGem") });
 		}
 
+		// a finger held on the sky, moved by dx pixels and held still: the view follows it (CameraControl), with no fling
+		static void pan(GameHarness h, float dx)
+		{
+			Vector3 from = new Vector3(640f, 500f, 0f);
+			for (int i = 0; i <= 10; i++)
+				Input.feedMouse(from + Vector3.right * dx * i / 10f, true);
+			h.run(20);
+			Input.feedMouse(from + Vector3.right * dx, false);
+			h.run(2);
+		}
+
+		// where the object takes a tap on the screen, null while it is off the screen or takes none
+		static Vector3? onScreen(GameObject g)
+		{
+			Vector3? p = g == null ? null : ScreenView.tapPoint(g);
+			return p != null && p.Value.x >= 0f && p.Value.x <= Screen.width && p.Value.y >= 0f && p.Value.y <= Screen.height ? p : null;
+		}
+
 		static SLGHouse slg(House h) { return h.transform.Find("SLGHouse(Clone)").GetComponent<SLGHouse>(); }
 		static House firstOfType(int type) { return village.houseManager.houses.First(x => x.type == type); }
 
@@ -277,6 +295,18 @@ namespace Game.Tests
 				holds(h, m, 3120, 100);
 				Assert.Equal(104, tribe.summonPoint);	// a day's limit: 1000 + 500 a summon gem (3)
 				Assert.Equal(104, get(server(h, m), "summonPoint"));
+
+				// a rival's raid: at the next sign-in its report, then the ghost fires where its soldiers fell, off to the left
+				// (PVP/Replay: the big one and one more, 10 exp); one is tapped before they go out by themselves (30 s)
+				BattleTests.raid(h, BattleTests.member(h, "Rival", "7001", 2));
+				BattleTests.login(h, m);
+				Assert.True(h.runUntil(() => GameHarness.tapPoint("CameraPivot/WindowManager/pvpDialogs/pvpNotificationDialog/OKButton") != null));
+				h.tap("CameraPivot/WindowManager/pvpDialogs/pvpNotificationDialog/OKButton");
+				h.tap("CameraPivot/WindowManager/menuDialogs/advertisementDialog/ButtonCancel");
+				pan(h, 1000f);
+				long exp = get(server(h, m), "tribalExp");
+				h.tap(onScreen(GameObject.Find("BigGhostfire(Clone)")).Value);
+				synced(h, m, s => get(s, "tribalExp") == exp + 10, "no ghost fire on the server");
 			}
 		}
 
@@ -532,14 +562,51 @@ namespace Game.Tests
 				typeof(AdManager).GetField("adInstance", statics).SetValue(null, null);
 				typeof(Vungle).GetField("onAdStartedEvent", statics).SetValue(null, null);
 				typeof(Vungle).GetField("onAdEndedEvent", statics).SetValue(null, null);
-				GameServer.Member m = villager(h);
+				GameServer.Member m = villager(h, x =>
+				{
+					GameServer.Member friend = h.server.state.newMember("Friend", 2, "7001", GameServer.Server.now);
+					x.friends.Add(friend.id);
+					friend.friends.Add(x.id);
+				});
 				int played = dbm.adPlayCount;
 				press(h, village.houseManager.theater.gameObject);
 				answer(h, "YesNoDialog", true);	// the first time, what the ad is for
 				Assert.Equal("playAd(False, , 6)", Vungle.calls.Last(c => c.StartsWith("playAd")));
 				holds(h, m, 3000, 102);
 				Assert.Equal(played + 1, dbm.adPlayCount);
+
+				// the friend's villagers come with random events: the event button shows where, and what the event asks for
+				// is tapped until it is over (the view panned to it when it is off the screen); its reward on the server
+				SLGtribalManager events = village.GetComponent<SLGtribalManager>();
+				for (int n = 0; n < 2; n++)
+				{
+					Assert.True(h.runUntil(() => events.eventIssuer != null, 5000), "no event");
+					GameObject actor = eventActor(events.eventIssuer);
+					JsonObject before = server(h, m);
+					h.tap("CameraPivot/UIAnchors/BottomRight/eventNaviBar/tribalEventBtn");
+					Assert.True(h.runUntil(() =>
+					{
+						Vector3? p = actor == null ? null : ScreenView.tapPoint(actor);
+						if (onScreen(actor) != null)
+							h.tap(p.Value);
+						else if (p != null)
+							pan(h, Math.Clamp(640f - p.Value.x, -600f, 600f));
+						h.run(10);
+						return events.eventIssuer == null;
+					}, 2000), "the event goes on: " + actor);
+					synced(h, m, s => new[] { "coin", "friendlyPoint", "summonPoint" }.Sum(k => get(s, k) - get(before, k)) > 0, "no reward");
+				}
 			}
+		}
+
+		// what a random event asks to be tapped: the bee, the lost dog or cat, the thief, the wolf or the hog that the friend's
+		// villager's AI follows (AIbeeAttack.begin, ...), or the villager who asks for water
+		static GameObject eventActor(SLGpeople issuer)
+		{
+			AIbase ai = issuer.aiCtrl.getCurrentAI();
+			FieldInfo f = ai.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+				.FirstOrDefault(x => new[] { "bee", "dog", "cat", "thief", "wolf", "hog" }.Contains(x.Name));
+			return f == null ? issuer.gameObject : ((Component)f.GetValue(ai)).gameObject;
 		}
 
 		// ---- the rules ----------------------------------------------------------------------------------------------
