@@ -72,12 +72,6 @@ namespace Player
 			// filter, 1.4 in front of the list (as HouseDialogs.createDialog puts a dialog over another)
 			Transform info = dinos.GetComponent<DinoDialogs>().dinoInfoDialog.transform;
 			info.localPosition = new Vector3(info.localPosition.x, info.localPosition.y, -1.4f);
-			// the bars at the screen's left corners hold their buttons to the right of the corner (NaviBars.initialize); blank
-			// parts stand around their parent, up to 2 units to its left
-			NaviBars bars = GameObject.Find("CameraPivot/WindowManager/naviBars").GetComponent<NaviBars>();
-			foreach (Component bar in new Component[] { bars.combatNaviBar, bars.positionNaviBar })
-				foreach (Transform button in bar.transform)
-					button.localPosition += Vector3.right * 2f;
 		}
 
 		static void pve()

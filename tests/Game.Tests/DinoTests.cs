@@ -257,7 +257,8 @@ namespace Game.Tests
 				Assert.True(h.runUntil(() => (bool)GameServer.Member.byId(m.dinos, 1)["isLocked"], 300), "not locked");
 				Assert.True(dino(1).isLocked);
 
-				windows.houseDialogs.zooEditDlg.updateNickname(null);
+				h.run(60);	// the camera's slide to the pen over (a tap while it moves is a drag)
+				h.tap(GameHarness.listed("DinoInfoArea/EditNickname"));
 				answer<InputDialog>(h, d => { d.inputBox.content = "Rex"; d.yes(null); });
 				Assert.True(h.runUntil(() => (string)GameServer.Member.byId(m.dinos, 1)["nickname"] == "Rex", 300), "not renamed");
 				Assert.Equal("Rex", dino(1).nickname);

@@ -4,7 +4,9 @@
 //   using (GameHarness h = new GameHarness()) { h.startToVillage(); ... }
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +92,14 @@ namespace Game.Tests
 		{
 			GameObject g = GameObject.Find(path);
 			return g == null ? null : ScreenView.tapPoint(g);
+		}
+
+		// the point that `screen` lists for the one shown object whose path ends so (as a user reads it off the screen)
+		public static Vector3 listed(string pathEnd)
+		{
+			Match m = ScreenView.lines().Select(l => Regex.Match(l, "(^|/)" + Regex.Escape(pathEnd) + "(  \"[^\"]*\")?  tap (\\d+) (\\d+)$"))
+				.Single(x => x.Success);
+			return new Vector3(int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value), 0f);
 		}
 
 		// a user's tap: press, release, and the frames that take them in

@@ -400,7 +400,7 @@ namespace Game.Tests
 				Assert.True(h.runUntil(() => !windows.menuDialogs.missionDialog.isHiding(), 60), "no missions");
 				MissionDynamicInfoObject mission = dbm.missionCenter.missions.First(x => x.taskID == 461);
 				Assert.True(mission.finished);
-				windows.menuDialogs.missionDialog.getReward(mission);
+				h.tap(GameHarness.listed("actionBtn"));	// the claim button of the one finished mission, where the screen lists it
 				Assert.True(h.runUntil(() => !dbm.missionCenter.missions.Any(x => x.taskID == 461), 300), "not claimed");
 				Assert.Equal(3300, dbm.tribeInfo.coin);
 				Assert.Equal(1, dbm.missionCenter.missions.First(x => x.taskID == 471).count);

@@ -109,6 +109,7 @@ namespace UnityEngine
 			if (Input.GetMouseButtonDown(0))
 			{
 				mouseTarget = null;
+				GameObject.fitOnScreen();
 				Camera cam = Camera.main;
 				if (cam != null)
 				{

@@ -331,20 +331,75 @@ namespace UnityEngine
 			g.transform.m_parent = transform;
 			int k = transform.children.Count;
 			transform.children.Add(g.transform);
-			Transform whole = null;
-			for (Transform t = transform.m_parent; t != null && t.gameObject.placeholder; t = t.m_parent)
-				if (t.gameObject.components.Exists(c => !c.standIn && PlaceholderData.composite(c.GetType())))
-				{
-					whole = t;
-					break;
-				}
+			Transform whole = transform.m_parent == null ? null : wholeOf(transform.m_parent);
 			for (;; k++)
 			{
 				g.transform.m_localPosition = EngineLoop.placeholderSlot?.Invoke(transform, k) ?? PlaceholderData.slot(k);
 				if (whole == null || !taken(whole, g.transform, g.transform.position))
 					break;
 			}
+			g.transform.slotted = true;
 			return g;
+		}
+
+		// the nearest composite at or above a placeholder: the whole whose parts its blank parts stand among
+		static Transform wholeOf(Transform from)
+		{
+			for (Transform t = from; t != null && t.gameObject.placeholder; t = t.m_parent)
+				if (t.gameObject.components.Exists(c => !c.standIn && PlaceholderData.composite(c.GetType())))
+					return t;
+			return null;
+		}
+
+		// what goes with the camera (the UI: dialogs, bars, anchors) stands inside the screen, as the art places it there: a
+		// blank part still on its slot whose parent is on the screen, but which passes the screen's edge by half a blank box
+		// or more, is pushed back inside the edge, onto the nearest place there (along its row first, then the rows nearest
+		// to it, half a unit apart) where no other part of its whole stands; before the screen is read or a finger comes
+		// down (ScreenView, EngineLoop.mouseMessages)
+		internal static void fitOnScreen()
+		{
+			Camera camera = Camera.main;
+			if (camera != null && camera.transform.m_parent != null)
+				fitOnScreen(camera.transform.m_parent, camera);
+		}
+
+		static void fitOnScreen(Transform parent, Camera camera)
+		{
+			float unit = Screen.height / (2f * camera.orthographicSize), edge = PlaceholderData.boxSize * unit / 2f;
+			foreach (Transform t in parent.children.ToArray())
+			{
+				if (!t.gameObject.m_active || t.destroyed)
+					continue;
+				Vector3 s = camera.WorldToScreenPoint(t.position);
+				if (t.slotted && inside(camera.WorldToScreenPoint(parent.position), -0.5f) && !inside(s, edge))
+				{
+					// the whole: the composite above a blank parent, or the parent that the code placed (a list's entry)
+					Transform among = parent.slotted && parent.m_parent != null ? wholeOf(parent.m_parent) ?? parent : parent;
+					s = new Vector3(Math.Min(Math.Max(s.x, edge), Screen.width - edge), Math.Min(Math.Max(s.y, edge), Screen.height - edge), s.z);
+					moveIn(t, among, s, PlaceholderData.spacing * unit, edge, camera);
+				}
+				fitOnScreen(t, camera);
+			}
+		}
+
+		static void moveIn(Transform t, Transform among, Vector3 s, float step, float edge, Camera camera)
+		{
+			for (int row = 0; row * step < Screen.height; row = row > 0 ? -row : 1 - row)
+				for (int k = 0; k * step < Screen.width; k = k > 0 ? -k : 1 - k)
+				{
+					Vector3 q = new Vector3(s.x + k * step, s.y + row * step, s.z), p = camera.ScreenToWorldPoint(q);
+					if (inside(q, edge) && !taken(among, t, p))
+					{
+						Vector3 local = t.m_parent.localPoint(p);
+						t.m_localPosition = new Vector3(local.x, local.y, t.m_localPosition.z);
+						return;
+					}
+				}
+		}
+
+		static bool inside(Vector3 s, float edge)
+		{
+			return s.x >= edge && s.x <= Screen.width - edge && s.y >= edge && s.y <= Screen.height - edge;
 		}
 
 		static bool taken(Transform t, Transform self, Vector3 p)

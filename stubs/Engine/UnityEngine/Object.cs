@@ -174,6 +174,7 @@ namespace UnityEngine
 				ct.m_localPosition = child.m_localPosition;
 				ct.m_localRotation = child.m_localRotation;
 				ct.m_localScale = child.m_localScale;
+				ct.slotted = child.slotted;
 				ct.m_parent = g.transform;
 				g.transform.children.Add(ct);
 			}

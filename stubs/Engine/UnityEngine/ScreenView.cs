@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static List<string> lines()
 		{
 			List<string> list = new List<string>();
+			GameObject.fitOnScreen();
 			foreach (GameObject root in EngineLoop.roots.ToArray())
 				if (root.activeInHierarchy)
 					walk(root, root.name, Camera.main, list, new List<SpriteRenderer>());
@@ -22,6 +23,12 @@ namespace UnityEngine
 
 		// the screen pixel at the centre of the object's enabled BoxCollider2D, null when it has none
 		public static Vector3? tapPoint(GameObject g)
+		{
+			GameObject.fitOnScreen();
+			return boxPoint(g);
+		}
+
+		static Vector3? boxPoint(GameObject g)
 		{
 			Camera camera = Camera.main;
 			foreach (BoxCollider2D box in g.GetComponents<BoxCollider2D>())
@@ -53,7 +60,7 @@ namespace UnityEngine
 			bool shows = text != null && !string.IsNullOrWhiteSpace(text.text) && (renderer == null || renderer.enabled);
 			if (shows)
 				line += "  \"" + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / ") + "\"";
-			Vector3? tap = tapPoint(g);
+			Vector3? tap = boxPoint(g);
 			if (tap != null)
 				line += "  tap " + Mathf.RoundToInt(tap.Value.x) + " " + Mathf.RoundToInt(tap.Value.y);
 			if ((shows || tap != null) && inView(camera, tap ?? g.transform.position, tap != null))

@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal Vector3 m_localScale = Vector3.one;
 		internal Transform m_parent;
 		internal readonly List<Transform> children = new List<Transform>();
+		internal bool slotted;	// a blank part on the slot that its placeholder gave it, which the code has not placed
 
 		// Unity's Transform is only made by its GameObject
 		Transform()
@@ -107,7 +108,11 @@ namespace UnityEngine
 		public Vector3 localPosition
 		{
 			get { return m_localPosition; }
-			set { m_localPosition = value; }
+			set
+			{
+				m_localPosition = value;
+				slotted = false;
+			}
 		}
 
 		public Quaternion localRotation
@@ -125,7 +130,11 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return m_parent == null ? m_localPosition : m_parent.worldPoint(m_localPosition); }
-			set { m_localPosition = m_parent == null ? value : m_parent.localPoint(value); }
+			set
+			{
+				m_localPosition = m_parent == null ? value : m_parent.localPoint(value);
+				slotted = false;
+			}
 		}
 
 		public Quaternion rotation
