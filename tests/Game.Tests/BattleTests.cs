@@ -243,6 +243,9 @@ namespace Game.Tests
 				Assert.True(gm.gameResultInfo.gameResult);
 				Assert.Equal(1, dbm.combatResult.result);
 				Assert.Equal(600, dbm.combatResult.attAddCoin);
+				// the result shows its gifts, the loot and the exp among them
+				waitFor(h, "BattleResultDialog/OkButton");
+				Assert.Subset(ScreenView.lines().Where(l => l.Contains("PassGiftPanel/gifts/GiftAmount  ")).Select(l => l.Split('"')[1]).ToHashSet(), new HashSet<string> { "600", "4" });
 				leave(h, "SLG");
 				inVillage(h);
 				// the server's credits: the search's 100 coins and the loot of 600, the win's exp (lv 1: 4) and rank (+3), the

@@ -2,7 +2,9 @@
 // Unity fills a serialized field from the scene or prefab. A field of one of the game's own scripts (or an array of
 // them) that the game's code assigns is taken to be handed in at run time (null in the prefab: a blank script there
 // would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
-// blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one; a list that
+// blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one, and one that
+// shows a list element by element (gifts[i] with list[i]) as many as one method of the game adds to lists of that kind
+// at most (the gifts that PVPGameManager gives a result); a list that
 // the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
 // UIComponent.children): the prefab lists its parts there, so a part added under it is linked in (not one that the
 // whole's code shows and hides itself, as DinoSelectDialog its feed panel). Blank children are
@@ -23,6 +25,7 @@ namespace UnityEngine
 		{
 			public bool assigned, added, own, toggled, defaulted;
 			public int elements = 1;
+			public Type shows;	// the element type of a list whose elements it shows, one by one (gifts[i] with list[i])
 			public List<string> found = new List<string>();	// the paths it is set from (f = transform.Find(path).GetComponent<T>())
 		}
 
@@ -36,6 +39,8 @@ namespace UnityEngine
 		// component types that the game's code adds itself, and those whose GetComponent it uses for more than a presence check
 		static readonly HashSet<Type> addedByCode = new HashSet<Type>(), fetched = new HashSet<Type>();
 		static readonly Dictionary<Type, Type> concretes = new Dictionary<Type, Type>();
+		// the most elements that one method adds to lists of a kind (List<T>.Add calls)
+		static readonly Dictionary<Type, int> adds = new Dictionary<Type, int>();
 		static readonly Dictionary<short, OpCode> opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
 			.Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
 
@@ -79,7 +84,9 @@ namespace UnityEngine
 
 		public static int elements(FieldInfo field)
 		{
-			return usage(field).elements;
+			Usage u = usage(field);
+			int n;
+			return u.shows != null && adds.TryGetValue(u.shows, out n) ? Math.Max(u.elements, n) : u.elements;
 		}
 
 		// where the k-th blank child of a placeholder stands: rows of eight, half a unit apart, in front of the parent;
@@ -180,9 +187,16 @@ namespace UnityEngine
 				foreach (MethodInfo m in t.GetMethods(any))
 				{
 					List<Op> ops = decode(m);
+					Dictionary<Type, int> added = new Dictionary<Type, int>();
 					for (int i = 0; i < ops.Count; i++)
 					{
 						component(m, ops, i);
+						if (isCall(m, ops[i], "Add"))
+						{
+							Type listed = listElement(m, ops[i]);
+							added[listed] = (added.TryGetValue(listed, out int n) ? n : 0) + 1;
+							adds[listed] = Math.Max(adds.TryGetValue(listed, out n) ? n : 0, added[listed]);
+						}
 						if (ops[i].code != OpCodes.Stfld && ops[i].code != OpCodes.Ldfld)
 							continue;
 						FieldInfo f = resolveField(m, ops[i].operand);
@@ -264,6 +278,8 @@ namespace UnityEngine
 					int l, bound;
 					if (local(ops[j], out l) && l == k && constant(ops[j + 1], out bound) && isLess(ops[j + 2].code))
 						u.elements = Math.Max(u.elements, bound);
+					if (local(ops[j], out l) && l == k && isCall(m, ops[j + 1], "get_Item"))
+						u.shows = listElement(m, ops[j + 1]);		// list[i]: it shows that list, as many as the code adds to one
 				}
 			}
 			for (int j = at + 1; j < ops.Count && j < at + 8; j++)		// list.Add(...)
@@ -276,6 +292,11 @@ namespace UnityEngine
 					break;
 				}
 			}
+		}
+
+		static Type listElement(MethodInfo m, Op op)
+		{
+			return m.Module.ResolveMethod(op.operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null).DeclaringType.GetGenericArguments()[0];
 		}
 
 		static bool isLess(OpCode c)
