@@ -114,6 +114,7 @@ namespace Player
 
 			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(parent, k) : (Vector3?)null;
 			EngineLoop.spansParts = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Exists(blocks) || l.OnTouchStartDelegateList.Exists(blocks));
+			EngineLoop.takesTaps = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Count > 0);	// Raycaster.sendTap
 
 			// the workshop's relics stand in the page's scroll list (EvoItemDisplay: the page three up, its parts cut off)
 			Transform page = Resources.Load<GameObject>("UI/HouseDialog/EvoWorkshopDialog").transform.Find("ProductPage");

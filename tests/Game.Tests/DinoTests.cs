@@ -188,23 +188,25 @@ namespace Game.Tests
 			}
 		}
 
-		// the main menu's dino list: a dino released, and (J06) more dino space bought
+		// the main menu's dino list: a dino of its second row (six in a row) chosen by a tap at its point on the screen,
+		// where the first row's parts stand over it, and released; and (J06) more dino space bought
 		[Fact]
 		public void DinoListReleaseAndSpace()
 		{
 			using (GameHarness h = new GameHarness())
 			{
-				GameServer.Member m = villager(h, new[] { dinoJson(1, 1, 1), dinoJson(2, 7) });
+				GameServer.Member m = villager(h, Enumerable.Range(1, 9).Select(i => dinoJson(i, i == 9 ? 7 : 1, i == 1 ? 1 : -1)).ToArray());
 				DinoDialogs dialogs = windows.dinoDialogs;
 				windows.open("menuDialogs", MenuDialogs.MenuDialogEntry.main);
 				h.run(5);
 				windows.menuDialogs.dinoList.turnOn();
 				waitShown(h, dialogs.dinoListDialog);
 
-				dialogs.dinoListDialog.selectDino(dino(2));
+				h.tap(ScreenView.tapPoint(dialogs.dinoListDialog.transform.Find("ScrollField/scrollContent").Cast<Transform>().ElementAt(8).gameObject).Value);
+				Assert.Equal(new[] { 9 }, dialogs.dinoListDialog.selectedDino);
 				dialogs.sellDino.turnOn();
 				Assert.Equal(string.Format(dbm.localeString("dialogs", "dinoInfo", "release", "confirm2"), dbm.localeString("dinos", 7, "name")), answer<YesNoDialog>(h, d => d.yes(null)));
-				Assert.True(h.runUntil(() => dino(2) == null && m.dinos.Count == 1, 300), "not released");
+				Assert.True(h.runUntil(() => dino(9) == null && m.dinos.Count == 8, 300), "not released");
 
 				int gems = dbm.tribeInfo.soulGem, limit = dbm.tribeInfo.dinoLimit;
 				dialogs.buyDinoPackage.turnOn();

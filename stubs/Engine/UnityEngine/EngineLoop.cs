@@ -197,9 +197,11 @@ namespace UnityEngine
 		public static Action<Component> placeholderData;
 
 		// the start's rules for placeholders' missing art: where a blank part stands (null: beside its siblings), and whether
-		// a box is a panel's picture that spans the parts in front of it
+		// a box is a panel's picture that spans the parts in front of it; and whether a box takes the taps that reach it
+		// (ScreenView lists a point where no box in front of a part takes them)
 		public static Func<Transform, int, Vector3?> placeholderSlot;
 		public static Func<Collider2D, bool> spansParts;
+		public static Func<Collider2D, bool> takesTaps;
 
 		public static GameObject CreatePlaceholder(string name)
 		{

@@ -62,7 +62,7 @@ namespace UnityEngine
 		// inside a hidden UI element (its picture and its box both off), which the screen doesn't show (ScreenView): the
 		// scene's data wires its parts to hide with it (a part that a dialog's code shows itself, as FriendDialog its
 		// RefreshButton, would take the taps of whatever stands below the hidden dialog)
-		static bool hidden(Transform t)
+		internal static bool hidden(Transform t)
 		{
 			for (; t != null; t = t.m_parent)
 			{

@@ -1,9 +1,12 @@
 // Stand-in only: the renderer's stand-in for the start and the tests, what the screen would show. Each active object
 // within the main camera's view that shows a text (a TextMesh whose renderer is on) or takes taps (an enabled
-// BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre); what a hidden
-// UI element holds is not shown, nor what stands behind the picture of a part that holds it (as a list pushes back
-// the entries it doesn't use). Then the buttons that OnGUI drew.
+// BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre, or the nearest
+// point of the box where no box in front of it takes the tap); what a hidden UI element holds is not shown, nor what
+// stands behind the picture of a part that holds it (as a list pushes back the entries it doesn't use). Then the
+// buttons that OnGUI drew.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
@@ -14,30 +17,79 @@ namespace UnityEngine
 		{
 			List<string> list = new List<string>();
 			GameObject.fitOnScreen();
+			List<(Collider2D c, Rect r, float z)> boxes = tapBoxes(Camera.main);
 			foreach (GameObject root in EngineLoop.roots.ToArray())
 				if (root.activeInHierarchy)
-					walk(root, root.name, Camera.main, list, new List<SpriteRenderer>());
+					walk(root, root.name, Camera.main, list, new List<SpriteRenderer>(), boxes);
 			list.AddRange(GUI.shown);
 			return list;
 		}
 
-		// the screen pixel at the centre of the object's enabled BoxCollider2D, null when it has none
+		// the screen pixel to tap the object's enabled BoxCollider2D at, null when it has none
 		public static Vector3? tapPoint(GameObject g)
 		{
 			GameObject.fitOnScreen();
-			return boxPoint(g);
+			return boxPoint(g, tapBoxes(Camera.main));
 		}
 
-		static Vector3? boxPoint(GameObject g)
+		// the box's centre; where a box in front of it that takes taps covers that (a list places its entries closer than
+		// their parts stand: a row's info buttons stand over the entries of the next row), the nearest whole pixel of the box
+		// that none covers, where a tap reaches it (Physics2D: nearest first); the centre if none is left
+		static Vector3? boxPoint(GameObject g, List<(Collider2D c, Rect r, float z)> boxes)
 		{
 			Camera camera = Camera.main;
 			foreach (BoxCollider2D box in g.GetComponents<BoxCollider2D>())
 				if (box.enabledState && camera != null)
-					return camera.WorldToScreenPoint(box.bounds.center);
+				{
+					Vector3 c = camera.WorldToScreenPoint(box.bounds.center);
+					Rect own = screenRect(box, camera);
+					float z = box.transform.position.z;
+					List<Rect> front = boxes.Where(b => b.z < z && b.c.gameObject != g && b.r.xMin < own.xMax && b.r.xMax > own.xMin
+						&& b.r.yMin < own.yMax && b.r.yMax > own.yMin).Select(b => b.r).ToList();
+					// the nearest free pixel is the centre, or on its row or column, or just beside the edges of the boxes in front
+					List<float> xs = new List<float> { c.x }, ys = new List<float> { c.y };
+					foreach (Rect r in front)
+					{
+						xs.AddRange(new[] { (float)Math.Floor(r.xMin) - 1f, (float)Math.Ceiling(r.xMax) + 1f });
+						ys.AddRange(new[] { (float)Math.Floor(r.yMin) - 1f, (float)Math.Ceiling(r.yMax) + 1f });
+					}
+					Vector3 best = c;
+					float nearest = float.MaxValue;
+					foreach (float x in xs)
+						foreach (float y in ys)
+						{
+							float d = (x - c.x) * (x - c.x) + (y - c.y) * (y - c.y);
+							if (d < nearest && x >= own.xMin && x <= own.xMax && y >= own.yMin && y <= own.yMax
+								&& !front.Exists(r => x >= r.xMin && x <= r.xMax && y >= r.yMin && y <= r.yMax))
+							{
+								best = new Vector3(x, y, c.z);
+								nearest = d;
+							}
+						}
+					return best;
+				}
 			return null;
 		}
 
-		static void walk(GameObject g, string path, Camera camera, List<string> list, List<SpriteRenderer> pictures)
+		// the boxes on the screen that take taps (EngineLoop.takesTaps), but those inside a hidden UI element (Physics2D)
+		static List<(Collider2D c, Rect r, float z)> tapBoxes(Camera camera)
+		{
+			List<(Collider2D c, Rect r, float z)> list = new List<(Collider2D c, Rect r, float z)>();
+			if (camera != null)
+				foreach (Collider2D c in EngineLoop.colliders)
+					if (c is BoxCollider2D && c.enabledState && !c.destroyed && (EngineLoop.takesTaps == null || EngineLoop.takesTaps(c)) && !Physics2D.hidden(c.transform.m_parent))
+						list.Add((c, screenRect(c, camera), c.transform.position.z));
+			return list;
+		}
+
+		static Rect screenRect(Collider2D box, Camera camera)
+		{
+			Bounds b = box.bounds;
+			Vector3 min = camera.WorldToScreenPoint(b.min), max = camera.WorldToScreenPoint(b.max);
+			return Rect.MinMaxRect(Math.Min(min.x, max.x), Math.Min(min.y, max.y), Math.Max(min.x, max.x), Math.Max(min.y, max.y));
+		}
+
+		static void walk(GameObject g, string path, Camera camera, List<string> list, List<SpriteRenderer> pictures, List<(Collider2D c, Rect r, float z)> boxes)
 		{
 			// a hidden UI element (its picture and its box both off) hides what it holds, as the scene's data wires it
 			Renderer own = (Renderer)g.find(typeof(Renderer));
@@ -60,14 +112,14 @@ namespace UnityEngine
 			bool shows = text != null && !string.IsNullOrWhiteSpace(text.text) && (renderer == null || renderer.enabled);
 			if (shows)
 				line += "  \"" + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / ") + "\"";
-			Vector3? tap = boxPoint(g);
+			Vector3? tap = boxPoint(g, boxes);
 			if (tap != null)
 				line += "  tap " + Mathf.RoundToInt(tap.Value.x) + " " + Mathf.RoundToInt(tap.Value.y);
 			if ((shows || tap != null) && inView(camera, tap ?? g.transform.position, tap != null))
 				list.Add(line);
 			foreach (Transform child in g.transform.children.ToArray())
 				if (child.gameObject.m_active && !child.destroyed)
-					walk(child.gameObject, path + "/" + child.name, camera, list, pictures);
+					walk(child.gameObject, path + "/" + child.name, camera, list, pictures, boxes);
 		}
 
 		static bool inView(Camera camera, Vector3 p, bool screen)
