@@ -92,7 +92,7 @@ namespace Game.Tests
 		{
 			GameObject g = GameObject.Find(path);
 			Vector3? p = g == null ? null : ScreenView.tapPoint(g);
-			return p != null && p.Value.x >= 0f && p.Value.x <= Screen.width && p.Value.y >= 0f && p.Value.y <= Screen.height ? p : null;
+			return p != null && p.Value.x >= 0f && p.Value.x < Screen.width && p.Value.y >= 0f && p.Value.y < Screen.height ? p : null;
 		}
 
 		// the point that `screen` lists for the one shown object whose path ends so (as a user reads it off the screen)

@@ -472,6 +472,21 @@ namespace Game.Tests
 			}
 		}
 
+		// J04: the bar's right arrow, on the screen's right edge, goes on from the workshop to the next building, the dino pen
+		[Fact]
+		public void GoOnToTheNextBuilding()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				// as the tutorial leaves a member: its first dino in the pen, so the pen is among the buildings to go to
+				villager(h, m => { m.dinos[0]["dinoZooID"] = m.dinoZoos[0]["id"].DeepClone(); m.dinoZoos[0]["dinoInZoo"] = m.dinos[0]["id"].DeepClone(); });
+				open(h, firstOfType(5));
+				h.tap(dialogs + "houseNaviBar/rightBtn");
+				Assert.True(h.runUntil(() => GameObject.Find(dialogs + "ZooEditDialog(Clone)")?.GetComponent<UIComponent>().isHiding() == false, 300), debug());
+				leave(h);
+			}
+		}
+
 		// J09: two claw runes of level 1 make one of level 2 (200 coins, runeCrafting.dat), exp 10
 		[Fact]
 		public void CraftARune()

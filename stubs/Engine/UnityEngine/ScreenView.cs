@@ -43,6 +43,14 @@ namespace UnityEngine
 				{
 					Vector3 c = camera.WorldToScreenPoint(box.bounds.center);
 					Rect own = screenRect(box, camera);
+					// a box that passes the screen's edge (a bar's button on the camera's left or right anchor) is tapped on
+					// the middle of its part on the screen
+					Rect shown = Rect.MinMaxRect(Math.Max(own.xMin, 0f), Math.Max(own.yMin, 0f), Math.Min(own.xMax, Screen.width), Math.Min(own.yMax, Screen.height));
+					if (shown.width > 0f && shown.height > 0f && (shown.width < own.width || shown.height < own.height))
+					{
+						own = shown;
+						c = new Vector3((float)Math.Round((own.xMin + own.xMax) / 2f), (float)Math.Round((own.yMin + own.yMax) / 2f), c.z);
+					}
 					float z = box.transform.position.z;
 					List<Rect> front = boxes.Where(b => b.z < z && b.c.gameObject != g && b.r.xMin < own.xMax && b.r.xMax > own.xMin
 						&& b.r.yMin < own.yMax && b.r.yMax > own.yMin).Select(b => b.r).ToList();
