@@ -15,7 +15,7 @@ namespace Game.Tests
 		{
 			return new JsonObject
 			{
-				["id"] = id, ["nickname"] = "", ["staticDataID"] = staticID, ["dinoZooID"] = zooID, ["isLocked"] = false, ["exp"] = exp,
+				["id"] = id, ["nickname"] = "default", ["staticDataID"] = staticID, ["dinoZooID"] = zooID, ["isLocked"] = false, ["exp"] = exp,
 				["level"] = level, ["soulLevel"] = 0, ["hp"] = 1.0, ["startHealingTime"] = 0, ["healingSpeed"] = 0.0, ["runeID"] = new JsonArray(),
 			};
 		}
@@ -246,7 +246,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J07: the dino in the zoo locked and renamed
+		// J07: the dino in the zoo locked and renamed; an empty name is refused by the server and the village read again
 		[Fact]
 		public void DinoZooLockAndRename()
 		{
@@ -260,6 +260,19 @@ namespace Game.Tests
 				Assert.True(dino(1).isLocked);
 
 				h.run(60);	// the camera's slide to the pen over (a tap while it moves is a drag)
+				h.tap(GameHarness.listed("DinoInfoArea/EditNickname"));
+				answer<InputDialog>(h, d => { d.inputBox.content = ""; d.yes(null); });
+				Assert.StartsWith(dbm.localeString("connection", "checkDataFailed"), answer<ConfirmDialog>(h, d => d.ok(null)));
+				Assert.True(h.runUntil(() => GameHarness.scene != "SLG", 600), "not read again");
+				h.waitForVillage();
+				Assert.Equal("default", dino(1).nickname);
+
+				openZoo(h);	// member.dat read again has not seen the pen's guide: it stands over the dialog and takes its taps
+				waitShown(h, windows.houseDialogs.gameIllustrationDialog);
+				h.run(60);
+				Assert.Null(ScreenView.tapPoint(GameObject.Find("DinoInfoArea/EditNickname")));
+				h.tap(GameHarness.listed("InfoCloseBtn"));
+				h.run(5);
 				h.tap(GameHarness.listed("DinoInfoArea/EditNickname"));
 				answer<InputDialog>(h, d => { d.inputBox.content = "Rex"; d.yes(null); });
 				Assert.True(h.runUntil(() => (string)GameServer.Member.byId(m.dinos, 1)["nickname"] == "Rex", 300), "not renamed");

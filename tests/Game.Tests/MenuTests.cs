@@ -704,8 +704,9 @@ namespace Game.Tests
 			{
 				GameObject next = GameObject.Find("SLGgameManager/TutorialTutor(Clone)/CutscenePlayer(Clone)/TalkBubble/NextLine")
 					?? GameObject.Find("PvEcaveScene/CutscenePlayer(Clone)/TalkBubble/NextLine");
-				if (next != null && next.GetComponent<BoxCollider2D>().enabled && ++frame % 10 == 0)
-					h.tap(ScreenView.tapPoint(next).Value);
+				Vector3? at = next == null ? null : ScreenView.tapPoint(next);	// none while the camera's fader covers it
+				if (at != null && next.GetComponent<BoxCollider2D>().enabled && ++frame % 10 == 0)
+					h.tap(at.Value);
 				return until();
 			}, frames);
 		}

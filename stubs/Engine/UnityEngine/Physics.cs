@@ -77,6 +77,12 @@ namespace UnityEngine
 		// a shown part (a switched-off one too) under the point, in front of the panel at z
 		static bool partAt(Transform t, Vector2 p, float z)
 		{
+			return parts(t, z).Any(box => box.OverlapPoint(p));
+		}
+
+		// the boxes of the shown parts (switched-off ones too) in front of the panel at z
+		internal static IEnumerable<Collider2D> parts(Transform t, float z)
+		{
 			foreach (Transform child in t.children)
 			{
 				GameObject g = child.gameObject;
@@ -84,10 +90,11 @@ namespace UnityEngine
 				Collider2D box = (Collider2D)g.find(typeof(Collider2D));
 				if (!g.m_active || g.destroyed || r != null && !r.enabled && box != null && !box.enabled)
 					continue;
-				if (box != null && child.position.z <= z && box.OverlapPoint(p) || partAt(child, p, z))
-					return true;
+				if (box != null && child.position.z <= z)
+					yield return box;
+				foreach (Collider2D inner in parts(child, z))
+					yield return inner;
 			}
-			return false;
 		}
 
 		static List<Collider2D> live()

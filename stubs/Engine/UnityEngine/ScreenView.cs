@@ -34,7 +34,8 @@ namespace UnityEngine
 
 		// the box's centre; where a box in front of it that takes taps covers that (a list places its entries closer than
 		// their parts stand: a row's info buttons stand over the entries of the next row), the nearest whole pixel of the box
-		// that none covers, where a tap reaches it (Physics2D: nearest first); the centre if none is left
+		// that none covers, where a tap reaches it (Physics2D: nearest first); none when they cover it all (a guide's box over
+		// the dialog that opened it takes every tap there)
 		static Vector3? boxPoint(GameObject g, List<(Collider2D c, Rect r, float z)> boxes)
 		{
 			Camera camera = Camera.main;
@@ -61,7 +62,7 @@ namespace UnityEngine
 						xs.AddRange(new[] { (float)Math.Floor(r.xMin) - 1f, (float)Math.Ceiling(r.xMax) + 1f });
 						ys.AddRange(new[] { (float)Math.Floor(r.yMin) - 1f, (float)Math.Ceiling(r.yMax) + 1f });
 					}
-					Vector3 best = c;
+					Vector3? best = null;
 					float nearest = float.MaxValue;
 					foreach (float x in xs)
 						foreach (float y in ys)
@@ -79,14 +80,23 @@ namespace UnityEngine
 			return null;
 		}
 
-		// the boxes on the screen that take taps (EngineLoop.takesTaps), but those inside a hidden UI element (Physics2D)
+		// the boxes on the screen that take taps (EngineLoop.takesTaps), but those inside a hidden UI element and those behind
+		// the camera, which no ray meets (Physics2D); a panel's box that spans its parts (EngineLoop.spansParts) takes the
+		// taps on their boxes too, at its own depth
 		static List<(Collider2D c, Rect r, float z)> tapBoxes(Camera camera)
 		{
 			List<(Collider2D c, Rect r, float z)> list = new List<(Collider2D c, Rect r, float z)>();
 			if (camera != null)
 				foreach (Collider2D c in EngineLoop.colliders)
-					if (c is BoxCollider2D && c.enabledState && !c.destroyed && (EngineLoop.takesTaps == null || EngineLoop.takesTaps(c)) && !Physics2D.hidden(c.transform.m_parent))
-						list.Add((c, screenRect(c, camera), c.transform.position.z));
+					if (c is BoxCollider2D && c.enabledState && !c.destroyed && (EngineLoop.takesTaps == null || EngineLoop.takesTaps(c))
+						&& !Physics2D.hidden(c.transform.m_parent) && c.transform.position.z >= camera.transform.position.z)
+					{
+						float z = c.transform.position.z;
+						list.Add((c, screenRect(c, camera), z));
+						if (EngineLoop.spansParts != null && EngineLoop.spansParts(c))
+							foreach (Collider2D part in Physics2D.parts(c.transform, z))
+								list.Add((c, screenRect(part, camera), z));
+					}
 			return list;
 		}
 

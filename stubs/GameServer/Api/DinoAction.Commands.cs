@@ -163,13 +163,14 @@ namespace GameServer
 			return Reply.ok();
 		}
 
-		// dinoId, nickname (at most 16 characters, the input dialog's limit)
+		// dinoId, nickname (at most 16 characters, the input dialog's limit; a dino without one is "default", as
+		// DinoCombatInfoPannel reads it, so an empty name is refused)
 		[Api("DinoAction/reNickname")]
 		static Reply reNickname(Call c)
 		{
 			JsonObject d = dino(c);
 			string nickname = c.getString("nickname");
-			if (d == null || nickname.Length > 16) return refuse("cannot rename");
+			if (d == null || nickname.Length == 0 || nickname.Length > 16) return refuse("cannot rename");
 			d["nickname"] = nickname;
 			return Reply.ok();
 		}

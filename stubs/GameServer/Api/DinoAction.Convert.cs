@@ -15,7 +15,7 @@ namespace GameServer
 			long id = m.dinos.Select(d => Call.toLong(d["id"], 0)).DefaultIfEmpty(0).Max() + 1;
 			JsonObject dino = new JsonObject
 			{
-				["id"] = id, ["nickname"] = string.Empty, ["staticDataID"] = staticId, ["dinoZooID"] = -1, ["isLocked"] = false, ["exp"] = 0,
+				["id"] = id, ["nickname"] = "default", ["staticDataID"] = staticId, ["dinoZooID"] = -1, ["isLocked"] = false, ["exp"] = 0,
 				["level"] = 1, ["soulLevel"] = 0, ["hp"] = 1.0, ["startHealingTime"] = now, ["healingSpeed"] = 0.0, ["runeID"] = new JsonArray(),
 			};
 			m.dinos.Add(dino);

@@ -412,7 +412,7 @@ namespace GameServer
 				JsonObject kind = drawDino(c, type, minStars);
 				JsonObject dino = new JsonObject
 				{
-					["id"] = Member.nextId(m.dinos) + i, ["nickname"] = "", ["staticDataID"] = kind["id"].DeepClone(), ["dinoZooID"] = -1, ["isLocked"] = false,
+					["id"] = Member.nextId(m.dinos) + i, ["nickname"] = "default", ["staticDataID"] = kind["id"].DeepClone(), ["dinoZooID"] = -1, ["isLocked"] = false,
 					["exp"] = 0, ["level"] = 1, ["soulLevel"] = 0, ["hp"] = 1.0, ["startHealingTime"] = c.now, ["healingSpeed"] = 0.0, ["runeID"] = new JsonArray(),
 				};
 				dinos.Add(dino);
