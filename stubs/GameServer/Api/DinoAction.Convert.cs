@@ -12,10 +12,9 @@ namespace GameServer
 		/// <summary> A new level-1 dino of static id `staticId` in the member's tribe and dino book. </summary>
 		public static JsonObject addNewDino(Member m, int staticId, long now)
 		{
-			long id = m.dinos.Select(d => Call.toLong(d["id"], 0)).DefaultIfEmpty(0).Max() + 1;
 			JsonObject dino = new JsonObject
 			{
-				["id"] = id, ["nickname"] = "default", ["staticDataID"] = staticId, ["dinoZooID"] = -1, ["isLocked"] = false, ["exp"] = 0,
+				["id"] = Member.nextId(m.dinos), ["nickname"] = "default", ["staticDataID"] = staticId, ["dinoZooID"] = -1, ["isLocked"] = false, ["exp"] = 0,
 				["level"] = 1, ["soulLevel"] = 0, ["hp"] = 1.0, ["startHealingTime"] = now, ["healingSpeed"] = 0.0, ["runeID"] = new JsonArray(),
 			};
 			m.dinos.Add(dino);

@@ -410,19 +410,9 @@ namespace GameServer
 				if (type == 2 && m.get("soulGemNum") + i + 1 == 30) minStars = 5;
 				if (type == 2 && count == 10 && i == count - 1 && dinos.All(d => Call.toLong(row(c, "dino.dat", Call.toLong(d["staticDataID"]))["starLevel"]) < 4)) minStars = Math.Max(minStars, 4);
 				JsonObject kind = drawDino(c, type, minStars);
-				JsonObject dino = new JsonObject
-				{
-					["id"] = Member.nextId(m.dinos) + i, ["nickname"] = "default", ["staticDataID"] = kind["id"].DeepClone(), ["dinoZooID"] = -1, ["isLocked"] = false,
-					["exp"] = 0, ["level"] = 1, ["soulLevel"] = 0, ["hp"] = 1.0, ["startHealingTime"] = c.now, ["healingSpeed"] = 0.0, ["runeID"] = new JsonArray(),
-				};
-				dinos.Add(dino);
+				dinos.Add(DinoAction.addNewDino(m, (int)Call.toLong(kind["id"]), c.now).DeepClone());
 			}
 			if (type == 2) m.tribe["soulGemNum"] = (m.get("soulGemNum") + count) % 30;
-			foreach (JsonNode dino in dinos)
-			{
-				m.dinos.Add(dino.DeepClone());
-				State.addToBook(m, (int)Call.toLong(dino["staticDataID"]));
-			}
 			return Reply.ok(new JsonObject { ["dinos"] = dinos });
 		}
 
