@@ -82,6 +82,11 @@ namespace Player
 				// the totem's summon buttons, told apart by their id: GachaPage.purchase's cases 1..6, in the order the page finds them
 				if (c is UIButton && c.transform.parent != null && c.transform.parent.parent != null && c.transform.parent.parent.GetComponents<GachaPage>().Length > 0)
 					((UIButton)c).id = Array.IndexOf(summons, c.name) + 1;
+				// a dialog's row of buttons (its sorting options, UIButton[]), told apart by their id, their place in the row
+				foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.GetValue(c) is UIButton[] row)
+						for (int i = 0; i < row.Length; i++)
+							row[i].id = i;
 				// a list's entries (the prefabs of its adder) and what its content holds stand in the list
 				if (c is UIScrollField)
 				{

@@ -133,9 +133,10 @@ namespace Game.Tests
 				DinoDialogs dialogs = windows.dinoDialogs;
 				openZoo(h);
 				waitShown(h, windows.houseDialogs.zooEditDlg);
-				windows.houseDialogs.growing.turnOn();
+				h.run(60);	// its pop-up over
+				h.tap(GameHarness.listed("ZooEditDialog(Clone)/Growing"));
 				waitShown(h, dialogs.dinoGrowingDialog);
-				dialogs.confirmGrowing.turnOn();
+				h.tap(GameHarness.listed("ConfirmButton"));
 				Assert.True(h.runUntil(() => { tapAway(h); return dino(1).level == 11; }, 3000), "not grown");
 				Assert.Equal(new long[] { 11, 0, 0 }, new long[] { dino(1).level, dino(1).exp, item(501) });
 				Assert.Equal(new long[] { 11, 0, 0 }, new long[] { serverDino(m, 1, "level"), serverDino(m, 1, "exp"), serverItem(m, 501) });
@@ -144,9 +145,9 @@ namespace Game.Tests
 				openZoo(h);
 				waitShown(h, windows.houseDialogs.zooEditDlg);
 				GameObject.Find("CameraPivot").transform.Find("MainCamera/MainLight").gameObject.AddComponent<Light>();	// the SLG scene's light
-				windows.houseDialogs.evolute.turnOn();
+				h.tap(GameHarness.listed("ZooEditDialog(Clone)/Evolute"));
 				waitShown(h, dialogs.dinoEvoluteDialog);
-				dialogs.confirmEvolute.turnOn();
+				h.tap(ScreenView.tapPoint(GameObject.Find("dinoEvoluteDisplay(Clone)/Confirm")).Value);	// the first: a Triceratops
 				Assert.True(h.runUntil(() => { tapAway(h); return dino(1).staticDataID == 2 && item(11) == 0; }, 3000), "not evolved");
 				Assert.Equal(new long[] { 2, 11, 0 }, new long[] { serverDino(m, 1, "staticDataID"), serverDino(m, 1, "level"), serverItem(m, 11) });
 				Assert.Equal(dbm.tribeInfo.tribalExp, m.get("tribalExp"));

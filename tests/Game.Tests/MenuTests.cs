@@ -213,6 +213,11 @@ namespace Game.Tests
 				mainMenu(h, "Backpack");
 				Assert.True(h.runUntil(() => !menu.backpackDialog.isHiding(), 60), "no backpack");
 				Assert.True(menu.mainMenuDialog.isHiding());
+				// its sorting buttons: the runes (the tutorial's two), then the dino pieces (none)
+				h.tap(ScreenView.tapPoint(menu.backpackDialog.sortingOptionBtns[2].gameObject).Value);
+				Assert.Single(ScreenView.lines(), l => l.Contains("backpackItemDisplayPrefab(Clone)/AmountBG/Amount  \"2\""));
+				h.tap(ScreenView.tapPoint(menu.backpackDialog.sortingOptionBtns[4].gameObject).Value);
+				Assert.DoesNotContain(ScreenView.lines(), l => l.Contains("backpackItemDisplayPrefab"));
 				press(h, menus + "backpackDialog/ButtonBack");
 				Assert.True(h.runUntil(() => !menu.mainMenuDialog.isHiding(), 60), "not back at the menu");
 				press(h, menus + "mainMenuDialog/DinoBookList");

@@ -4,7 +4,8 @@
 // would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
 // blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one, and one that
 // shows a list element by element (gifts[i] with list[i]) as many as one method of the game adds to lists of that kind
-// at most (the gifts that PVPGameManager gives a result); a list that
+// at most (the gifts that PVPGameManager gives a result), one read with names that the class holds (btns[i] with
+// btnNames[i]) one for each name; a list that
 // the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
 // UIComponent.children): the prefab lists its parts there, so a part added under it is linked in (not one that the
 // whole's code shows and hides itself, as DinoSelectDialog its feed panel). Blank children are
@@ -23,7 +24,7 @@ namespace UnityEngine
 	{
 		class Usage
 		{
-			public bool assigned, added, own, toggled, defaulted;
+			public bool assigned, added, own, toggled, defaulted, toggles, shown, tapped;
 			public int elements = 1;
 			public Type shows;	// the element type of a list whose elements it shows, one by one (gifts[i] with list[i])
 			public List<string> found = new List<string>();	// the paths it is set from (f = transform.Find(path).GetComponent<T>())
@@ -39,6 +40,8 @@ namespace UnityEngine
 		// component types that the game's code adds itself, and those whose GetComponent it uses for more than a presence check
 		static readonly HashSet<Type> addedByCode = new HashSet<Type>(), fetched = new HashSet<Type>();
 		static readonly Dictionary<Type, Type> concretes = new Dictionary<Type, Type>();
+		// the arrays that a class makes itself in its field initializers, with their lengths (btnNames = new string[] {...})
+		static readonly Dictionary<FieldInfo, int> made = new Dictionary<FieldInfo, int>();
 		// the most elements that one method adds to lists of a kind (List<T>.Add calls)
 		static readonly Dictionary<Type, int> adds = new Dictionary<Type, int>();
 		static readonly Dictionary<short, OpCode> opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
@@ -184,6 +187,22 @@ namespace UnityEngine
 			Dictionary<FieldInfo, Usage> all = new Dictionary<FieldInfo, Usage>();
 			const BindingFlags any = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 			foreach (Type t in a.GetTypes())
+				foreach (ConstructorInfo m in t.GetConstructors(any))
+				{
+					List<Op> ops = decode(m);
+					for (int i = 1, n = -1; i < ops.Count; i++)
+					{
+						if (ops[i].code == OpCodes.Newarr && !constant(ops[i - 1], out n))
+							n = -1;
+						FieldInfo f = ops[i].code == OpCodes.Stfld && n >= 0 ? resolveField(m, ops[i].operand) : null;
+						if (f != null && f.FieldType.IsArray)
+						{
+							made[f] = n;
+							n = -1;
+						}
+					}
+				}
+			foreach (Type t in a.GetTypes())
 				foreach (MethodInfo m in t.GetMethods(any))
 				{
 					List<Op> ops = decode(m);
@@ -218,8 +237,17 @@ namespace UnityEngine
 							u.defaulted = true;
 						else if (elementType(f.FieldType) != null)
 							read(m, ops, i, u);
-						else if (i + 1 < ops.Count && (isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide")))
-							u.toggled = true;						// field.show(): shown apart from its whole
+						else
+						{
+							// field.show(): shown apart from its whole; but a button that it gives a tap handler and only hides (the
+							// pen's Evolute) is one of its parts, shown with it
+							MethodBase called = calledOn(m, ops, i, f);
+							u.toggles |= isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide");
+							u.shown |= called != null && called.Name == "show";
+							u.tapped |= called != null && called.Name == "GetComponent" && called.IsGenericMethod
+								&& called.GetGenericArguments()[0].Name == "UIEventListener";
+							u.toggled = u.toggles && (u.shown || !u.tapped);
+						}
 					}
 				}
 			return all;
@@ -280,6 +308,9 @@ namespace UnityEngine
 						u.elements = Math.Max(u.elements, bound);
 					if (local(ops[j], out l) && l == k && isCall(m, ops[j + 1], "get_Item"))
 						u.shows = listElement(m, ops[j + 1]);		// list[i]: it shows that list, as many as the code adds to one
+					FieldInfo names = j > 0 && ops[j - 1].code == OpCodes.Ldfld ? resolveField(m, ops[j - 1].operand) : null;
+					if (local(ops[j], out l) && l == k && isElement(m, ops[j + 1]) && names != null && made.TryGetValue(names, out bound))
+						u.elements = Math.Max(u.elements, bound);		// btns[i] with btnNames[i]: one for each name
 				}
 			}
 			for (int j = at + 1; j < ops.Count && j < at + 8; j++)		// list.Add(...)
@@ -322,6 +353,26 @@ namespace UnityEngine
 			{
 				return false;
 			}
+		}
+
+		// the first method called on the field loaded at ops[at] (one of its own type's, after its arguments)
+		static MethodBase calledOn(MethodInfo m, List<Op> ops, int at, FieldInfo f)
+		{
+			for (int i = at + 1; i < ops.Count && i <= at + 24; i++)
+			{
+				if (ops[i].code != OpCodes.Callvirt && ops[i].code != OpCodes.Call)
+					continue;
+				try
+				{
+					MethodBase target = m.Module.ResolveMethod(ops[i].operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
+					if (!target.IsStatic && target.DeclaringType.IsAssignableFrom(f.FieldType))
+						return target;
+				}
+				catch (Exception)
+				{
+				}
+			}
+			return null;
 		}
 
 		static bool isNamedCall(MethodInfo m, Op op, string name)
@@ -378,7 +429,7 @@ namespace UnityEngine
 			return t.IsGenericType ? t.GetGenericArguments() : null;
 		}
 
-		static FieldInfo resolveField(MethodInfo m, int token)
+		static FieldInfo resolveField(MethodBase m, int token)
 		{
 			try
 			{
@@ -390,7 +441,7 @@ namespace UnityEngine
 			}
 		}
 
-		static List<Op> decode(MethodInfo m)
+		static List<Op> decode(MethodBase m)
 		{
 			List<Op> ops = new List<Op>();
 			byte[] il = m.GetMethodBody()?.GetILAsByteArray();
