@@ -108,6 +108,13 @@ namespace Player
 				// so that it takes taps inside the list's cut-off area (RuneRecipeScrollAdder puts the first on the top left)
 				if (c is BoxCollider2D && entries.Contains(c.name))
 					((BoxCollider2D)c).offset = listSlot(0);
+				// the ranking rewards' blessing pictures: the three places of the world's ranking (country 0) and of each of the
+				// three countries' (RankingRewardDisplay.setData: countryID * 3 + place - 1)
+				if (c is RankingRewardDisplay)
+				{
+					RankingRewardDisplay reward = (RankingRewardDisplay)c;
+					reward.blessingIcons = Array.ConvertAll(new Sprite[12], blank => reward.blessingIcons[0]);
+				}
 				// the black market's goods, a display for each of the hour's six (MarketItemDisplay buys the good of its id)
 				if (c is MarketPage)
 				{

@@ -621,6 +621,18 @@ namespace Game.Tests
 			}
 		}
 
+		// a defence report read again before it was shown (the mailbox refreshed, then the game back from the background)
+		// is one report: what the raid took counts once
+		[Fact]
+		public void BattleRulesDefenceReportReadTwiceCountsOnce()
+		{
+			Mailbox mailbox = new GameObject("Database").AddComponent<Mailbox>();
+			string report = "[{\"id\": 7, \"type\": 4, \"message\": \"12\"}]";
+			mailbox.parseMail(report);
+			mailbox.parseMail(report);
+			Assert.Single(mailbox.defenceReports);
+		}
+
 		// the battle's ends: every house down (the totem last) is a win that brings the loot; the dino down is a loss
 		[Fact]
 		public void BattleRulesEndsAndRewardSums()

@@ -298,6 +298,12 @@ namespace Game.Tests
 				Assert.Equal("2", GameObject.Find(ranking + "/PlayerRankingDisplay/Standings").GetComponent<UILabel>().text);
 				RankingDisplay first = shown<RankingDisplay>(ranking + "/RankingPage", d => label(d, "FriendTab/FriendName") == "Bob");
 				Assert.Equal("1", first.transform.Find("Standings").GetComponent<UILabel>().text);
+
+				// the rewards of the standings, the world's and then the country's (its first three places with their blessing)
+				h.tap(GameHarness.listed("rankingDialog/ShowRewardBtn"));
+				h.tap(GameHarness.listed("RewardPage/CountryTabBtn"));
+				RankingRewardDisplay top = shown<RankingRewardDisplay>(ranking + "/RewardPage", d => d.transform.Find("Standings").GetComponent<UILabel>().text == "3");
+				Assert.Equal("2000", top.transform.Find("RankPoint").GetComponent<UILabel>().text);
 			}
 		}
 

@@ -105,7 +105,10 @@ public class Mailbox : MonoBehaviour
 			Mail tmpMail	= new Mail(data[i]);
 			
 			if (tmpMail.type == (int)MailType.defenceReport)
+			{
+				defenceReports.RemoveAll(x => x.id == tmpMail.id);	// read again before it was shown
 				defenceReports.Add(tmpMail);
+			}
 			else if (mails.ContainsKey(tmpMail.id))
 				mails[tmpMail.id] = tmpMail;
 			else
