@@ -250,6 +250,7 @@ namespace Game.Tests
 				h.tap(dialogs + "TowerEditDialog(Clone)/MoveHouse");
 				carry(h, tower, tower.positionID - 1);
 				h.tap(dialogs + "TowerEditDialog(Clone)/ButtonCancel");
+				Assert.True(h.runUntil(() => !windows.isShowing(), 120), "the tower's dialog stays");
 				var places = tribe.houses.Select(x => x.id + "@" + x.positionID).ToArray();
 				synced(h, m, s => get(serverHouse(h, m, tower.id), "positionID") == tower.positionID, "the server keeps the old place");
 				Assert.Equal(places, ((JsonArray)server(h, m)["houses"]).Select(x => get(x, "id") + "@" + get(x, "positionID")).ToArray());
@@ -534,6 +535,7 @@ namespace Game.Tests
 				answer(h, "ConfirmSpendSoulgemDialog", true);
 				ExploreRewardsDialog rewards = houseDialogs.exploreRewardsDialog;
 				Assert.True(h.runUntil(() => !rewards.isHiding(), 120), "no rewards");
+				Assert.Contains(ScreenView.lines(), l => l.Contains("ExploreRewardsDialog(Clone)/rewards/GiftAmount  \""));	// the bonus's amount
 				press(h, dialogs + "ExploreRewardsDialog(Clone)/Confirm");
 				leave(h);
 				Assert.Equal(1, tribe.backpack.First(x => x.type == 501).amount);

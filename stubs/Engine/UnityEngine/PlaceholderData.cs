@@ -8,7 +8,8 @@
 // btnNames[i]) one for each name; a list that
 // the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
 // UIComponent.children): the prefab lists its parts there, so a part added under it is linked in (not one that the
-// whole's code shows and hides itself, as DinoSelectDialog its feed panel). Blank children are
+// whole's code shows and hides itself, as DinoSelectDialog its feed panel, or hides through a method of the part's own, as
+// TowerEditDialog its info bubble, nor an element of a list that the code shows one by one). Blank children are
 // laid out side by side, a little in front of their parent, so that each can be told apart and tapped.
 using System;
 using System.Collections;
@@ -141,12 +142,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		// an element made for one of the whole's arrays or lists (StarDisplay.stars): the code reaches it there
+		// an element made for one of the whole's arrays or lists that the code shows one by one (StarDisplay.stars): the
+		// code reaches it there (the gifts that the code only fills, as ExploreRewardsDialog.rewards, show with their whole)
 		static bool element(Component whole, Component part)
 		{
 			FieldInfo f = whole.GetType().GetField(part.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			Type e = f == null ? null : elementType(f.FieldType);
-			return e != null && e.IsInstanceOfType(part);
+			return e != null && e.IsInstanceOfType(part) && usage(f).shown;
 		}
 
 		// a script of the game that lists its parts (a list of its own kind)
@@ -236,13 +238,13 @@ namespace UnityEngine
 							&& ops.Skip(i + 3).Take(12).Any(o => o.code == OpCodes.Stfld && resolveField(m, o.operand) == f))
 							u.defaulted = true;
 						else if (elementType(f.FieldType) != null)
-							read(m, ops, i, u);
+							read(m, ops, i, f, u);
 						else
 						{
 							// field.show(): shown apart from its whole; but a button that it gives a tap handler and only hides (the
 							// pen's Evolute) is one of its parts, shown with it
-							MethodBase called = calledOn(m, ops, i, f);
-							u.toggles |= isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide");
+							MethodBase called = calledOn(m, ops, i, f.FieldType);
+							u.toggles |= isNamedCall(m, ops[i + 1], "show") || isNamedCall(m, ops[i + 1], "hide") || showsOrHides(called);
 							u.shown |= called != null && called.Name == "show";
 							u.tapped |= called != null && called.Name == "GetComponent" && called.IsGenericMethod
 								&& called.GetGenericArguments()[0].Name == "UIEventListener";
@@ -290,11 +292,13 @@ namespace UnityEngine
 		}
 
 		// what the code does with an array or list that it has just loaded (ops[at] = ldfld)
-		static void read(MethodInfo m, List<Op> ops, int at, Usage u)
+		static void read(MethodInfo m, List<Op> ops, int at, FieldInfo f, Usage u)
 		{
 			Op next = at + 1 < ops.Count ? ops[at + 1] : default(Op);
 			Op after = at + 2 < ops.Count ? ops[at + 2] : default(Op);
 			int k;
+			if (at + 2 < ops.Count && isElement(m, after))
+				u.shown |= calledOn(m, ops, at + 2, elementType(f.FieldType))?.Name == "show";	// list[i].show(): shown apart
 			if (constant(next, out k) && (isElement(m, after)))
 				u.elements = Math.Max(u.elements, k + 1);				// list[3]
 			else if ((next.code == OpCodes.Ldlen || isCall(m, next, "get_Count")) && constant(ops[Math.Min(at + (after.code == OpCodes.Conv_I4 ? 3 : 2), ops.Count - 1)], out k))
@@ -355,24 +359,64 @@ namespace UnityEngine
 			}
 		}
 
-		// the first method called on the field loaded at ops[at] (one of its own type's, after its arguments)
-		static MethodBase calledOn(MethodInfo m, List<Op> ops, int at, FieldInfo f)
+		// a method of the part's own that only shows or hides it (UIInfoBubble.close: hide())
+		static bool showsOrHides(MethodBase method)
 		{
-			for (int i = at + 1; i < ops.Count && i <= at + 24; i++)
+			if (method == null || method.Name == "show" || method.Name == "hide" || method.DeclaringType.Assembly == typeof(MonoBehaviour).Assembly)
+				return false;
+			List<Op> ops = decode(method).Where(o => o.code != OpCodes.Nop).ToList();
+			return ops.Count == 3 && ops[0].code == OpCodes.Ldarg_0 && ops[2].code == OpCodes.Ret
+				&& (isNamedCall((MethodInfo)method, ops[1], "show") || isNamedCall((MethodInfo)method, ops[1], "hide"));
+		}
+
+		// the first method called on the field loaded at ops[at] (one of its own type's, after its arguments)
+		static MethodBase calledOn(MethodInfo m, List<Op> ops, int at, Type type)
+		{
+			int depth = 1;	// the field's value, then what the code pushes over it
+			for (int i = at + 1; i < ops.Count && i <= at + 24 && depth >= 1; i++)
 			{
-				if (ops[i].code != OpCodes.Callvirt && ops[i].code != OpCodes.Call)
+				OpCode code = ops[i].code;
+				if (code == OpCodes.Callvirt || code == OpCodes.Call || code == OpCodes.Newobj)
+				{
+					MethodBase target;
+					try
+					{
+						target = m.Module.ResolveMethod(ops[i].operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
+					}
+					catch (Exception)
+					{
+						return null;
+					}
+					int args = target.GetParameters().Length;
+					if (code != OpCodes.Newobj && !target.IsStatic && depth - args == 1)
+						return target.DeclaringType.IsAssignableFrom(type) ? target : null;
+					depth -= args + (code != OpCodes.Newobj && !target.IsStatic ? 1 : 0);
+					depth += code == OpCodes.Newobj || target is MethodInfo mi && mi.ReturnType != typeof(void) ? 1 : 0;
 					continue;
-				try
-				{
-					MethodBase target = m.Module.ResolveMethod(ops[i].operand, generics(m.DeclaringType), m.IsGenericMethod ? m.GetGenericArguments() : null);
-					if (!target.IsStatic && target.DeclaringType.IsAssignableFrom(f.FieldType))
-						return target;
 				}
-				catch (Exception)
-				{
-				}
+				if (code.FlowControl == FlowControl.Branch || code.FlowControl == FlowControl.Cond_Branch || code.FlowControl == FlowControl.Return)
+					return null;
+				depth += pushes(code.StackBehaviourPush) - pops(code.StackBehaviourPop);
 			}
 			return null;
+		}
+
+		static int pops(StackBehaviour b)
+		{
+			switch (b)
+			{
+				case StackBehaviour.Pop0: return 0;
+				case StackBehaviour.Pop1: case StackBehaviour.Popi: case StackBehaviour.Popref: return 1;
+				case StackBehaviour.Popi_popi_popi: case StackBehaviour.Popref_popi_popi: case StackBehaviour.Popref_popi_popi8:
+				case StackBehaviour.Popref_popi_popr4: case StackBehaviour.Popref_popi_popr8: case StackBehaviour.Popref_popi_popref:
+				case StackBehaviour.Popref_popi_pop1: return 3;
+				default: return 2;
+			}
+		}
+
+		static int pushes(StackBehaviour b)
+		{
+			return b == StackBehaviour.Push0 ? 0 : b == StackBehaviour.Push1_push1 ? 2 : 1;
 		}
 
 		static bool isNamedCall(MethodInfo m, Op op, string name)
