@@ -118,7 +118,7 @@ namespace Game.Tests
 				GameServer.Member m = villager(h);
 				closeDialogs(h);
 				StoreDialogs store = windows.storeDialogs;
-				mainMenu(h, "Shop");
+				h.tap(GameHarness.listed("menuNaviBar/dailiBonusBtn"));	// the top bar's shop (MenuNaviBar.openDailiBonusDialog)
 				Assert.True(h.runUntil(() => !store.storeDialog.isHiding(), 300), "no shop");
 				press(h, store.storeDialog.soulStoneBtn);
 				Assert.True(h.runUntil(() => !store.soulStoneExchangeDialog.isHiding(), 300), "no exchange");
@@ -142,12 +142,18 @@ namespace Game.Tests
 		{
 			using (GameHarness h = new GameHarness())
 			{
-				GameServer.Member m = villager(h, x => GameServer.State.addItem(x.tribe, 1004, 25));
+				GameServer.Member m = villager(h, x =>
+				{
+					GameServer.State.addItem(x.tribe, 1004, 25);
+					x.tribe["friendlyPoint"] = 100;
+				});
 				closeDialogs(h);
 				MenuDialogs menu = windows.menuDialogs;
 				mainMenu(h, "Market");
 				Assert.True(h.runUntil(() => dbm.marketGoods.Count == 6, 300), "no goods");
 				int good = dbm.marketGoods.FindIndex(g => g.resourceType == 1 || g.resourceType == 2);
+				if (good < 0)
+					good = dbm.marketGoods.FindIndex(g => g.resourceType == 4);	// an hour with none: one for friend points
 				MarketItemInfoObject item = dbm.marketGoods[good];
 				int gems = dbm.tribeInfo.soulGem, coin = dbm.tribeInfo.coin;
 				menu.marketDialog.marketPage.buy(good);
@@ -724,6 +730,12 @@ namespace Game.Tests
 			return readCutscene(h, () =>
 			{
 				Vector3? point = ScreenView.tapPoint(tappable.gameObject);
+				if (point == null && Camera.main != null)	// a part of the target in front of it at its depth takes the tap (the lot's house)
+				{
+					Vector3 centre = Camera.main.WorldToScreenPoint(tappable.position);
+					point = target.GetComponentsInChildren<Collider2D>().Select(c => ScreenView.tapPoint(c.gameObject))
+						.FirstOrDefault(p => p != null && Math.Abs(p.Value.x - centre.x) < 25f && Math.Abs(p.Value.y - centre.y) < 25f);
+				}
 				if (highlighted(tappable) && point != null && ++frame % 10 == 0)
 					h.tap(point.Value);
 				return until();

@@ -1,7 +1,8 @@
 // Stand-in only: the renderer's stand-in for the start and the tests, what the screen would show. Each active object
 // within the main camera's view that shows a text (a TextMesh whose renderer is on) or takes taps (an enabled
 // BoxCollider2D), by its hierarchy path, with the text and the screen pixel to tap (the box's centre, or the nearest
-// point of the box where no box in front of it takes the tap); what a hidden UI element holds is not shown, nor what
+// point of the box where no box in front of it takes the tap; of two at one depth, the one that Physics2D meets first
+// is in front); what a hidden UI element holds is not shown, nor what
 // stands behind the picture of a part that holds it (as a list pushes back the entries it doesn't use). Then the
 // buttons that OnGUI drew.
 using System;
@@ -53,8 +54,9 @@ namespace UnityEngine
 						c = new Vector3((float)Math.Round((own.xMin + own.xMax) / 2f), (float)Math.Round((own.yMin + own.yMax) / 2f), c.z);
 					}
 					float z = box.transform.position.z;
-					List<Rect> front = boxes.Where(b => b.z < z && b.c.gameObject != g && b.r.xMin < own.xMax && b.r.xMax > own.xMin
-						&& b.r.yMin < own.yMax && b.r.yMax > own.yMin).Select(b => b.r).ToList();
+					int order = EngineLoop.colliders.IndexOf(box);	// of two at one depth, the one that Physics2D meets first
+					List<Rect> front = boxes.Where(b => (b.z < z || b.z == z && EngineLoop.colliders.IndexOf(b.c) < order) && b.c.gameObject != g
+						&& b.r.xMin < own.xMax && b.r.xMax > own.xMin && b.r.yMin < own.yMax && b.r.yMax > own.yMin).Select(b => b.r).ToList();
 					// the nearest free pixel is the centre, or on its row or column, or just beside the edges of the boxes in front
 					List<float> xs = new List<float> { c.x }, ys = new List<float> { c.y };
 					foreach (Rect r in front)
