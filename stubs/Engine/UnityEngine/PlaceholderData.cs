@@ -359,14 +359,22 @@ namespace UnityEngine
 			}
 		}
 
-		// a method of the part's own that only shows or hides it (UIInfoBubble.close: hide())
+		// a method of the part's own that only shows or hides it (UIInfoBubble.close: hide()); each method read once (scan
+		// meets the same methods on many fields)
+		static readonly Dictionary<MethodBase, bool> wrappers = new Dictionary<MethodBase, bool>();
+
 		static bool showsOrHides(MethodBase method)
 		{
 			if (method == null || method.Name == "show" || method.Name == "hide" || method.DeclaringType.Assembly == typeof(MonoBehaviour).Assembly)
 				return false;
-			List<Op> ops = decode(method).Where(o => o.code != OpCodes.Nop).ToList();
-			return ops.Count == 3 && ops[0].code == OpCodes.Ldarg_0 && ops[2].code == OpCodes.Ret
-				&& (isNamedCall((MethodInfo)method, ops[1], "show") || isNamedCall((MethodInfo)method, ops[1], "hide"));
+			bool wraps;
+			if (!wrappers.TryGetValue(method, out wraps))
+			{
+				List<Op> ops = decode(method).Where(o => o.code != OpCodes.Nop).ToList();
+				wrappers[method] = wraps = ops.Count == 3 && ops[0].code == OpCodes.Ldarg_0 && ops[2].code == OpCodes.Ret
+					&& (isNamedCall((MethodInfo)method, ops[1], "show") || isNamedCall((MethodInfo)method, ops[1], "hide"));
+			}
+			return wraps;
 		}
 
 		// the first method called on the field loaded at ops[at] (one of its own type's, after its arguments)
