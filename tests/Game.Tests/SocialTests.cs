@@ -5,6 +5,7 @@
 // scroll fields have no size, so a real tap on a list item is cut off.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -304,6 +305,9 @@ namespace Game.Tests
 				h.tap(GameHarness.listed("RewardPage/CountryTabBtn"));
 				RankingRewardDisplay top = shown<RankingRewardDisplay>(ranking + "/RewardPage", d => d.transform.Find("Standings").GetComponent<UILabel>().text == "3");
 				Assert.Equal("2000", top.transform.Find("RankPoint").GetComponent<UILabel>().text);
+				// the first place's gifts beside its blessing (countryRankReward.dat: 50 soul gems, 10000 coins)
+				Assert.Subset(ScreenView.lines().Where(l => l.Contains("rankRewardDisplayPrefab(Clone)/itemDisplays/AmountBG/Amount  "))
+					.Select(l => l.Split('"')[1]).ToHashSet(), new HashSet<string> { "50", "10000" });
 			}
 		}
 

@@ -4,13 +4,13 @@
 // would run as a phantom); every other field is taken to come from the data. A missing array or list holds as many
 // blank elements as the game's code reads by a constant (index, loop bound, count compared), at least one, and one that
 // shows a list element by element (gifts[i] with list[i]) as many as one method of the game adds to lists of that kind
-// at most (the gifts that PVPGameManager gives a result), one read with names that the class holds (btns[i] with
-// btnNames[i]) one for each name; a list that
-// the code adds to is the game's own, left as it is, but for a list of the script's own kind (a composite's parts, as
-// UIComponent.children): the prefab lists its parts there, so a part added under it is linked in (not one that the
-// whole's code shows and hides itself, as DinoSelectDialog its feed panel, or hides through a method of the part's own, as
-// TowerEditDialog its info bubble, nor an element of a list that the code shows one by one). Blank children are
-// laid out side by side, a little in front of their parent, so that each can be told apart and tapped.
+// at most (the gifts that PVPGameManager gives a result; after the slots that it skips, list[i - start]), one read with
+// names that the class holds (btns[i] with btnNames[i]) one for each name; a list that the code adds to is the game's
+// own, left as it is, but for a list of the script's own kind (a composite's parts, as UIComponent.children): the
+// prefab lists its parts there, so a part added under it is linked in (not one that the whole's code shows and hides
+// itself, as DinoSelectDialog its feed panel, or hides through a method of the part's own, as TowerEditDialog its info
+// bubble, nor an element of a list that the code shows one by one). Blank children are laid out side by side, a little
+// in front of their parent, so that each can be told apart and tapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ namespace UnityEngine
 		class Usage
 		{
 			public bool assigned, added, own, toggled, defaulted, toggles, shown, tapped;
-			public int elements = 1;
+			public int elements = 1, skipped;	// skipped: the slots before the list's first (gifts[i] with list[i - start])
 			public Type shows;	// the element type of a list whose elements it shows, one by one (gifts[i] with list[i])
 			public List<string> found = new List<string>();	// the paths it is set from (f = transform.Find(path).GetComponent<T>())
 		}
@@ -90,7 +90,7 @@ namespace UnityEngine
 		{
 			Usage u = usage(field);
 			int n;
-			return u.shows != null && adds.TryGetValue(u.shows, out n) ? Math.Max(u.elements, n) : u.elements;
+			return u.shows != null && adds.TryGetValue(u.shows, out n) ? Math.Max(u.elements, n + u.skipped) : u.elements;
 		}
 
 		// where the k-th blank child of a placeholder stands: rows of eight, half a unit apart, in front of the parent;
@@ -312,6 +312,15 @@ namespace UnityEngine
 						u.elements = Math.Max(u.elements, bound);
 					if (local(ops[j], out l) && l == k && isCall(m, ops[j + 1], "get_Item"))
 						u.shows = listElement(m, ops[j + 1]);		// list[i]: it shows that list, as many as the code adds to one
+					int start;
+					if (local(ops[j], out l) && l == k && j + 3 < ops.Count && local(ops[j + 1], out start) && ops[j + 2].code == OpCodes.Sub
+						&& isCall(m, ops[j + 3], "get_Item"))
+					{
+						u.shows = listElement(m, ops[j + 3]);		// list[i - start]: after the slots that the largest start skips
+						for (int t = 0; t + 1 < ops.Count; t++)
+							if (constant(ops[t], out bound) && stored(ops[t + 1]) == start)
+								u.skipped = Math.Max(u.skipped, bound);
+					}
 					FieldInfo names = j > 0 && ops[j - 1].code == OpCodes.Ldfld ? resolveField(m, ops[j - 1].operand) : null;
 					if (local(ops[j], out l) && l == k && isElement(m, ops[j + 1]) && names != null && made.TryGetValue(names, out bound))
 						u.elements = Math.Max(u.elements, bound);		// btns[i] with btnNames[i]: one for each name
@@ -474,6 +483,14 @@ namespace UnityEngine
 			else if (op.code == OpCodes.Ldloc_S || op.code == OpCodes.Ldloc)
 				index = op.operand;
 			return index >= 0;
+		}
+
+		static int stored(Op op)
+		{
+			short v = op.code.Value;
+			if (v >= OpCodes.Stloc_0.Value && v <= OpCodes.Stloc_3.Value)
+				return v - OpCodes.Stloc_0.Value;
+			return op.code == OpCodes.Stloc_S || op.code == OpCodes.Stloc ? op.operand : -1;
 		}
 
 		static Type[] generics(Type t)
