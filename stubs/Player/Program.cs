@@ -66,7 +66,8 @@ namespace Player
 				string command;
 				if (looking)
 					clock.Stop();
-				if (frames >= waitUntil && commands.TryTake(out command, looking ? Timeout.Infinite : 0))
+				bool ready = frames >= waitUntil && (paused || !Input.feeding);	// a command's finger steps play out first
+				if (ready && commands.TryTake(out command, looking ? Timeout.Infinite : 0))
 				{
 					clock.Start();
 					looking = false;
@@ -74,7 +75,7 @@ namespace Player
 						break;
 					continue;
 				}
-				if (frames >= waitUntil && commands.IsCompleted)
+				if (ready && commands.IsCompleted)
 					break;
 				if (!paused)
 					EngineLoop.Frame();

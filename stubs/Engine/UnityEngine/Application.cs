@@ -105,6 +105,12 @@ namespace UnityEngine
 			mouseFeed.Enqueue(new KeyValuePair<Vector3, bool>(screenPosition, pressed));
 		}
 
+		// what is fed and not yet taken
+		public static bool feeding
+		{
+			get { return mouseFeed.Count > 0 || keyFeed.Count > 0; }
+		}
+
 		public static void feedKey(KeyCode key, bool pressed)
 		{
 			keyFeed.Enqueue(new KeyValuePair<KeyCode, bool>(key, pressed));
