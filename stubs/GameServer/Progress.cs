@@ -66,7 +66,7 @@ namespace GameServer
 			int step;
 			if (tutorialSteps.TryGetValue(name, out step)) advanceTutorial(m, c.tables, step);
 			long spent = soulGem - Call.toLong(m.tribe["soulGem"], 0);
-			if (spent > 0) spend(c, m, (int)spent);
+			if (spent > 0) spend(m, c.tables, (int)spent, c.now);
 			return reply;
 		}
 
@@ -156,11 +156,12 @@ namespace GameServer
 			return (int)Math.Ceiling((index + 1) / 5.0);
 		}
 
-		/// <summary> Soul gems spent: the store events of type 4 running now count them and mail the gifts of each goal reached
-		/// (Shop.checkCoudictions: a repeating event starts again after its last goal; "Your reward is in the mailbox!"). </summary>
-		public static void spend(Call c, Member m, int consumed)
+		/// <summary> Soul gems spent: the store events of type 4 running now count them and give the gifts of each goal reached
+		/// (Shop.checkCoudictions: a repeating event starts again after its last goal; Shop.updateStoreEventWithUI adds them to
+		/// the tribe too, whatever its message says of the mailbox). </summary>
+		public static void spend(Member m, StaticTables tables, int consumed, long now)
 		{
-			foreach (JsonObject e in runningEvents(c.tables, c.now).Where(x => Call.toLong(x["type"]) == 4))
+			foreach (JsonObject e in runningEvents(tables, now).Where(x => Call.toLong(x["type"]) == 4))
 			{
 				int id = (int)Call.toLong(e["id"]), amount, idx = 0, left = consumed;
 				long[] goals = ((JsonArray)e["condictions"]).Select(x => Call.toLong(x)).ToArray();
@@ -168,8 +169,7 @@ namespace GameServer
 				m.deposits.TryGetValue(id, out amount);
 				while (idx < goals.Length && amount + left >= goals[idx])
 				{
-					if (amount < goals[idx])
-						c.state.sendMail(m, 1, null, e["title"].ToString(), e["desc"].ToString(), (JsonArray)((JsonArray)e["giftsList"])[idx], c.now);
+					if (amount < goals[idx]) State.addItems(m.tribe, (JsonArray)((JsonArray)e["giftsList"])[idx]);
 					idx++;
 					if (repeat && idx == goals.Length)
 					{

@@ -131,9 +131,8 @@ namespace Game.Tests
 				Assert.Equal(50, dbm.tribeInfo.soulGem);
 				Assert.Equal(3000 + 5500, dbm.tribeInfo.coin);
 				Assert.Equal(50, serverValue(h, m, "soulGem"));
-				// the 50 soul gems spent reach the spending event's first goal: its 1000 coins are mailed ("in the mailbox!")
-				Assert.Equal(3000 + 5500, serverValue(h, m, "coin"));
-				lock (h.server.state) Assert.Equal(1000, num(m.gifts.Last()["gifts"][0]["amount"]));
+				// the 50 soul gems spent reach the spending event's first goal: 1000 coins more on the server
+				Assert.Equal(3000 + 5500 + 1000, serverValue(h, m, "coin"));
 			}
 		}
 
