@@ -25,7 +25,8 @@ namespace UnityEngine
 	{
 		class Usage
 		{
-			public bool assigned, added, own, toggled, defaulted, toggles, shown, tapped;
+			public bool assigned, added, own, defaulted, toggles, shown, tapped;
+			public bool toggled { get { return toggles && (shown || !tapped); } }	// field.show(): shown apart from its whole
 			public int elements = 1, skipped;	// skipped: the slots before the list's first (gifts[i] with list[i - start])
 			public Type shows;	// the element type of a list whose elements it shows, one by one (gifts[i] with list[i])
 			public List<string> found = new List<string>();	// the paths it is set from (f = transform.Find(path).GetComponent<T>())
@@ -248,7 +249,6 @@ namespace UnityEngine
 							u.shown |= called != null && called.Name == "show";
 							u.tapped |= called != null && called.Name == "GetComponent" && called.IsGenericMethod
 								&& called.GetGenericArguments()[0].Name == "UIEventListener";
-							u.toggled = u.toggles && (u.shown || !u.tapped);
 						}
 					}
 				}

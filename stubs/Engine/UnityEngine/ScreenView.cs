@@ -18,7 +18,7 @@ namespace UnityEngine
 		{
 			List<string> list = new List<string>();
 			GameObject.fitOnScreen();
-			List<(Collider2D c, Rect r, float z)> boxes = tapBoxes(Camera.main);
+			List<(Collider2D c, Rect r, float z, int order)> boxes = tapBoxes(Camera.main);
 			foreach (GameObject root in EngineLoop.roots.ToArray())
 				if (root.activeInHierarchy)
 					walk(root, root.name, Camera.main, list, new List<SpriteRenderer>(), boxes);
@@ -37,7 +37,7 @@ namespace UnityEngine
 		// their parts stand: a row's info buttons stand over the entries of the next row), the nearest whole pixel of the box
 		// that none covers, where a tap reaches it (Physics2D: nearest first); none when they cover it all (a guide's box over
 		// the dialog that opened it takes every tap there)
-		static Vector3? boxPoint(GameObject g, List<(Collider2D c, Rect r, float z)> boxes)
+		static Vector3? boxPoint(GameObject g, List<(Collider2D c, Rect r, float z, int order)> boxes)
 		{
 			Camera camera = Camera.main;
 			foreach (BoxCollider2D box in g.GetComponents<BoxCollider2D>())
@@ -55,7 +55,7 @@ namespace UnityEngine
 					}
 					float z = box.transform.position.z;
 					int order = EngineLoop.colliders.IndexOf(box);	// of two at one depth, the one that Physics2D meets first
-					List<Rect> front = boxes.Where(b => (b.z < z || b.z == z && EngineLoop.colliders.IndexOf(b.c) < order) && b.c.gameObject != g
+					List<Rect> front = boxes.Where(b => (b.z < z || b.z == z && b.order < order) && b.c.gameObject != g
 						&& b.r.xMin < own.xMax && b.r.xMax > own.xMin && b.r.yMin < own.yMax && b.r.yMax > own.yMin).Select(b => b.r).ToList();
 					// the nearest free pixel is the centre, or on its row or column, or just beside the edges of the boxes in front
 					List<float> xs = new List<float> { c.x }, ys = new List<float> { c.y };
@@ -85,20 +85,22 @@ namespace UnityEngine
 		// the boxes on the screen that take taps (EngineLoop.takesTaps), but those inside a hidden UI element and those behind
 		// the camera, which no ray meets (Physics2D); a panel's box that spans its parts (EngineLoop.spansParts) takes the
 		// taps on their boxes too, at its own depth
-		static List<(Collider2D c, Rect r, float z)> tapBoxes(Camera camera)
+		static List<(Collider2D c, Rect r, float z, int order)> tapBoxes(Camera camera)
 		{
-			List<(Collider2D c, Rect r, float z)> list = new List<(Collider2D c, Rect r, float z)>();
-			if (camera != null)
-				foreach (Collider2D c in EngineLoop.colliders)
-					if (c is BoxCollider2D && c.enabledState && !c.destroyed && (EngineLoop.takesTaps == null || EngineLoop.takesTaps(c))
-						&& !Physics2D.hidden(c.transform.m_parent) && c.transform.position.z >= camera.transform.position.z)
-					{
-						float z = c.transform.position.z;
-						list.Add((c, screenRect(c, camera), z));
-						if (EngineLoop.spansParts != null && EngineLoop.spansParts(c))
-							foreach (Collider2D part in Physics2D.parts(c.transform, z))
-								list.Add((c, screenRect(part, camera), z));
-					}
+			List<(Collider2D c, Rect r, float z, int order)> list = new List<(Collider2D c, Rect r, float z, int order)>();
+			for (int order = 0; camera != null && order < EngineLoop.colliders.Count; order++)
+			{
+				Collider2D c = EngineLoop.colliders[order];
+				if (c is BoxCollider2D && c.enabledState && !c.destroyed && (EngineLoop.takesTaps == null || EngineLoop.takesTaps(c))
+					&& !Physics2D.hidden(c.transform.m_parent) && c.transform.position.z >= camera.transform.position.z)
+				{
+					float z = c.transform.position.z;
+					list.Add((c, screenRect(c, camera), z, order));
+					if (EngineLoop.spansParts != null && EngineLoop.spansParts(c))
+						foreach (Collider2D part in Physics2D.parts(c.transform, z))
+							list.Add((c, screenRect(part, camera), z, order));
+				}
+			}
 			return list;
 		}
 
@@ -109,7 +111,7 @@ namespace UnityEngine
 			return Rect.MinMaxRect(Math.Min(min.x, max.x), Math.Min(min.y, max.y), Math.Max(min.x, max.x), Math.Max(min.y, max.y));
 		}
 
-		static void walk(GameObject g, string path, Camera camera, List<string> list, List<SpriteRenderer> pictures, List<(Collider2D c, Rect r, float z)> boxes)
+		static void walk(GameObject g, string path, Camera camera, List<string> list, List<SpriteRenderer> pictures, List<(Collider2D c, Rect r, float z, int order)> boxes)
 		{
 			// a hidden UI element (its picture and its box both off) hides what it holds, as the scene's data wires it
 			Renderer own = (Renderer)g.find(typeof(Renderer));
