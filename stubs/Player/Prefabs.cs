@@ -126,6 +126,13 @@ namespace Player
 
 			EngineLoop.placeholderSlot = (parent, k) => inList(parent) ? listSlot(parent, k) : (Vector3?)null;
 			EngineLoop.spansParts = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Exists(blocks) || l.OnTouchStartDelegateList.Exists(blocks));
+			EngineLoop.listOfFirstEntry = part =>
+			{
+				for (Transform t = part; t.parent != null; t = t.parent)
+					if (isContent(t.parent))
+						return entries.Contains(t.name) && t == firstEntry(t.parent) ? t.parent.parent : null;
+				return null;
+			};
 			EngineLoop.takesTaps = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Count > 0);	// Raycaster.sendTap
 
 			// the workshop's relics stand in the page's scroll list (EvoItemDisplay: the page three up, its parts cut off)
@@ -202,6 +209,14 @@ namespace Player
 					list.Add(at + part.localPosition);
 					points(part, at + part.localPosition, except, list);
 				}
+		}
+
+		static Transform firstEntry(Transform content)
+		{
+			foreach (Transform t in content)
+				if (entries.Contains(t.name))
+					return t;
+			return null;
 		}
 
 		static bool inList(Transform t)

@@ -136,7 +136,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J22: a good bought, the goods drawn again for a soul gem, 20 dino pieces made a dino
+		// J22: a good bought, the goods drawn again for a soul gem, 20 dino pieces made a dino by a tap on Exchange
 		[Fact]
 		public void blackMarketSellsRefreshesAndExchangesPieces()
 		{
@@ -175,7 +175,8 @@ namespace Game.Tests
 
 				press(h, menus + "marketDialog/DinoExchangePageBtn");
 				ItemInfoObject pieces = dbm.tribeInfo.backpack.First(i => i.type == 1004);
-				menu.marketDialog.dinoExchangePage.exchangeDino(pieces);
+				h.run(10);
+				h.tap(GameHarness.listed("dinoExchangeDisplayPrefab(Clone)/ExchangeBtn"));
 				Assert.True(h.runUntil(() => dbm.tribeInfo.dinos.Count == 4, 600), "no new dino");
 				Assert.Equal(4, dbm.tribeInfo.dinos[3].staticDataID);
 				Assert.Equal(5, pieces.amount);

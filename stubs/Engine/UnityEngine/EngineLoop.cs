@@ -202,6 +202,8 @@ namespace UnityEngine
 		public static Func<Transform, int, Vector3?> placeholderSlot;
 		public static Func<Collider2D, bool> spansParts;
 		public static Func<Collider2D, bool> takesTaps;
+		// the list whose first entry holds a part (GameObject.fitOnScreen lifts the list to show it), or null
+		public static Func<Transform, Transform> listOfFirstEntry;
 
 		public static GameObject CreatePlaceholder(string name)
 		{

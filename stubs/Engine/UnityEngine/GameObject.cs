@@ -371,7 +371,7 @@ namespace UnityEngine
 				if (!t.gameObject.m_active || t.destroyed)
 					continue;
 				Vector3 s = camera.WorldToScreenPoint(t.position);
-				if (t.slotted && inside(camera.WorldToScreenPoint(parent.position), -0.5f) && !inside(s, edge))
+				if (t.slotted && inside(camera.WorldToScreenPoint(parent.position), -0.5f) && !inside(s, edge) && !liftList(t, s, edge, camera))
 				{
 					// the whole: the composite above a blank parent, or the parent that the code placed (a list's entry)
 					Transform among = parent.slotted && parent.m_parent != null ? wholeOf(parent.m_parent) ?? parent : parent;
@@ -380,6 +380,22 @@ namespace UnityEngine
 				}
 				fitOnScreen(t, camera);
 			}
+		}
+
+		// a list shows its entries below its top left, cut off at its edges: a blank list whose first entry's part stands
+		// below the screen is lifted (its top left kept on the screen) rather than the part pushed in, above the list
+		static bool liftList(Transform t, Vector3 s, float edge, Camera camera)
+		{
+			Transform list = EngineLoop.listOfFirstEntry?.Invoke(t);
+			if (list == null || !list.slotted || s.y >= edge)
+				return false;
+			Vector3 top = camera.WorldToScreenPoint(list.position);
+			float lift = Math.Min(edge - s.y, Screen.height - edge - top.y);
+			if (lift <= 0f)
+				return false;
+			Vector3 local = list.m_parent.localPoint(camera.ScreenToWorldPoint(new Vector3(top.x, top.y + lift, top.z)));
+			list.m_localPosition = new Vector3(local.x, local.y, list.m_localPosition.z);
+			return inside(camera.WorldToScreenPoint(t.position), edge);
 		}
 
 		static void moveIn(Transform t, Transform among, Vector3 s, float step, float edge, Camera camera)
