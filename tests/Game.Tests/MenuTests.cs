@@ -790,6 +790,29 @@ namespace Game.Tests
 			}
 		}
 
+		// J30, away longer than the game waits (150 s since the last transmit): back in, it signs in again through the Login
+		// scene and builds the village afresh, whose menu takes taps at the points the screen lists
+		[Fact]
+		public void returnAfterTimeoutSignsInAgain()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				villager(h);
+				closeDialogs(h);
+				EngineLoop.SendApplicationFocus(false);
+				DBCommandBase.lastTransmitTime -= 160000;
+				EngineLoop.SendApplicationFocus(true);
+				Assert.True(h.runUntil(() => GameHarness.scene == "Login", 10), "no new sign-in");
+				h.waitForVillage();
+				h.run(60);
+				closeDialogs(h);
+				h.tap(GameHarness.listed("menuBtn"));
+				h.run(30);
+				h.tap(GameHarness.listed("mainMenuDialog/Options"));
+				Assert.True(h.runUntil(() => !windows.menuDialogs.optionDialog.isHiding(), 60), "no settings");
+			}
+		}
+
 		// the rule: a name or chat line with a censored word, in any case, anywhere, is refused; chat shows it masked
 		[Fact]
 		public void censoredWordsAreRefusedAndMasked()
