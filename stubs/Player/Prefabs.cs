@@ -130,7 +130,7 @@ namespace Player
 			{
 				for (Transform t = part; t.parent != null; t = t.parent)
 					if (isContent(t.parent))
-						return entries.Contains(t.name) && t == firstEntry(t.parent) ? t.parent.parent : null;
+						return t == firstEntry(t.parent) ? t.parent.parent : null;
 				return null;
 			};
 			EngineLoop.takesTaps = box => Array.Exists(box.GetComponents<UIEventListener>(), l => l.OnTapDelegateList.Count > 0);	// Raycaster.sendTap
