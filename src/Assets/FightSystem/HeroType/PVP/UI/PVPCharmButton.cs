@@ -35,21 +35,19 @@ public class PVPCharmButton : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(touchPointer.getIsTouching() == false)
-		{
-			return;
-		}
-	
-		Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-		//手動點擊
 		if(inUse)
 			return;
-			
-		Bounds bounds = GetComponent<Collider2D>().bounds;
-			
-		if(bounds.Contains(new Vector3(mouseWorldPoint.x,mouseWorldPoint.y,transform.position.z)))
+		
+		if(touchPointer.getIsTouching())
 		{
-			useCharm ();
+			Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+			//手動點擊
+			Bounds bounds = GetComponent<Collider2D>().bounds;
+			
+			if(bounds.Contains(new Vector3(mouseWorldPoint.x,mouseWorldPoint.y,transform.position.z)))
+			{
+				useCharm ();
+			}
 		}
 		
 		//判斷生命週期
