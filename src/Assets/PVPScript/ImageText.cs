@@ -48,6 +48,7 @@ public class ImageText : MonoBehaviour
 	
 	public void setImageText(int id)
 	{
+		removeAllText();
 		createText(id);
 		rearrangement();
 	}
