@@ -38,7 +38,7 @@ public class NumberAddAnimation : MonoBehaviour
 		if (couuntNumber == targetNumber || setTarget)
 			return;
 		
-		if (System.Math.Abs (targetNumber - couuntNumber) < System.Math.Abs (intervalAddNumber)) {
+		if (System.Math.Abs (targetNumber - couuntNumber) <= System.Math.Abs (intervalAddNumber)) {
 			couuntNumber = targetNumber;
 			if (numberAddAnimationOver.Count != 0) {
 				foreach (VoidDelegate voidDel in numberAddAnimationOver)
