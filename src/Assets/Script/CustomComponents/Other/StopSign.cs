@@ -23,7 +23,7 @@ public class StopSign : MonoBehaviour
 
 	public void startPopup ()
 	{
-		if (stopSign.transform.position.y != down)
+		if (stopSign.localPosition.y != down)
 		{
 			return;
 		}
@@ -59,7 +59,7 @@ public class StopSign : MonoBehaviour
 
 	public void startDropdown ()
 	{
-		if (stopSign.transform.position.y != top)
+		if (stopSign.localPosition.y != top)
 		{
 			return;
 		}
