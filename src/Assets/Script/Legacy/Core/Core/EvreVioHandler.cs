@@ -130,7 +130,7 @@ public class EvreVioHandler {
 
 	public void resetSessionTime()
 	{
-		loginDateTime = loginDateTime.AddDays(-1);
+		loginDateTime = loginDateTime.Date > DateTime.MinValue.Date ? loginDateTime.AddDays(-1) : loginDateTime;
 	}
 
 	public void charge(string purchaseId, long userId)
