@@ -134,6 +134,7 @@ public class StoreEventStaticInfoObject
 			sprite?.Invoke(bannerShowOut);
 			yield break;
 		}
+		getBannerOver = false;
 		WWW www = new WWW(imgURL);
 		while(!www.isDone)
 		{
@@ -155,6 +156,11 @@ public class StoreEventStaticInfoObject
 			getBannerOver = true;
 			texture = null;
 			Resources.UnloadUnusedAssets();
+		}
+		else
+		{
+			getBannering = false;
+			getBannerOver = true;
 		}
 	}
 
