@@ -126,7 +126,7 @@ public class SLGgameManager : MonoBehaviour
 				}
 			}
 			
-			if (!isLeveling && cameraCtrl.idleTimer > idle) StartCoroutine(restart());
+			if (!isLeaving && !isLeveling && cameraCtrl.idleTimer > idle) StartCoroutine(restart());
 			
 			yield return null;
 		}
