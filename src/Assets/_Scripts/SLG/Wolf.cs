@@ -88,7 +88,7 @@ public class Wolf : MonoBehaviour
 			SLGpeople p = people.slgPeople;
 			
 			string aiName = p.aiCtrl.getCurrentAIname();
-			if (p.people != eventIssuer && aiName != "AIfadein" && aiName != "AIfadeout") victims.Add(p);
+			if (p != eventIssuer && aiName != "AIfadein" && aiName != "AIfadeout") victims.Add(p);
 		}
 		
 		// Apply AI for selected people
