@@ -836,7 +836,7 @@ public class PVPHouseCreateManger : MonoBehaviour
 		PVPHouse house = go.GetComponent<PVPHouse>();
 		HPController hPController = go.GetComponent<HPController>();
 		House h = go.GetComponent<House>();
-		if(h.type >= 6)
+		if(h.type >= 6 || h.type > CPCreatPointList.Count)
 		{
 			return;
 		}
