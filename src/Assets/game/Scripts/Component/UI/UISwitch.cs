@@ -29,7 +29,7 @@ public class UISwitch : UIComponent {
 
 	void Update()
 	{
-		if(timer > 0 && timer <1)
+		if(timer > 0 && timer < maxTimer)
 		{
 			moveButton();
 		}
