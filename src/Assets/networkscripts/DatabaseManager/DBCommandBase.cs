@@ -120,13 +120,13 @@ public class DBCommandBase
 			float timer = 0.0f;
 			isTimeOut  = false;
 			www = new WWW(serverURL + this.targetAPI, wwwForm);  
-			while(!www.isDone)
+			while(!www.isDone && timer <= timeOut)
 			{
 				timer += Time.deltaTime;
 				yield return null;
 			}
 			
-			if(timer>timeOut)
+			if(!www.isDone)
 				{
 					
 				isTimeOut = true;
