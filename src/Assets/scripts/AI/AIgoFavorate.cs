@@ -98,6 +98,11 @@ public class AIgoFavorate : AIbase
 		{
 			case 0:
 				House house = houseManager.getHouseByPeople(slgPeople.people.data.id);
+				if(house == null)
+				{
+					targetType = 2;
+					goto default;
+				}
 				anchor = house.transform.Find("Door").position.x;
 				offsetRange = 1.4f;
 				param[1] = house;
