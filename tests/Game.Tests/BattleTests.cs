@@ -100,7 +100,7 @@ namespace Game.Tests
 		}
 
 		// the exceptions that the game's scripts threw meanwhile (the engine logs them)
-		static string exceptions(Action run)
+		internal static string exceptions(Action run)
 		{
 			TextWriter console = Console.Out;
 			StringWriter log = new StringWriter();

@@ -23,6 +23,11 @@ namespace Game.Tests
 		// a member past the tutorial whose dinos (the first in zoo 1) and backpack the test gives, from the title to the village
 		static GameServer.Member villager(GameHarness h, JsonObject[] dinos, params (int item, int amount)[] items)
 		{
+			return villager(h, dinos, null, items);
+		}
+
+		static GameServer.Member villager(GameHarness h, JsonObject[] dinos, Action<GameServer.Member> prepare, params (int item, int amount)[] items)
+		{
 			GameServer.Member m;
 			lock (h.server.state)
 			{
@@ -32,6 +37,8 @@ namespace Game.Tests
 				foreach (JsonObject d in dinos) m.dinos.Add(d);
 				m.dinoZoos[0]["dinoInZoo"] = dinos.Where(d => (int)d["dinoZooID"] == 1).Select(d => (int)d["id"]).DefaultIfEmpty(-1).First();
 				foreach (var i in items) GameServer.State.addItem(m.tribe, i.item, i.amount);
+				if (prepare != null)
+					prepare(m);
 			}
 			h.startTitle();
 			h.tap("TitlePage/startClick");
@@ -120,6 +127,42 @@ namespace Game.Tests
 				Assert.Equal(new long[] { 3, 50, 1, coin - 400 }, new long[] { dino(1).level, dino(1).exp, dino(1).soulLevel, dbm.tribeInfo.coin });
 				Assert.Equal(new long[] { 3, 50, 1, coin - 400, 1 }, new long[] { serverDino(m, 1, "level"), serverDino(m, 1, "exp"),
 					serverDino(m, 1, "soulLevel"), m.get("coin"), m.dinos.Count });
+			}
+		}
+
+		// the dino in a second zoo, the first one empty: the leveling's animation finds it past the empty zoo (the engine's
+		// stand-in goes on past a coroutine that throws, printing the exception, where Unity would stop the flow there)
+		[Fact]
+		public void DinoLevelingInTheSecondZoo()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				GameServer.Member m = villager(h, new[] { dinoJson(1, 1, 2), dinoJson(2, 7) }, x =>
+				{
+					JsonObject zoo = (JsonObject)x.dinoZoos[0].DeepClone();
+					zoo["id"] = 2;
+					zoo["positionID"] = 2;
+					zoo["dinoInZoo"] = 1;
+					x.dinoZoos.Add(zoo);
+				});
+				DinoDialogs dialogs = windows.dinoDialogs;
+				Zoo zoo2 = GameObject.Find("Managers").GetComponent<ZooManager>().zoos.Find(z => z.dino != null);
+				zoo2.openZooDlg(zoo2.gameObject);
+				waitShown(h, windows.houseDialogs.zooEditDlg);
+				windows.houseDialogs.leveling.turnOn();
+				waitShown(h, dialogs.dinoLevelingDialog);
+				dialogs.selectTributeDino.turnOn();
+				waitShown(h, dialogs.dinoListDialog);
+				dialogs.dinoListDialog.selectDino(dino(2));
+				dialogs.dinoListDialog.ok(null);
+				Assert.True(h.runUntil(() => !dialogs.dinoLevelingDialog.isHiding() && dialogs.dinoLevelingDialog.tributeDinoIDs.Count == 1, 300));
+				string errors = BattleTests.exceptions(() =>
+				{
+					dialogs.confirmLeveling.turnOn();
+					Assert.True(h.runUntil(() => { tapAway(h); return dbm.tribeInfo.dinos.Count == 1; }, 3000), "not leveled");
+				});
+				Assert.True(errors == "", errors);
+				Assert.Equal(new long[] { 2, 2 }, new long[] { dino(1).level, serverDino(m, 1, "level") });
 			}
 		}
 

@@ -46,7 +46,7 @@ public class DinoLevelingAnimation : MonoBehaviour
 			tributes[i].initialize();
 		}
 		SystemDialog.hideConnectingSplash();
-		targetDino = zooManager.zoos.Find(x=>(x.dino.id == targetDinoID)).dino;
+		targetDino = zooManager.zoos.Find(x=>(x.dino != null && x.dino.id == targetDinoID)).dino;
 
 		// Set initial position & Hide HPbar
 		Vector3 targetDinoOriginPos = targetDino.transform.position;
