@@ -685,7 +685,7 @@ namespace Game.Tests
 
 				open(h, slg(firstOfType(6)));	// a house: 300 coins or 3 soul gems
 				press(h, dialogs + "ChooseBuildingDialog(Clone)/ChooseHouse/Button");
-				Assert.StartsWith(notEnough, waitFor(h, "YesNoDialog"));
+				Assert.Equal(notEnough + "3 Soul Gems, but you only have 0. Visit the shop?", waitFor(h, "YesNoDialog"));
 				answer(h, "YesNoDialog", false);
 				leave(h);
 

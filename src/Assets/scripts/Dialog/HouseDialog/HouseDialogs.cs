@@ -1027,7 +1027,7 @@ public class HouseDialogs : MonoBehaviour, IDialogEntries
         {
             if (buy.isOn())
             {
-                int cost = dbManager.getSoulgemCost(dbManager.houseRequirement[(int)chooseBuildingDlg.result].resource);
+                int cost = dbManager.houseRequirement[(int)chooseBuildingDlg.result].resource;
                 int soulgemCost = dbManager.getSoulgemCost(cost);
 
                 if (chooseBuildingDlg.availableType == 0)
@@ -1040,7 +1040,7 @@ public class HouseDialogs : MonoBehaviour, IDialogEntries
                 {
                     int ok = - 1;
 
-                    yield return StartCoroutine(SystemDialog.confirmSpendSoulgemDialog(dbManager.localeString("dialogs", "confirmStartBuildingWithSoulgem"), cost, r => ok = r));
+                    yield return StartCoroutine(SystemDialog.confirmSpendSoulgemDialog(dbManager.localeString("dialogs", "confirmStartBuildingWithSoulgem"), soulgemCost, r => ok = r));
                     if (ok == 1)
                     {
                         House newHouse = slgHouseManager.startBuilding(target.transform.Find("SLGHouse(Clone)").GetComponent<SLGHouse>(), chooseBuildingDlg.result, 2);
