@@ -34,7 +34,7 @@ namespace GameServer
 		{
 			["buyBlackMarketItem"] = (36, 1), ["harvestCoin"] = (25, 1), ["endPvp"] = (19, 1), ["endPve"] = (20, 1),
 			["endFriendPvp"] = (10, 1), ["endDiscover"] = (33, 1), ["speedUpDiscover"] = (33, 1), ["endTribalEvent"] = (35, 1),
-			["levelingRune"] = (12, 1), ["levelingDino"] = (21, 2), ["harvestEvoItem"] = (34, 1), ["speedUpHarvestEvoItem"] = (34, 1),
+			["levelingRune"] = (12, 1), ["levelingDino"] = (21, 1), ["harvestEvoItem"] = (34, 1), ["speedUpHarvestEvoItem"] = (34, 1),
 			["createDino"] = (18, 1),
 		};
 

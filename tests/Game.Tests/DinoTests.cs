@@ -127,6 +127,9 @@ namespace Game.Tests
 				Assert.Equal(new long[] { 3, 50, 1, coin - 400 }, new long[] { dino(1).level, dino(1).exp, dino(1).soulLevel, dbm.tribeInfo.coin });
 				Assert.Equal(new long[] { 3, 50, 1, coin - 400, 1 }, new long[] { serverDino(m, 1, "level"), serverDino(m, 1, "exp"),
 					serverDino(m, 1, "soulLevel"), m.get("coin"), m.dinos.Count });
+				// one leveling, one step of the daily order to craft a dino (missions.dat group 21)
+				Assert.Equal(new long[] { 1, 1 }, new long[] { dbm.missionCenter.missions.Find(x => x.groupID == 21).count,
+					GameServer.Call.toLong(m.tasks.First(t => (int)t["groupId"] == 21)["number"]) });
 			}
 		}
 

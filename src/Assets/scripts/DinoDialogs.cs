@@ -396,8 +396,6 @@ public class DinoDialogs : MonoBehaviour, IDialogEntries
                 SystemDialog.showConnectingSplash();
 
                 yield return StartCoroutine(dbManager.levelingDino(targetDinoInfo.id, tributeDinoIDs, resourcesType));
-
-                dbManager.missionCenter.updateMissionProgress(MissionCenter.MissionGroup.dailyOrderCraftDino, 1);
                 
                 cameraCtrl.hideFilter();
 
