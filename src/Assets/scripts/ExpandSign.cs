@@ -194,6 +194,7 @@ public class ExpandSign : MonoBehaviour {
             // move to old location
             tribalManager.cameraCtrl.moveTo(transform.position, false);
         }
+        updateInfo();
     }
     
 }
