@@ -18,6 +18,9 @@ public class MarketPage : UIIcon {
 	// goods
 	public MarketItemDisplay[] goodsDisplay;
 
+	// auto refresh in progress
+	private bool isRefreshing = false;
+
 	public void initialize() {
 		dbManager = DatabaseManager.getRuntime();
 
@@ -55,7 +58,8 @@ public class MarketPage : UIIcon {
 		long timeElspase = dbManager.lasetMarketResetTime + 3600000L - DatabaseManager.now;
 		refreshTimeLabel.text = UILabel.getTimeLeftString(timeElspase);
 
-		if (timeElspase < 0) {
+		if (timeElspase < 0 && !isRefreshing) {
+			isRefreshing = true;
 			StartCoroutine("autoRefresh");
 		}
 	}
@@ -69,6 +73,7 @@ public class MarketPage : UIIcon {
 		
 		// hide connecting
 		SystemDialog.hideConnectingSplash();
+		isRefreshing = false;
 
 		if (!isHiding()) {
 			updateInfo();
@@ -82,6 +87,7 @@ public class MarketPage : UIIcon {
 
 	public override void hide() {
 		StopAllCoroutines();
+		isRefreshing = false;
 		base.hide();
 	}
 
