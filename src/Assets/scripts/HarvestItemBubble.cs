@@ -18,7 +18,7 @@ public class HarvestItemBubble : MonoBehaviour {
         evoWorkshop = transform.parent.GetComponent<EvoWorkshop>();
             
         itembarMid.Add(itembarMidPrefab);
-        for (int i=1+10; i<15; ++i)
+        for (int i=1; i<15; ++i)
         {
             Transform t = Instantiate(itembarMidPrefab) as Transform;
             t.parent = transform;
