@@ -275,6 +275,7 @@ public class ZooEditDialog : UIDialog
         hpbar.show();
         xpbar.show();
         soulLevelBar.show();
+        evoluteBtn.show();
         base.show();
     }
 
