@@ -153,6 +153,11 @@ namespace UnityEngine
 			}
 		}
 
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+		}
+
 		// turns about an axis of its own by an angle in degrees
 		public void Rotate(Vector3 axis, float angle)
 		{

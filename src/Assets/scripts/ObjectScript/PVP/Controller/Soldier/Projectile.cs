@@ -177,7 +177,7 @@ public class Projectile : AttackController, IProjectileAttackr
 	
 	private Vector2 getRaycastPositivePoint(Vector2 _point, float _distance)
 	{
-		float radEuler  = this.transform.rotation.z - 90;
+		float radEuler  = -this.transform.eulerAngles.z;
 		
 		float y = _distance * Mathf.Cos(radEuler * Mathf.Deg2Rad);
 		float x = _distance * Mathf.Sin(radEuler * Mathf.Deg2Rad);	
@@ -187,7 +187,7 @@ public class Projectile : AttackController, IProjectileAttackr
 	
 	private Vector2 getRaycastNegativePoint(Vector2 _point, float _distance)
 	{
-		float radEuler  = this.transform.rotation.z + 90;
+		float radEuler  = 180 - this.transform.eulerAngles.z;
 		
 		float y = _distance * Mathf.Cos(radEuler * Mathf.Deg2Rad);
 		float x = _distance * Mathf.Sin(radEuler * Mathf.Deg2Rad);	
