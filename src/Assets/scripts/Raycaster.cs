@@ -36,7 +36,7 @@ public class Raycaster : MonoBehaviour
 		}
 		if (this.mouseMoveDistance >= this.dragThres)
 		{
-			if (this.mouseMoveDistance - num < this.dragThres)
+			if (num < this.dragLimit && this.mouseMoveDistance - num < this.dragThres)
 			{
 				this.sendStartDrag();
 			}
