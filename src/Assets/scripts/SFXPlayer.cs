@@ -45,8 +45,14 @@ public class SFXPlayer : MonoBehaviour
 	{
 		if (this.checkList(eventId))
 		{
-			AudioSource source = this.getSource(this.clipList[eventId]);
-			source.Stop();
+			AudioClip clip = this.clipList[eventId];
+			foreach (AudioSource source in this.getSoundPlayGameObject(this.playerType).GetComponentsInChildren<AudioSource>())
+			{
+				if (source.clip == clip)
+				{
+					source.Stop();
+				}
+			}
 		}
 	}
 
@@ -58,6 +64,13 @@ public class SFXPlayer : MonoBehaviour
 			if (audioSource.isPlaying)
 			{
 				audioSource.Stop();
+			}
+		}
+		foreach (AudioSource speakerSource in this.getSoundPlayGameObject(this.playerType).GetComponentsInChildren<AudioSource>())
+		{
+			if (speakerSource.isPlaying && speakerSource.clip != null && this.clipList.Contains(speakerSource.clip))
+			{
+				speakerSource.Stop();
 			}
 		}
 	}

@@ -71,10 +71,7 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			List<T> list = new List<T>();
-			foreach (GameObject g in m_gameObject.activeTree())
-				list.AddRange(g.GetComponents<T>());
-			return list.ToArray();
+			return m_gameObject.GetComponentsInChildren<T>();
 		}
 
 		public void SendMessage(string methodName, object value)

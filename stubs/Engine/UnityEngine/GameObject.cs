@@ -217,6 +217,14 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		public T[] GetComponentsInChildren<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (GameObject g in activeTree())
+				list.AddRange(g.GetComponents<T>());
+			return list.ToArray();
+		}
+
 		// what a placeholder adds for a component type: the type itself, or the usual kind of an abstract one
 		Type concrete(Type t)
 		{
