@@ -128,6 +128,7 @@ public class SFXSource : MonoBehaviour
 		audioSource.loop = false;
 		audioSource.playOnAwake = false;
 		audioSource.maxDistance = 1f;
+		audioSource.volume = volumn;
 		this.sfxPlayingList.Add(audioSource);
 		audioSource.Play();
 	}
