@@ -93,6 +93,7 @@ public class SLGtribalManager : MonoBehaviour
 
         if (dog != null) Destroy(dog.gameObject);
 		if (cat != null) Destroy(cat.gameObject);
+        if (sandwichman != null) Destroy(sandwichman.gameObject);
 		if (stone != null) Destroy(stone.transform.parent.gameObject);
         if (eventIssuer != null) {
             eventIssuer.destroy();
@@ -102,6 +103,7 @@ public class SLGtribalManager : MonoBehaviour
         StopCoroutine("harvestAllGhostfireAnim");
         foreach (SLGBigGhostFire g in bigGhostFires) Destroy(g.gameObject);
         foreach (SLGghostfire g in ghostfires) Destroy(g.gameObject);
+        foreach (SLGfireAndDirt g in dirtsAndFires) Destroy(g.gameObject);
 
 		Destroy(this);
     }
