@@ -60,7 +60,7 @@ public class AbilityEffectController : MonoBehaviour {
         if(animator == null){
           animator = GetComponent<Animator>();
         }
-        if (sAnim != null)
+        if (sAnim == null)
         {
             sAnim = GetComponent<SkeletonFixedAnimation>();
         }
