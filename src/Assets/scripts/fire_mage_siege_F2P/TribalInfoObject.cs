@@ -494,7 +494,7 @@ public class TribalInfoObject
 	public static float getBlessingParameter(TribalInfoObject target, DatabaseManager dbManager, DatabaseManager.BlessingEffect type,float defaultValue = 1.0f)
 	{
 		float ans = 1.0f;
-		BlessingDynamicInfoObject blessing = dbManager.tribeInfo.blessings.Find(x => dbManager.blessingSettings[x.id].type == type);
+		BlessingDynamicInfoObject blessing = target.blessings.Find(x => dbManager.blessingSettings[x.id].type == type);
 		if (blessing != null)
 		{
 			ans = dbManager.blessingSettings[blessing.id].parameter;
