@@ -216,7 +216,7 @@ public class Stage{
 	  \param op2 欲比較的stage。
 	 */
 	public static bool operator ==(Stage op1, Stage op2){
-		return op1.Equals(op2);
+		return object.Equals(op1, op2);
 	}
 	//! 不等 is not equal to
 	/*!
@@ -225,6 +225,6 @@ public class Stage{
 	  \param op2 欲比較的stage。
 	 */
 	public static bool operator !=(Stage op1, Stage op2){
-		return !op1.Equals(op2);
+		return !object.Equals(op1, op2);
 	}
 }
