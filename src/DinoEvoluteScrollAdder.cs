@@ -137,7 +137,7 @@ public class DinoEvoluteScrollAdder : UIScrollFieldAdder
 		}
 		else if (n >= (dinosStaticDataList.Count - 1) )
 		{
-			n = (dinosStaticDataList.Count - 1);
+			n = (dinosStaticDataList.Count - 2);
 		}
 
 		dinoEvoluteDialog.setHintComponent( n );
