@@ -136,7 +136,8 @@ public class DinoGrowingDialog : UIDialog
 
 		int afterMaxExp = Dino.getMaxExp(afterEvoluteDinoDynamicData, dbManager.dinoSettings[afterEvoluteDinoDynamicData.staticDataID]);
 		int afterMaxHp = Dino.getMaxHP(afterEvoluteDinoDynamicData, growingDinoStaticData, dbManager);
-		int afterMaxDps = Dino.getAtk(afterEvoluteDinoDynamicData, growingDinoStaticData, dbManager, dbManager.tribeInfo);
+		int afterMaxAtk = Dino.getAtk(afterEvoluteDinoDynamicData, growingDinoStaticData, dbManager, dbManager.tribeInfo);
+		int afterMaxDps = Mathf.FloorToInt(dino.atkSpeed > 0f ? afterMaxAtk / dino.atkSpeed : 0f);
 		int afterMaxPower = Dino.getPower(afterEvoluteDinoDynamicData, growingDinoStaticData, dbManager, dbManager.tribeInfo);
 
 		nameA.setText( dbManager.localeString( "dinos", growingDinoStaticData.id, "name" ) );
