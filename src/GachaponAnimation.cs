@@ -155,7 +155,7 @@ public class GachaponAnimation : MonoBehaviour
 
 		while (true)
 		{
-			if (Input.GetMouseButton(0))		break;
+			if (Input.GetMouseButtonDown(0))		break;
 			yield return null;
 		}
 
