@@ -466,7 +466,7 @@ using System.Collections.Generic;
 					if(sampleWillBeResetType ==1 && nowS.damageWillBeReset ==1){
 						newReceveD=nowS;
 					}
-					if(sampleWillBeResetType ==2 && nowS.damageWillBeReset ==2 && nowS.attackStartActorType==sampleActor.actorType){
+					if(sampleWillBeResetType ==2 && nowS.damageWillBeReset ==2 && sampleActor!=null && nowS.attackStartActorType==sampleActor.actorType){
 						newReceveD=nowS;
 					}
 					if(sampleWillBeResetType ==3&&nowS.damageWillBeReset ==3 && nowS.pvpAttackStartActorList[0]==sampleActor){
