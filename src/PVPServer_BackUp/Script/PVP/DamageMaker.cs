@@ -48,6 +48,7 @@ public class DamageMaker : MonoBehaviour {
 							if(demoSender.damageWillBeReset!=DamageSender.WhatAttackTypeCanResetDamage.None){
 								if(hitEffect!=null){
 									makeDamageHitEffect(distTransform,hitEffect,damage,damageTime,hitPoint);
+									Destroy (demoSender);
 								}else if(effect!=null){
 									if(damageSenderAddToTarget(demoSender,dc,damage,damageTime)){
 										makeDamageHitEffect(distTransform,effect,damage,damageTime,hitPoint,demoSender);
