@@ -452,7 +452,9 @@ public class PVPSoldierCreateManager : MonoBehaviour
 		{
 			soldiersList[i].setVictory();
 		}
-		soldierHPIconCreater.gameObject.SetActive(false);
+		if (soldierHPIconCreater != null) {
+			soldierHPIconCreater.gameObject.SetActive(false);
+		}
 	}
 	//setFail
 	public void setSoldiersFail()
@@ -463,7 +465,9 @@ public class PVPSoldierCreateManager : MonoBehaviour
 		{
 			soldierList[i].setFail();
 		}
-		soldierHPIconCreater.gameObject.SetActive(false);
+		if (soldierHPIconCreater != null) {
+			soldierHPIconCreater.gameObject.SetActive(false);
+		}
 	}
 	
 	public void soldierAttack(int i)
@@ -476,7 +480,7 @@ public class PVPSoldierCreateManager : MonoBehaviour
 			return;
 		}
 		lastAttack = true;
-		while (checkSoliderToCreat(1) == true || checkSoliderToCreat(2) == true) {
+		while ((checkSoliderToCreat(1) == true && canAffordSoldier(1)) || (checkSoliderToCreat(2) == true && canAffordSoldier(2))) {
 			int soldierType = 0;
 			if (creatSoldierID_01 != -1 && creatSoldierID_02 != -1) {
 				soldierType = randomList[(soldiersNumber) % randomList.Count] % 2;
@@ -485,7 +489,7 @@ public class PVPSoldierCreateManager : MonoBehaviour
 			} else if (creatSoldierID_02 == -1) {
 				soldierType = 1;
 			}
-			if (checkSoliderToCreat(soldierType) == false) {
+			if (checkSoliderToCreat(soldierType) == false || canAffordSoldier(soldierType) == false) {
 				soldierType = (soldierType == 1) ? 2 : 1;
 			}
 			createPeople(soldierType, randomList[(soldiersNumber) % randomList.Count] % 11 * 0.2f);
@@ -504,6 +508,13 @@ public class PVPSoldierCreateManager : MonoBehaviour
 			}
 		}
 	}
+	private bool canAffordSoldier(int soldierID) {
+		if (soldierID == 1) {
+			return creatSoldierID_01 != -1 && soldierCharmPoint >= creatSoldierCharmPoint_1;
+		}
+		return creatSoldierID_02 != -1 && soldierCharmPoint >= creatSoldierCharmPoint_2;
+	}
+	
 	public int getTotalSoldiersNumber() {
 		return soldiersNumber + soldiersList.Count;
 	}
