@@ -39,7 +39,7 @@ public class TribalManager : MonoBehaviour
     {
         // adjust boundary
         tribalBoundary = new Rect(
-            tribalBoundary.xMin - 3.4f, tribalBoundary.yMax, tribalBoundary.width + 3.4f, tribalBoundary.height
+            tribalBoundary.xMin - 3.4f, tribalBoundary.yMin, tribalBoundary.width + 3.4f, tribalBoundary.height
         );
         background.tribeLeftBound -= 3.4f;
         cameraCtrl.mouseBoundary = tribalBoundary;
@@ -66,7 +66,7 @@ public class TribalManager : MonoBehaviour
         // adjust boundary
         tribalBoundary = new Rect(
             tribalBoundary.xMin, 
-            tribalBoundary.yMax, 
+            tribalBoundary.yMin, 
             tribalBoundary.width + 11.8f * (zooExpand ? 1f : 0.5f), 
             tribalBoundary.height
         );
