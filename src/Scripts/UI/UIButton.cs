@@ -7,6 +7,7 @@ public class UIButton : UIComponent {
 	public Sprite pressed;
 	public Sprite disabled;
 	private bool _enabled;
+	private bool _shown = true;
 	public string audioName = "click" ;
 	
 	protected override void Awake() {
@@ -18,6 +19,7 @@ public class UIButton : UIComponent {
 	
 	public override void show() {
 		base.show();
+		_shown = true;
 		if(_enabled) {
 			sprite.sprite = normal;
 			collider2D.enabled = true;
@@ -30,6 +32,7 @@ public class UIButton : UIComponent {
 	
 	public override void hide() {
 		base.hide();
+		_shown = false;
 		collider2D.enabled = false;
 	}
 	
@@ -43,7 +46,7 @@ public class UIButton : UIComponent {
 			}
 			
 			_enabled = value;
-			collider2D.enabled = value;
+			collider2D.enabled = value && _shown;
 			if(_enabled) {
 				sprite.sprite = normal;
 			}
