@@ -163,6 +163,7 @@ public class PvPDialogs : MonoBehaviour, IDialogEntries
 					if (dbManager.pvpSetInfoObject == null)
 					{
 						yield return StartCoroutine(SystemDialog.confirmDialog(dbManager.localeString("dialogs", "pvp", "opponentNotFound"), string.Empty));
+						combatModeSelectDialog.close();
 						endControlFlow();
 						yield break;
 					}
@@ -228,6 +229,7 @@ public class PvPDialogs : MonoBehaviour, IDialogEntries
 				if (dbManager.pvpSetInfoObject == null)
 				{
 					yield return StartCoroutine(SystemDialog.confirmDialog(dbManager.localeString("dialogs", "pvp", "opponentNotFound"), string.Empty));
+					combatModeSelectDialog.close();
 					endControlFlow();
 					yield break;
 				}
@@ -314,13 +316,14 @@ public class PvPDialogs : MonoBehaviour, IDialogEntries
 					{
 						windowManager.Add("storeDialogs", StoreDialogs.StoreDialogEntry.shop);
 						next.turnOn();
+						yield return StartCoroutine(backToVillage(pvpOpponentSelectDialog.close));
 						break;
 					}
 					continue;
 				}
 				else if (dbManager.tribeInfo.coin < dbManager.pvpSearchOpponentCost)
 				{
-					yield return StartCoroutine(SystemDialog.confirmSpendSoulgemDialog(dbManager.localeString("dialogs", "pvp", "confirmSearchOpponentWithSoulgem"), 1, x => ok = x));
+					yield return StartCoroutine(SystemDialog.confirmSpendSoulgemDialog(dbManager.localeString("dialogs", "pvp", "confirmSearchOpponentWithSoulgem"), soulgemCost, x => ok = x));
 					if (ok != 1) continue;
 					resourceType = 2;
 				}
@@ -329,7 +332,7 @@ public class PvPDialogs : MonoBehaviour, IDialogEntries
 				if (dbManager.pvpSetInfoObject == null)
 				{
 					yield return StartCoroutine(SystemDialog.confirmDialog(dbManager.localeString("dialogs", "pvp", "opponentNotFound"), string.Empty));
-					endControlFlow();
+					yield return StartCoroutine(backToVillage(pvpOpponentSelectDialog.close));
 					yield break;
 				}
 

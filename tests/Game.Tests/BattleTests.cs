@@ -539,6 +539,38 @@ namespace Game.Tests
 			}
 		}
 
+		// short of coins and soul gems for the next opponent, yes to the shop: back in the village with the shop over it, and
+		// the combat menu opens again after it
+		[Fact]
+		public void BattleNextOpponentShortOfBothGoesToTheShop()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				member(h, "Rival", "7001", 2);
+				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
+				lock (h.server.state)
+				{
+					me.tribe["coin"] = 100;		// one search
+					me.tribe["soulGem"] = 0;
+				}
+				login(h, me);
+				closeDialogs(h);
+				press(h, windows.naviBars.combatNaviBar.combatBtn);
+				press(h, pvp.combatModeSelectDialog.transform.Find("PVP_BG/PvPbutton"));
+				waitFor(h, pvp.pvpOpponentSelectDialog);
+				press(h, pvp.pvpOpponentSelectDialog.transform.Find("BottomRight/Refresh"));
+				waitFor(h, "YesNoDialog(Clone)");
+				press(h, "YesNoDialog(Clone)/YesButton");
+				waitFor(h, windows.storeDialogs.storeDialog);
+				Assert.True(pvp.pvpOpponentSelectDialog.isHiding());
+				Assert.True(Camera.main.transform.position.y < 50, "still over the opponent's tribe");
+				windows.storeDialogs.exit.turnOn();
+				h.run(60);
+				press(h, windows.naviBars.combatNaviBar.combatBtn);
+				waitFor(h, pvp.combatModeSelectDialog);
+			}
+		}
+
 		// the rules ----------------------------------------------------------------------------------------------------
 
 		// an actor of 1000 HP under DamageController, as the battle scene makes them
