@@ -14,18 +14,17 @@ public class PVPAngryPointButton : PVPCharmButton
 	void Update ()
 	{
 
-		if(!touchPointer.getIsTouching())
-			return;
-
-		Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-
 		if(inUse)
 			return;		 
 
-		Bounds bounds = GetComponent<Collider2D>().bounds;
-		if(bounds.Contains(new Vector3(pos.x, pos.y, transform.position.z)))
+		if(touchPointer.getIsTouching())
 		{
-			useCharm();
+			Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Bounds bounds = GetComponent<Collider2D>().bounds;
+			if(bounds.Contains(new Vector3(pos.x, pos.y, transform.position.z)))
+			{
+				useCharm();
+			}
 		}
 
 		if(GetComponent<Rigidbody2D>().gravityScale == 0 && disappearTime > 0)
