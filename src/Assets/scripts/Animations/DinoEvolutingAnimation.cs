@@ -26,7 +26,7 @@ public class DinoEvolutingAnimation : MonoBehaviour
 
     public IEnumerator play(int targetDinoID)
     {  
-        Zoo targetZoo = zooManager.zoos.Find(x => x.dino.id == targetDinoID);
+        Zoo targetZoo = zooManager.zoos.Find(x => x.dino != null && x.dino.id == targetDinoID);
         Dino targetDino = targetZoo.dino;
         
         // Instantiate new Dino

@@ -38,7 +38,7 @@ public class DinoGrowingAnimation : MonoBehaviour
     {
         SystemDialog.hideConnectingSplash();
         
-        targetDino = zooManager.zoos.Find(x => x.dino.id == targetDinoID).dino;
+        targetDino = zooManager.zoos.Find(x => x.dino != null && x.dino.id == targetDinoID).dino;
         targetDino.sAnim.skeleton.r = 0.4f;
         targetDino.sAnim.skeleton.g = 0.85f;
         targetDino.sAnim.skeleton.b = 1f;
