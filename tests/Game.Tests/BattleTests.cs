@@ -1,5 +1,5 @@
-// The battles as a user plays them from the village, against the game server's stand-in: a PvP attack (J14), a PvE
-// stage (J15), a friendly practice (J16), the defence report, battle log, replay and revenge of the one attacked (J17),
+// The battles as a user plays them from the village, against the game server's stand-in: a PvP attack, a PvE stage,
+// a friendly practice, the defence report, battle log, replay and revenge of the one attacked,
 // and the game's message when no dino can fight; then the rules they rest on: damage types against defences, the seeded
 // random that lets a replay play its battle again, the end conditions and the reward sums.
 // The blows land on the blank skeletons' keyed events and go through the Player's battle prefabs: the battles are left
@@ -211,7 +211,7 @@ namespace Game.Tests
 			return target.addDamage(sender);
 		}
 
-		// J14 ----------------------------------------------------------------------------------------------------------
+		// the PvP attack ----------------------------------------------------------------------------------------------
 
 		[Fact]
 		public void BattlePvPAgainstASearchedOpponent()
@@ -269,7 +269,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J15 ----------------------------------------------------------------------------------------------------------
+		// the PvE stage -----------------------------------------------------------------------------------------------
 
 		[Fact]
 		public void BattlePvEStage()
@@ -322,7 +322,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J16 ----------------------------------------------------------------------------------------------------------
+		// the friendly practice ---------------------------------------------------------------------------------------
 
 		[Fact]
 		public void BattleFriendlyPractice()
@@ -366,7 +366,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J17 ----------------------------------------------------------------------------------------------------------
+		// the defence report ------------------------------------------------------------------------------------------
 
 		// what another player's phone asks of the server: an API call as that member
 		static JsonObject call(GameHarness h, GameServer.Member m, string api, JsonObject data)
@@ -460,7 +460,7 @@ namespace Game.Tests
 				&& replay.pvpSoldierCreateManager.soldiersList.Count == 0, 3000), "no retreat");
 		}
 
-		// J31: the debug scene signs in a new account, past the tutorial as the developer's is ------------------------
+		// the debug scene signs in a new account, past the tutorial as the developer's is -----------------------------
 
 		static void debugScene(GameHarness h)
 		{

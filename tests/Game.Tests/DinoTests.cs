@@ -1,6 +1,6 @@
-// The dino jobs (J08, and the dino parts of J06/J07) through the game's own dialogs as a user's taps drive them (a
-// button's tap = its trigger or handler), each checked on the client and on the game server's stand-in; then the rules
-// of the Dino class.
+// The dino jobs (with the dino parts of the summon and of the zoo) through the game's own dialogs as a user's taps drive
+// them (a button's tap = its trigger or handler), each checked on the client and on the game server's stand-in; then
+// the rules of the Dino class.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -236,7 +236,7 @@ namespace Game.Tests
 		}
 
 		// the main menu's dino list: a dino of its second row (six in a row) chosen by a tap at its point on the screen,
-		// where the first row's parts stand over it, and released; and (J06) more dino space bought
+		// where the first row's parts stand over it, and released; and more dino space bought
 		[Fact]
 		public void DinoListReleaseAndSpace()
 		{
@@ -263,7 +263,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J07: a hurt dino put in the empty zoo, fed (it starts healing), then healed at once for a soul gem
+		// a hurt dino put in the empty zoo, fed (it starts healing), then healed at once for a soul gem
 		[Fact]
 		public void DinoZooFeedAndHeal()
 		{
@@ -293,7 +293,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J07: the dino in the zoo locked and renamed; an empty name is refused by the server and the village read again
+		// the dino in the zoo locked and renamed; an empty name is refused by the server and the village read again
 		[Fact]
 		public void DinoZooLockAndRename()
 		{

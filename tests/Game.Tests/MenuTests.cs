@@ -1,4 +1,4 @@
-// The menus (issue 9), one test a job as a user gets to it from the title screen into the village, against the game
+// The menus, one test a job as a user gets to it from the title screen into the village, against the game
 // server's stand-in: the store, the black market, the main menu, the options, the daily bonus, the missions, the
 // announcements, the tutorial and the local notifications. Then the rules they rest on: the daily bonus's day and
 // reset hour, mission progress and gift claiming, the censored-word filter and the unpaid purchase.
@@ -109,7 +109,7 @@ namespace Game.Tests
 			lock (h.server.state) return num(m.tribe[key]);
 		}
 
-		// J21: 50 soul gems for 5000 coins and the pack's 500 more
+		// 50 soul gems for 5000 coins and the pack's 500 more
 		[Fact]
 		public void storeExchangesSoulGemsForCoins()
 		{
@@ -136,7 +136,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J22: a good bought, the goods drawn again for a soul gem, 20 dino pieces made a dino by a tap on Exchange
+		// a good bought, the goods drawn again for a soul gem, 20 dino pieces made a dino by a tap on Exchange
 		[Fact]
 		public void blackMarketSellsRefreshesAndExchangesPieces()
 		{
@@ -208,7 +208,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J23
+		// the main menu's backpack and dino book
 		[Fact]
 		public void mainMenuOpensBackpackAndDinoBook()
 		{
@@ -235,7 +235,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J24: the sounds off (kept in member.dat), an empty name refused with the game's message and "Rex" taken, then
+		// the sounds off (kept in member.dat), an empty name refused with the game's message and "Rex" taken, then
 		// logged out to the title and back in
 		[Fact]
 		public void optionsRenameSoundsAndLogout()
@@ -281,7 +281,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J24 by taps: another country picked in the profile (its list finds the profile dialog by the scene's name) is
+		// by taps: another country picked in the profile (its list finds the profile dialog by the scene's name) is
 		// the member's
 		[Fact]
 		public void optionsChooseAnotherCountry()
@@ -348,7 +348,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J25: last taken a minute before the day's reset hour: today's comes on entering, with its gift
+		// last taken a minute before the day's reset hour: today's comes on entering, with its gift
 		[Fact]
 		public void dailyBonusIsReceivedOnEntering()
 		{
@@ -399,7 +399,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J26: the daily black market mission done: its 300 coins claimed from the mission list, and the day's
+		// the daily black market mission done: its 300 coins claimed from the mission list, and the day's
 		// "all missions" one counts it
 		[Fact]
 		public void finishedMissionGiftIsClaimed()
@@ -451,7 +451,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J28: the announcements that the server serves show once on entering, listed in the News dialog; the one with a
+		// the announcements that the server serves show once on entering, listed in the News dialog; the one with a
 		// dialog takes the user there; the menu's news button shows the platform's announcements
 		[Fact]
 		public void announcementShowsOnceAndLeadsToItsDialog()
@@ -475,7 +475,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J29: a new member is led from naming the chief on, with the taps that the tutorial points at (it brings each
+		// a new member is led from naming the chief on, with the taps that the tutorial points at (it brings each
 		// target in front of its filter): the name, the first house on the free lot, its building sped up for a soul gem,
 		// a newcomer dragged into it, a villager's ability dragged into the house, the house upgraded, a dino put in the pen
 		// and levelled up with two others, a rune crafted in the workshop and equipped, then off to the first PvE stage
@@ -759,7 +759,7 @@ namespace Game.Tests
 			h.run(3);
 		}
 
-		// J30: a house being built and a hungry dino are worth a notification each while the game is away (the phone's
+		// a house being built and a hungry dino are worth a notification each while the game is away (the phone's
 		// part as the Player's pause and resume do it); back in, they are cancelled and the member logs in again
 		[Fact]
 		public void notificationsWhileAwayClearedOnReturn()
@@ -790,7 +790,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J30, away longer than the game waits (150 s since the last transmit): back in, it signs in again through the Login
+		// away longer than the game waits (150 s since the last transmit): back in, it signs in again through the Login
 		// scene and builds the village afresh, whose menu takes taps at the points the screen lists
 		[Fact]
 		public void returnAfterTimeoutSignsInAgain()

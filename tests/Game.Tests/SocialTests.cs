@@ -1,4 +1,4 @@
-// The social jobs (JOBS.md J18 ranking, J19 friends, J20 mailbox, J27 chat) as players do them on the phone: two or
+// The social jobs (ranking, friends, mailbox, chat) as players do them on the phone: two or
 // three members of the game server's stand-in, each playing in turn on the same phone (the game started afresh and
 // signed in as that player), and for the chat a real ngircd with another IRC client in the same channel.
 // A tap here is what the tapped object's listener does (UIEventListener.OnTap), as in MenuTests: the placeholders'

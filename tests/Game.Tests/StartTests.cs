@@ -1,4 +1,4 @@
-// The start (issue 4): from the title screen into the village, against the game server's stand-in.
+// The start: from the title screen into the village, against the game server's stand-in.
 using System.IO;
 using System.Net;
 using System.Net.Sockets;

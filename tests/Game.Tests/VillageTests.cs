@@ -1,4 +1,4 @@
-// The village jobs (issue 5, JOBS.md J03..J13), one test a job as a new member past the tutorial plays it from the
+// The village jobs, one test a job as a new member past the tutorial plays it from the
 // title screen into the village, against the game server's stand-in: what the client shows and holds afterwards and
 // what a later readTribal gives (the member's state on the server). Then the rules the jobs rest on: the costs and
 // build limits of the static tables, paying in soul gems when coins are short, the "not enough" branches, harvests
@@ -177,7 +177,7 @@ namespace Game.Tests
 		static SLGHouse slg(House h) { return h.transform.Find("SLGHouse(Clone)").GetComponent<SLGHouse>(); }
 		static House firstOfType(int type) { return village.houseManager.houses.First(x => x.type == type); }
 
-		// J03: an empty lot -> a house (300 coins, houseReq.dat), under construction; sped up for 1 soul gem
+		// an empty lot -> a house (300 coins, houseReq.dat), under construction; sped up for 1 soul gem
 		[Fact]
 		public void BuildAHouseOnAFreeLotAndSpeedItUp()
 		{
@@ -206,7 +206,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J04: the house (level 1, full with its two villagers) one level up for 500 coins (house.dat), exp 30
+		// the house (level 1, full with its two villagers) one level up for 500 coins (house.dat), exp 30
 		[Fact]
 		public void UpgradeTheHouse()
 		{
@@ -225,7 +225,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J04: the house and the arrow tower held down and dragged onto other lots (House -> Move, tapped where the screen
+		// the house and the arrow tower held down and dragged onto other lots (House -> Move, tapped where the screen
 		// lists them); the buildings between make room (HouseMover), the server has the same places
 		[Fact]
 		public void MoveAHouseAndATower()
@@ -282,7 +282,7 @@ namespace Game.Tests
 			Assert.Equal(expected, order());
 		}
 
-		// J04: the arrow tower sold for the "sell" of its level (200); an empty lot is left
+		// the arrow tower sold for the "sell" of its level (200); an empty lot is left
 		[Fact]
 		public void SellATower()
 		{
@@ -301,7 +301,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J05: an hour of the house's two villagers (2 x 1 coin a minute) and of the totem (1000 SP a day)
+		// an hour of the house's two villagers (2 x 1 coin a minute) and of the totem (1000 SP a day)
 		[Fact]
 		public void HarvestCoinsAndSummonPoints()
 		{
@@ -334,7 +334,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J06: one soul-gem summon (15): the coin dropped on the totem, the eggs cracked, a new dino on both sides
+		// one soul-gem summon (15): the coin dropped on the totem, the eggs cracked, a new dino on both sides
 		[Fact]
 		public void SummonADinoAtTheTotem()
 		{
@@ -365,7 +365,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J06: the totem's skin (a dino of the dino book) and a blessing (10 soul gems, 8 hours)
+		// the totem's skin (a dino of the dino book) and a blessing (10 soul gems, 8 hours)
 		[Fact]
 		public void ChangeTheTotemSkinAndBuyABlessing()
 		{
@@ -396,7 +396,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J07: a new zoo (1000 coins) finished at once (1 soul gem), a hurt dino of the list put in it, fed and healed
+		// a new zoo (1000 coins) finished at once (1 soul gem), a hurt dino of the list put in it, fed and healed
 		[Fact]
 		public void BuildAZooAndPlaceADino()
 		{
@@ -447,7 +447,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J09: a bone relic (500 coins, an hour) finished at once for a soul gem: three in the backpack
+		// a bone relic (500 coins, an hour) finished at once for a soul gem: three in the backpack
 		[Fact]
 		public void ProduceARelicInTheWorkshop()
 		{
@@ -473,7 +473,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J04: the bar's right arrow, on the screen's right edge, goes on from the workshop to the next building, the dino pen
+		// the bar's right arrow, on the screen's right edge, goes on from the workshop to the next building, the dino pen
 		[Fact]
 		public void GoOnToTheNextBuilding()
 		{
@@ -488,7 +488,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J09: two claw runes of level 1 make one of level 2 (200 coins, runeCrafting.dat), exp 10
+		// two claw runes of level 1 make one of level 2 (200 coins, runeCrafting.dat), exp 10
 		[Fact]
 		public void CraftARune()
 		{
@@ -516,7 +516,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J10: the herb lands explored for 300 coins, back at once for a soul gem with Fresh Grass and a bonus
+		// the herb lands explored for 300 coins, back at once for a soul gem with Fresh Grass and a bonus
 		[Fact]
 		public void SendAnExplorationAndCollectItsGifts()
 		{
@@ -546,7 +546,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J11: a new lot at the edge (tribe level 2: 1600 coins, spaceReq.dat), exp 30
+		// a new lot at the edge (tribe level 2: 1600 coins, spaceReq.dat), exp 30
 		[Fact]
 		public void ExpandTheTerritory()
 		{
@@ -568,7 +568,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J12: a newcomer comes with the maiasaura and is dragged into the house (upgraded to room for three)
+		// a newcomer comes with the maiasaura and is dragged into the house (upgraded to room for three)
 		[Fact]
 		public void ANewVillagerMovesIn()
 		{
@@ -601,7 +601,7 @@ namespace Game.Tests
 			}
 		}
 
-		// J13: the theater's ad, tapped where the screen lists it, plays to its end: 2 soul gems (tribalEvent.dat 18); five
+		// the theater's ad, tapped where the screen lists it, plays to its end: 2 soul gems (tribalEvent.dat 18); five
 		// minutes later (AdManager.playTimeInterval, Theater.chcekPeriod) it plays again for 2 more
 		[Fact]
 		public void PlayATheaterAd()
