@@ -54,7 +54,7 @@ public class CameraControl : MonoBehaviour
 	{
 		get
 		{
-			return (!(this.raycaster != null)) ? 0f : this.raycaster.idleTimer;
+			return this.raycaster == null ? 0f : this.raycaster.idleTimer;
 		}
 	}
 
@@ -84,7 +84,7 @@ public class CameraControl : MonoBehaviour
 	public void initialize()
 	{
 		this.collider2D = base.GetComponent<Collider2D>();
-		if ((float)Screen.width / (float)Screen.height < 1.5f)
+		if ((float)Screen.width / Screen.height < 1.5f)
 		{
 			Camera.main.orthographicSize = 3.84f;
 		}
@@ -109,7 +109,7 @@ public class CameraControl : MonoBehaviour
 		if (this.raycaster != null)
 		{
 			float num = (Screen.dpi <= 0f) ? 160f : Screen.dpi;
-			float num2 = (float)Screen.height * 0.01f / (Camera.main.orthographicSize * 2f);
+			float num2 = Screen.height * 0.01f / (Camera.main.orthographicSize * 2f);
 			this.raycaster.dragThres = 0.1f * num * 0.01f / num2;
 			this.raycaster.dragLimit = 2f * num * 0.01f / num2;
 		}
@@ -132,8 +132,8 @@ public class CameraControl : MonoBehaviour
 		Vector4 a = new Vector4();
 		a.x = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f)).x;
 		a.y = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f)).y;
-		a.z = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, (float)Screen.height)).x;
-		a.w = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, (float)Screen.height)).y;
+		a.z = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height)).x;
+		a.w = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height)).y;
 		CameraControl._screenBoundary = new Rect(a.x, a.y, a.z - a.x, a.w - a.y);
 	}
 
@@ -375,7 +375,7 @@ public class CameraControl : MonoBehaviour
 			return pos;
 		}
 		Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f)) + Vector3.left * objWidth / 2f;
-		Vector3 vector2 = Camera.main.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f)) + Vector3.right * objWidth / 2f;
+		Vector3 vector2 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0f)) + Vector3.right * objWidth / 2f;
 		if (Vector3.Distance(pos, vector) < Vector3.Distance(pos, vector2))
 		{
 			vector.y = pos.y;
@@ -391,7 +391,7 @@ public class CameraControl : MonoBehaviour
 	{
 		Vector3 vector = Camera.main.WorldToScreenPoint(pos + Vector3.left * objWidth / 2f);
 		Vector3 vector2 = Camera.main.WorldToScreenPoint(pos + Vector3.right * objWidth / 2f);
-		return vector2.x >= 0f && vector.x < (float)Screen.width;
+		return vector2.x >= 0f && vector.x < Screen.width;
 	}
 
 	public static Texture2D takeScreenShot()
@@ -402,7 +402,7 @@ public class CameraControl : MonoBehaviour
 		Camera.main.Render();
 		Camera.main.targetTexture = null;
 		RenderTexture.active = targetTexture;
-		texture2D.ReadPixels(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
+		texture2D.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
 		texture2D.Apply();
 		Camera.main.targetTexture = null;
 		RenderTexture.active = null;
