@@ -73,10 +73,10 @@ public class Raycaster : MonoBehaviour
 		{
 			return;
 		}
-		GUI.Box(new Rect((float)(Screen.width - 250), 320f, 250f, 60f), string.Empty);
-		GUI.Label(new Rect((float)(Screen.width - 250 + 10), 320f, 240f, 60f), "Drag threshold: " + this.dragThres.ToString("0.00"));
-		GUI.Label(new Rect((float)(Screen.width - 250 + 10), 335f, 240f, 60f), "Last event: " + this.lastEvent);
-		GUI.Label(new Rect((float)(Screen.width - 250 + 10), 350f, 240f, 60f), "Target: " + ((!(this.lastObject != null)) ? string.Empty : this.lastObject.name));
+		GUI.Box(new Rect(Screen.width - wmStatusW, 320f, wmStatusW, wmStatusH), string.Empty);
+		GUI.Label(new Rect(Screen.width - wmStatusW + 10, 320f, 240f, wmStatusH), "Drag threshold: " + this.dragThres.ToString("0.00"));
+		GUI.Label(new Rect(Screen.width - wmStatusW + 10, 335f, 240f, wmStatusH), "Last event: " + this.lastEvent);
+		GUI.Label(new Rect(Screen.width - wmStatusW + 10, 350f, 240f, wmStatusH), "Target: " + (this.lastObject == null ? string.Empty : this.lastObject.name));
 	}
 
 	public Transform getLastObject()
