@@ -28,7 +28,7 @@ public class AIsocial : AIbase
 	{
 		float num = aiCtrl.likeableLevel(AIcontroller.EmotionTargetType.social);
 		aiCtrl.disgustLevel -= num;
-		aiCtrl.tensionLevel -= 1f * (float)aiCtrl.neuroticism * 0.1f;
+		aiCtrl.tensionLevel -= 1f * aiCtrl.neuroticism * 0.1f;
 		aiCtrl.updateMoods();
 	}
 
@@ -69,7 +69,7 @@ public class AIsocial : AIbase
 
 	private void socialSlave()
 	{
-		if (!(targetPeople == null))
+		if (targetPeople != null)
 		{
 			faceToTarget(targetPeople.transform);
 			chat();
