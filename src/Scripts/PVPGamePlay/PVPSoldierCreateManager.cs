@@ -364,20 +364,7 @@ public class PVPSoldierCreateManager : MonoBehaviour
 		    || pvpDinoCreateManager.pvpDino.state == PVPDino.AttackerState.fail) {
 			return false;
 		}
-		if (soldierID == 1) {
-			if (creatSoldierID_01 == -1) {
-				return false;
-			} 
-		} else {
-			if (creatSoldierID_02 == -1) {
-				return false;
-			}
-		}
-		if (soldierID == 1) {
-			return soldierCharmPoint >= creatSoldierCharmPoint_1;
-		} else {
-			return soldierCharmPoint >= creatSoldierCharmPoint_2;
-		}
+		return canAffordSoldier(soldierID);
 	}
 	
 	private void soldierCharmPointUsed(int soldierID) {
