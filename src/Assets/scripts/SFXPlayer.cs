@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,14 +57,6 @@ public class SFXPlayer : MonoBehaviour
 
 	public void stopAll()
 	{
-		foreach (object obj in this.sourcePoolTable)
-		{
-			AudioSource audioSource = (AudioSource)((DictionaryEntry)obj).Value;
-			if (audioSource.isPlaying)
-			{
-				audioSource.Stop();
-			}
-		}
 		foreach (AudioSource speakerSource in this.getSoundPlayGameObject(this.playerType).GetComponentsInChildren<AudioSource>())
 		{
 			if (speakerSource.isPlaying && speakerSource.clip != null && this.clipList.Contains(speakerSource.clip))
@@ -73,27 +64,6 @@ public class SFXPlayer : MonoBehaviour
 				speakerSource.Stop();
 			}
 		}
-	}
-
-	private AudioSource getSource(AudioClip clip)
-	{
-		AudioSource audioSource;
-		if (this.sourcePoolTable.ContainsKey(clip.name))
-		{
-			audioSource = (this.sourcePoolTable[clip.name] as AudioSource);
-		}
-		else
-		{
-			audioSource = base.gameObject.AddComponent<AudioSource>();
-			audioSource.clip = clip;
-			audioSource.spatialBlend = 0.9f;
-			audioSource.loop = false;
-			audioSource.playOnAwake = false;
-			audioSource.maxDistance = 1f;
-			audioSource.volume = this.volumn;
-			this.sourcePoolTable.Add(clip.name, audioSource);
-		}
-		return audioSource;
 	}
 
 	private bool checkList(int eventId)
@@ -153,8 +123,6 @@ public class SFXPlayer : MonoBehaviour
 	public bool randomPlaySFX;
 
 	public float volumn = 0.2f;
-
-	private Hashtable sourcePoolTable = new Hashtable();
 
 	public SFXPlayer.SFXPlayerType playerType;
 
