@@ -571,6 +571,33 @@ namespace Game.Tests
 			}
 		}
 
+		// a battle given up: the dino's health at the quit, less half, on the phone and on the server alike; then a stage
+		// started and given up, with the health it is given
+		[Fact]
+		public void BattleQuitTellsTheServerTheDinosHealth()
+		{
+			using (GameHarness h = new GameHarness())
+			{
+				member(h, "Rival", "7001", 2);
+				GameServer.Member me = member(h, "Tester", EvreVioSdk.defaultUserId.ToString());
+				login(h, me);
+				PVPGameManager gm = searchAndAttack(h);
+				gm.dino.GetComponent<HPController>().setCurrentHP(0.8f);
+				gm.quiteToSLG(null);
+				Assert.True(h.runUntil(() => GameHarness.scene == "SLG", 3000), "not left: " + GameHarness.scene);
+				inVillage(h);
+				DinoDynamicInfoObject dino = dbm.tribeInfo.dinos[0];
+				Assert.Equal(0.3, dino.hp, 3);
+				lock (h.server.state) Assert.Equal(0.3, (double)me.dinos[0]["hp"], 3);
+
+				dbm.StartCoroutine(dbm.startPvE(1, dino.id));
+				Assert.True(h.runUntil(() => { lock (h.server.state) return me.battle != null; }, 600), "no stage battle");
+				dbm.StartCoroutine(dbm.quitPVE(dino.id, 0.1f));
+				Assert.True(h.runUntil(() => { lock (h.server.state) return me.battle == null; }, 600), "not given up");
+				lock (h.server.state) Assert.Equal(0.1, (double)me.dinos[0]["hp"], 3);
+			}
+		}
+
 		// the rules ----------------------------------------------------------------------------------------------------
 
 		// an actor of 1000 HP under DamageController, as the battle scene makes them

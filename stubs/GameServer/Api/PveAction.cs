@@ -64,14 +64,14 @@ namespace GameServer
 			return Reply.ok();
 		}
 
-		// giving up the stage: the dino comes back with half its health less (PVPGameManager.quiteToSLG)
+		// pveSet{dinoId, dinoHp}: giving up the stage: the dino comes back with the health that the client gives it (half
+		// less than at the quit, PVPGameManager.quiteToSLG)
 		[Api("PveAction/quitPve")]
 		static Reply quitPve(Call c)
 		{
 			Battle b = c.member.battle;
 			if (b == null || b.kind != Battle.pve) return refuse("no stage battle to quit");
-			JsonObject dino = Member.byId(c.member.dinos, b.dinoId);
-			if (dino != null) c.member.setDinoHp(b.dinoId, Member.toDouble(dino["hp"], 1) - 0.5, c.now);
+			c.member.setDinoHp(Call.toLong(c["pveSet"]?["dinoId"], b.dinoId), Member.toDouble(c["pveSet"]?["dinoHp"], 0), c.now);
 			c.member.battle = null;
 			return Reply.ok();
 		}

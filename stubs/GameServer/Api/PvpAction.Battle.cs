@@ -132,15 +132,14 @@ namespace GameServer
 			return Reply.ok();
 		}
 
-		// giving up a started battle: a loss; the dino comes back with half its health less (PVPGameManager.quiteToSLG), the
-		// defender gets a report of an attack that left
+		// pvpSet{dinoId, dinoHp}: giving up a started battle: a loss; the dino comes back with the health that the client
+		// gives it (half less than at the quit, PVPGameManager.quiteToSLG), the defender gets a report of an attack that left
 		[Api("PvpAction/quitPvp")]
 		static Reply quitPvp(Call c)
 		{
 			Battle b = c.member.battle;
 			if (b == null || !b.started || b.kind == Battle.friendly || b.kind == Battle.pve) return refuse("no battle to quit");
-			JsonObject dino = Member.byId(c.member.dinos, b.dinoId);
-			if (dino != null) c.member.setDinoHp(b.dinoId, Member.toDouble(dino["hp"], 1) - 0.5, c.now);
+			c.member.setDinoHp(Call.toLong(c["pvpSet"]?["dinoId"], b.dinoId), Member.toDouble(c["pvpSet"]?["dinoHp"], 0), c.now);
 			if (b.opponent != null) c.state.defenceReport(c.member, b.opponent, b, 2, 0, 0, new JsonArray(), false, c.now);
 			c.member.battle = null;
 			return Reply.ok();

@@ -25,5 +25,9 @@ public class DBCquitPVE : DBCommandBase
 		priority = 100 ;
 		targetAPI = "PveAction/quitPve" ;
 		apiDebugCode = "QPVE" ;
+
+		data[ "pveSet" ] = new JsonData() ;
+		data[ "pveSet" ][ "dinoId" ] = ( int ) dinoID ;
+		data[ "pveSet" ][ "dinoHp" ] = ( double ) attDinoFinishHp ;
 	}
 }

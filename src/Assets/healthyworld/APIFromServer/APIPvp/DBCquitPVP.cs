@@ -33,5 +33,9 @@ public class DBCquitPVP : DBCommandBase
 		priority = 100 ;
 		targetAPI = "PvpAction/quitPvp" ;
 		apiDebugCode = "PQUP" ;
+
+		data[ "pvpSet" ] = new JsonData() ;
+		data[ "pvpSet" ][ "dinoId" ] = ( int ) dinoID ;
+		data[ "pvpSet" ][ "dinoHp" ] = ( double ) attDinoFinishHp ;
 	}
 }
